@@ -1,0 +1,7 @@
+public class GetUserInfoResponse : ServerResponse
+{
+    /// <summary>
+    /// Holds the full User, not only the basic profile.
+    /// </summary>
+    public User data;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Internal, so it can only be implemented inside this assembly.
+/// </summary>
+internal interface IDynamicScrollItem
+{
+    void SetPosition(int v2);
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component that adds nothing to MonoBehaviour.
+/// </summary>
+public class VideoAdControllerHelper : MonoBehaviour
+{
+}
