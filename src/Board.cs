@@ -21,6 +21,7 @@ public class Board
     {
         Normal,
         Safe,
+        Locked,
     }
 
     public enum BoardType

@@ -552,8 +552,8 @@ public abstract class Game
             state.KickedPlayers.Add(index);
             foreach (var piece in Pieces[index])
             {
-                var positionIndex = board.GetIndexInLap(piece, 0);
-                board.RemoveLapField(piece, positionIndex);
+                if (Piece.GetPositionType(piece, board.LapLength) == Piece.PositionType.Lap)
+                    board.RemoveLapField(piece, board.GetIndexInLap(piece, 0));
                 // -2 marks a kicked piece; GameTiming treats a move to start from -2 as a short
                 // fixed delay.
                 piece.StepCount = -2; // its mean piece can not move anymore

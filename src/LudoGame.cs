@@ -22,7 +22,7 @@ public class LudoGame : Game
     {
         int playerIndex = piece.PlayerIndex;
 
-        Board.EndRow endRow = board.GetEndRow(playerIndex, board.EndRowMaximumNumberOfCells - 1);
+        Board.LapCell endRow = board.GetEndRow(playerIndex, board.EndRowMaximumNumberOfCells - 1);
 
         if (endRow.StackedPieces.Count < 4)
         {

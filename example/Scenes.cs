@@ -1,0 +1,19 @@
+using StandIn;
+
+namespace Example
+{
+    /// <summary>
+    /// Builds each scene's objects in code, as the scene files would hold them in Unity.
+    /// </summary>
+    public static class Scenes
+    {
+        public static void Register()
+        {
+            Host.RegisterScene("Splash", BuildSplash);
+        }
+
+        public static void BuildSplash()
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+public class RankInfoResponse
+{
+    public class RankInfo
+    {
+        public int coin;
+        public int trophy;
+    }
+}

@@ -1,0 +1,83 @@
+// The host side of the engine stand-in: what the Unity player does for the game. It registers scene builders, loads scenes, runs frames and sets the player's folders.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace StandIn
+{
+    public static class Host
+    {
+        /// <summary>Simulated seconds that each frame adds to Time.</summary>
+        public static float FrameStep { get => Time.Step; set => Time.Step = value; }
+
+        /// <summary>Where a person watches: each frame also waits its step in real time.</summary>
+        public static bool RealTime { get; set; }
+
+        /// <summary>Debug.Log and LogError go to standard error too.</summary>
+        public static bool Verbose { get => Debug.Verbose; set => Debug.Verbose = value; }
+
+        /// <summary>Every LogError and LogException message so far.</summary>
+        public static IReadOnlyList<string> Errors => Debug.Errors;
+
+        public static string PersistentDataPath { get => Application.persistentDataPath; set => Application.persistentDataPath = value; }
+
+        public static string ResourcesPath { get => Resources.Root; set => Resources.Root = value; }
+
+        public static bool QuitRequested => Application.QuitRequested;
+
+        public static void Seed(int seed) => UnityEngine.Random.InitState(seed);
+
+        public static void RegisterScene(string name, Action builder)
+        {
+            SceneManager.Builders[name] = builder;
+            if (!SceneManager.BuildOrder.Contains(name)) SceneManager.BuildOrder.Add(name);
+        }
+
+        /// <summary>Loads the scene as Unity would and runs the frame in which it appears.</summary>
+        public static void LoadScene(string name)
+        {
+            SceneManager.LoadScene(name);
+            Frame();
+        }
+
+        public static string ActiveScene => SceneManager.GetActiveScene().name;
+
+        public static void Frame()
+        {
+            Runtime.RunFrame();
+            if (RealTime) Thread.Sleep(TimeSpan.FromSeconds(FrameStep));
+        }
+
+        public static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++) Frame();
+        }
+
+        /// <summary>Runs frames until the condition holds or the simulated time runs out; tells which.</summary>
+        public static bool RunUntil(Func<bool> condition, float maxSeconds = 600f)
+        {
+            float end = Time.unscaledTime + maxSeconds;
+            while (!condition())
+            {
+                if (Time.unscaledTime >= end) return false;
+                Frame();
+            }
+            return true;
+        }
+
+        /// <summary>Every live object, for a reader of what the player would see.</summary>
+        public static IEnumerable<GameObject> Objects => Runtime.LiveObjects();
+
+        /// <summary>Ends every object and scene, as when the player quits; the next test starts clean.</summary>
+        public static void Reset()
+        {
+            foreach (GameObject go in Runtime.LiveObjects().Where(g => g.transform.parent == null).ToArray()) Runtime.DestroyNow(go);
+            Runtime.NewScene("");
+            Debug.Errors.Clear();
+            Application.QuitRequested = false;
+        }
+    }
+}

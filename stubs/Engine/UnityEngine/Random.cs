@@ -1,0 +1,25 @@
+// Stand-in for UnityEngine.Random: a seeded generator, so that the host can replay a game.
+namespace UnityEngine
+{
+    public static class Random
+    {
+        private static System.Random generator = new System.Random();
+
+        public static void InitState(int seed) => generator = new System.Random(seed);
+
+        public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : generator.Next(minInclusive, maxExclusive);
+
+        public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)generator.NextDouble() * (maxInclusive - minInclusive);
+
+        public static float value => (float)generator.NextDouble();
+
+        public static Vector2 insideUnitCircle
+        {
+            get
+            {
+                float a = Range(0f, Mathf.PI * 2), r = Mathf.Sqrt(value);
+                return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r);
+            }
+        }
+    }
+}

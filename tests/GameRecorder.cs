@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+using StandIn;
+
+namespace Tests
+{
+    /// <summary>
+    /// Records what a game tells its handler, in order.
+    /// </summary>
+    public class GameRecorder : IGameEventHandler
+    {
+        public readonly List<Game.GameInfo> States = new List<Game.GameInfo>();
+        public readonly List<(int player, int dice)> Throws = new List<(int, int)>();
+        public readonly List<(int player, int rank)> Finishes = new List<(int, int)>();
+        public readonly List<int> Turns = new List<int>();
+        public EndGameResultData End;
+
+        public Game.GameInfo Last => States[States.Count - 1];
+
+        public void InitGameState(string gameInfoJson) => States.Add(JsonConvert.DeserializeObject<Game.GameInfo>(gameInfoJson));
+        public void UpdateGameState(string gameinfoJson) => States.Add(JsonConvert.DeserializeObject<Game.GameInfo>(gameinfoJson));
+        public void OnThrowDice(int playerIndex, int diceValue) => Throws.Add((playerIndex, diceValue));
+        public void OnGameEnd(EndGameResultData endGameResult) => End = endGameResult;
+        public void OnPlayerFinishGame(int playerIndex, ulong playerId, int rank, int teamCount, bool hasPenalty) => Finishes.Add((playerIndex, rank));
+        public void OnCurrentPlayerChanged(int playerIndex) => Turns.Add(playerIndex);
+
+        /// <summary>
+        /// A clean engine for each test: no objects, a fixed seed, an empty data folder.
+        /// </summary>
+        public static void ResetEngine(int seed = 1)
+        {
+            Host.Reset();
+            Host.Seed(seed);
+            Host.FrameStep = 0.1f;
+            Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+        }
+    }
+}
