@@ -1,0 +1,60 @@
+// Stand-in for the game's server: the accounts and sessions it keeps in memory.
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    public class GameServerState
+    {
+        public const string SessionCookie = "SESSIONID";
+
+        public readonly Dictionary<ulong, ServerUser> Users = new Dictionary<ulong, ServerUser>();
+        private readonly Dictionary<string, ServerUser> byAccountKey = new Dictionary<string, ServerUser>(StringComparer.Ordinal);
+        private readonly Dictionary<string, ulong> sessions = new Dictionary<string, ulong>(StringComparer.Ordinal);
+        private ulong nextUserId = 1;
+
+        /// <summary>
+        /// Version checks: an app version below this must update first.
+        /// </summary>
+        public string MinVersion = "0";
+
+        /// <summary>
+        /// Version checks: a client with a lower network version cannot play online.
+        /// </summary>
+        public int NetworkVersion = 1;
+
+        public ServerUser FindOrCreateAccount(string accountKey)
+        {
+            ServerUser user;
+            if (byAccountKey.TryGetValue(accountKey, out user))
+                return user;
+
+            user = new ServerUser { id = nextUserId++, AccountKey = accountKey };
+            user.name = "Player" + user.id;
+            Users[user.id] = user;
+            byAccountKey[accountKey] = user;
+            return user;
+        }
+
+        public string OpenSession(ServerUser user)
+        {
+            string id = Guid.NewGuid().ToString("N");
+            sessions[id] = user.id;
+            return id;
+        }
+
+        public ServerUser FindSession(string sessionId)
+        {
+            ulong userId;
+            if (sessionId == null || !sessions.TryGetValue(sessionId, out userId))
+                return null;
+            return Users[userId];
+        }
+
+        public ServerUser FindUser(ulong id)
+        {
+            ServerUser user;
+            return Users.TryGetValue(id, out user) ? user : null;
+        }
+    }
+}
