@@ -265,6 +265,10 @@ namespace UnityEngine
             if (map.TryGetValue(value, out object mapped)) return mapped;
             if (value is Object || value is Delegate) return value;
             Type type = value.GetType();
+            // Listeners added by code are not part of a prefab: a copy starts with none.
+            if (type.Namespace == "UnityEngine.Events") return Activator.CreateInstance(type);
+            for (Type t = type.BaseType; t != null; t = t.BaseType)
+                if (t.Namespace == "UnityEngine.Events") return Activator.CreateInstance(type);
             if (value is Array array)
             {
                 var copy = Array.CreateInstance(type.GetElementType(), array.Length);

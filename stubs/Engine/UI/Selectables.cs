@@ -1,0 +1,181 @@
+// Stand-in for UnityEngine.UI's controls: a tap is the example or a test invoking onClick or setting isOn.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable { get; set; } = true;
+        public Graphic targetGraphic { get; set; }
+        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
+
+        public virtual void Select() { }
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+    }
+
+    public class Toggle : Selectable
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        private bool value;
+        private ToggleGroup toggleGroup;
+
+        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+        public Graphic graphic { get; set; }
+
+        public ToggleGroup group
+        {
+            get => toggleGroup;
+            set
+            {
+                toggleGroup?.UnregisterToggle(this);
+                toggleGroup = value;
+                toggleGroup?.RegisterToggle(this);
+                if (value != null && isOn) value.NotifyToggleOn(this);
+            }
+        }
+
+        public bool isOn
+        {
+            get => value;
+            set => Set(value, true);
+        }
+
+        public void SetIsOnWithoutNotify(bool on) => Set(on, false);
+
+        private void Set(bool on, bool notify)
+        {
+            if (this.value == on) return;
+            if (!on && toggleGroup != null && !toggleGroup.allowSwitchOff && toggleGroup.ActiveToggles().Count() == 1 && toggleGroup.ActiveToggles().First() == this) return;
+            this.value = on;
+            if (on) toggleGroup?.NotifyToggleOn(this, notify);
+            if (notify) onValueChanged.Invoke(on);
+        }
+    }
+
+    public class ToggleGroup : UIBehaviour
+    {
+        private readonly List<Toggle> toggles = new List<Toggle>();
+
+        public bool allowSwitchOff { get; set; }
+
+        internal void RegisterToggle(Toggle toggle) { if (!toggles.Contains(toggle)) toggles.Add(toggle); }
+        internal void UnregisterToggle(Toggle toggle) => toggles.Remove(toggle);
+
+        public void NotifyToggleOn(Toggle toggle) => NotifyToggleOn(toggle, true);
+
+        public void NotifyToggleOn(Toggle toggle, bool sendCallback)
+        {
+            foreach (Toggle t in toggles.ToArray())
+            {
+                if (t == toggle || !t.isOn) continue;
+                if (sendCallback) { bool keep = allowSwitchOff; allowSwitchOff = true; t.isOn = false; allowSwitchOff = keep; }
+                else t.SetIsOnWithoutNotify(false);
+            }
+        }
+
+        public bool AnyTogglesOn() => toggles.Any(t => t.isOn);
+        public IEnumerable<Toggle> ActiveToggles() => toggles.Where(t => t.isOn);
+
+        public void SetAllTogglesOff(bool sendCallback = true)
+        {
+            bool keep = allowSwitchOff;
+            allowSwitchOff = true;
+            foreach (Toggle t in toggles.ToArray())
+            {
+                if (sendCallback) t.isOn = false;
+                else t.SetIsOnWithoutNotify(false);
+            }
+            allowSwitchOff = keep;
+        }
+    }
+
+    public class InputField : Selectable
+    {
+        public class OnChangeEvent : UnityEvent<string> { }
+        public class SubmitEvent : UnityEvent<string> { }
+
+        private string value = "";
+
+        public string text
+        {
+            get => value;
+            set
+            {
+                this.value = value ?? "";
+                if (textComponent != null) textComponent.text = this.value;
+                onValueChanged.Invoke(this.value);
+            }
+        }
+
+        public Text textComponent { get; set; }
+        public Graphic placeholder { get; set; }
+        public int characterLimit { get; set; }
+        public bool isFocused { get; private set; }
+        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+
+        public void ActivateInputField() => isFocused = true;
+        public void DeactivateInputField() => isFocused = false;
+    }
+
+    public class Slider : Selectable
+    {
+        public class SliderEvent : UnityEvent<float> { }
+
+        private float current;
+
+        public float minValue { get; set; }
+        public float maxValue { get; set; } = 1f;
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+
+        public float value
+        {
+            get => current;
+            set
+            {
+                float v = Mathf.Clamp(value, minValue, maxValue);
+                if (v == current) return;
+                current = v;
+                onValueChanged.Invoke(v);
+            }
+        }
+    }
+
+    public class ScrollRect : UIBehaviour
+    {
+        public class ScrollRectEvent : UnityEvent<Vector2> { }
+
+        private Vector2 normalized = new Vector2(0, 1);
+
+        public RectTransform content { get; set; }
+        public RectTransform viewport { get; set; }
+        public bool horizontal { get; set; } = true;
+        public bool vertical { get; set; } = true;
+        public Vector2 velocity { get; set; }
+        public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
+
+        public Vector2 normalizedPosition
+        {
+            get => normalized;
+            set
+            {
+                normalized = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        public float horizontalNormalizedPosition { get => normalized.x; set => normalizedPosition = new Vector2(value, normalized.y); }
+        public float verticalNormalizedPosition { get => normalized.y; set => normalizedPosition = new Vector2(normalized.x, value); }
+
+        public void StopMovement() => velocity = Vector2.zero;
+    }
+}
