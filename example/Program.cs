@@ -4,16 +4,23 @@ using StandIn;
 namespace Example
 {
     /// <summary>
-    /// Does Unity's part: registers the scenes, loads the first one and runs frames.
+    /// Does Unity's part: registers the scenes, loads the first one and runs frames. With no
+    /// arguments it starts as the player does; an argument chooses what the user taps.
     /// </summary>
     public static class Program
     {
         public static int Main(string[] args)
         {
             Scenes.Register();
-            Host.LoadScene("Splash");
-            Host.Frames(30);
-            Console.WriteLine("Scene: " + Host.ActiveScene);
+            string flow = args.Length > 0 ? args[0] : "";
+            switch (flow)
+            {
+                default:
+                    Host.LoadScene("Splash");
+                    Host.Frames(30);
+                    Console.WriteLine("Scene: " + Host.ActiveScene);
+                    break;
+            }
             return 0;
         }
     }

@@ -71,6 +71,31 @@ namespace StandIn
         /// <summary>Every live object, for a reader of what the player would see.</summary>
         public static IEnumerable<GameObject> Objects => Runtime.LiveObjects();
 
+        /// <summary>
+        /// What a player would read: the texts of the active text components, in hierarchy order,
+        /// under root or in the whole scene.
+        /// </summary>
+        public static List<string> Texts(GameObject root = null)
+        {
+            var texts = new List<string>();
+            IEnumerable<GameObject> roots = root != null ? new[] { root } : Runtime.LiveObjects().Where(g => g.transform.parent == null);
+            foreach (GameObject r in roots)
+                foreach (Component c in r.GetComponentsInChildren(typeof(Component), false))
+                {
+                    string text = c is UnityEngine.UI.Text t && t.enabled ? t.text : c is TMPro.TMP_Text m && m.enabled ? m.text : null;
+                    if (!string.IsNullOrWhiteSpace(text)) texts.Add(text);
+                }
+            return texts;
+        }
+
+        /// <summary>A tap on a button: it only reaches a button the player could tap.</summary>
+        public static bool Tap(UnityEngine.UI.Button button)
+        {
+            if (button == null || !button.isActiveAndEnabled || !button.interactable) return false;
+            button.onClick.Invoke();
+            return true;
+        }
+
         /// <summary>Ends every object and scene, as when the player quits; the next test starts clean.</summary>
         public static void Reset()
         {
