@@ -1,6 +1,8 @@
 // Stand-in for TextMeshPro and RTLTMPro: text components that hold their text; RTLTextMeshPro keeps the text as set.
 namespace TMPro
 {
+    public enum TextureMappingOptions { Character, Line, Paragraph, MatchAspect }
+
     public enum TextAlignmentOptions { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight, Midline, Justified }
 
     public class TMP_FontAsset : UnityEngine.Object { }
@@ -16,6 +18,7 @@ namespace TMPro
         public bool isRightToLeftText { get; set; }
         public bool enableWordWrapping { get; set; } = true;
         public bool richText { get; set; } = true;
+        public TextureMappingOptions horizontalMapping { get; set; }
         public float preferredWidth => value.Length * fontSize * 0.5f;
         public float preferredHeight => fontSize;
 
