@@ -22,6 +22,9 @@ namespace StandIn
         /// <summary>Every LogError and LogException message so far.</summary>
         public static IReadOnlyList<string> Errors => Debug.Errors;
 
+        /// <summary>Every Debug.Log message so far (warnings too).</summary>
+        public static IReadOnlyList<string> Logs => Debug.Logs;
+
         public static string PersistentDataPath { get => Application.persistentDataPath; set => Application.persistentDataPath = value; }
 
         public static string ResourcesPath { get => Resources.Root; set => Resources.Root = value; }
@@ -96,13 +99,23 @@ namespace StandIn
             return true;
         }
 
+        /// <summary>A tap on an OnGUI button with this caption in the next frame; tells whether a button took it.</summary>
+        public static bool TapGui(string caption)
+        {
+            GUI.Pressed = caption;
+            Frame();
+            return GUI.Hit;
+        }
+
         /// <summary>Ends every object and scene, as when the player quits; the next test starts clean.</summary>
         public static void Reset()
         {
             foreach (GameObject go in Runtime.LiveObjects().Where(g => g.transform.parent == null).ToArray()) Runtime.DestroyNow(go);
             Runtime.NewScene("");
             Debug.Errors.Clear();
+            Debug.Logs.Clear();
             Application.QuitRequested = false;
+            Bazaar.Reset();
         }
     }
 }

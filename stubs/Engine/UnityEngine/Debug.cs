@@ -18,6 +18,7 @@ namespace UnityEngine
     public static class Debug
     {
         internal static readonly List<string> Errors = new List<string>();
+        internal static readonly List<string> Logs = new List<string>();
         internal static bool Verbose;
 
         public static ILogger unityLogger { get; } = new Logger();
@@ -26,6 +27,7 @@ namespace UnityEngine
 
         public static void Log(object message)
         {
+            Logs.Add(message?.ToString());
             if (Verbose) Console.Error.WriteLine(message);
         }
 

@@ -426,6 +426,10 @@ namespace UnityEngine
                 StepCoroutines(false);
                 foreach (MonoBehaviour mb in behaviours.ToArray())
                     if (!mb.destroyed && mb.isActiveAndEnabled && started.Contains(mb)) Send(mb, "LateUpdate");
+                GUI.Hit = false;
+                foreach (MonoBehaviour mb in behaviours.ToArray())
+                    if (!mb.destroyed && mb.isActiveAndEnabled && started.Contains(mb)) Send(mb, "OnGUI");
+                GUI.Pressed = null;
                 StepCoroutines(true);
                 foreach (var item in destroyQueue.Where(d => d.time <= Time.time).ToArray())
                 {

@@ -1,0 +1,19 @@
+// Stand-in for Unity's immediate-mode GUI (OnGUI): nothing is drawn; a button answers the host's tap on its caption.
+namespace UnityEngine
+{
+    public static class GUI
+    {
+        internal static string Pressed;
+        internal static bool Hit;
+
+        public static void Label(Rect position, string text) { }
+
+        public static bool Button(Rect position, string text)
+        {
+            if (Pressed == null || Pressed != text) return false;
+            Pressed = null;
+            Hit = true;
+            return true;
+        }
+    }
+}

@@ -1,0 +1,111 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Example;
+using StandIn;
+using UnityEngine.Purchasing;
+using UnityEngine.Purchasing.Extension;
+using Xunit;
+using ZenvoTor.IAP.CafeBazaar;
+
+namespace Tests
+{
+    public class IapTests
+    {
+        private class StoreRecorder : IStoreCallback
+        {
+            public readonly List<InitializationFailureReason> SetupFailures = new List<InitializationFailureReason>();
+            public readonly List<PurchaseFailureDescription> PurchaseFailures = new List<PurchaseFailureDescription>();
+            public List<ProductDescription> Products;
+            public string Receipt;
+
+            public void OnSetupFailed(InitializationFailureReason reason) => SetupFailures.Add(reason);
+            public void OnProductsRetrieved(List<ProductDescription> products) => Products = products;
+            public void OnPurchaseSucceeded(string storeSpecificId, string receipt, string transactionIdentifier) => Receipt = receipt;
+            public void OnPurchaseFailed(PurchaseFailureDescription desc) => PurchaseFailures.Add(desc);
+        }
+
+        private static readonly ProductDefinition TestItem = new ProductDefinition("test_item", "test_item", ProductType.Consumable);
+
+        // The store as the game has it (no key), with its bridge bound to the store's billing.
+        private static (CafeBazaarStore store, StoreRecorder recorder) BoundStore()
+        {
+            GameRecorder.ResetEngine();
+            var store = new CafeBazaarStore();
+            var recorder = new StoreRecorder();
+            store.Initialize(recorder);
+            store.cafeBazaar.Init();
+            Host.Frames(2);
+            Assert.True(store.cafeBazaar.IsInitialized());
+            return (store, recorder);
+        }
+
+        [Fact]
+        public void CafeTesterSetupFailsWithAppNotKnownAndItsButtonStartsNoPurchase()
+        {
+            GameRecorder.ResetEngine();
+            IapFlow.Build();
+            Host.Frames(3);
+
+            Assert.Equal("CafeTester.OnInitializeFailed() called AppNotKnown", Host.Logs[0]);
+            int logs = Host.Logs.Count;
+            Assert.True(Host.TapGui("button"));
+            Host.Frames(3);
+            Assert.False(CafeBazaar.Instance.IsInitialized());
+            Assert.Equal(logs, Host.Logs.Count);
+        }
+
+        [Fact]
+        public void StoreCallsBeforeBillingIsBoundFail()
+        {
+            GameRecorder.ResetEngine();
+            var store = new CafeBazaarStore();
+            var recorder = new StoreRecorder();
+            store.Initialize(recorder);
+            store.RetrieveProducts(new ReadOnlyCollection<ProductDefinition>(new[] { TestItem }));
+            Host.Frames(2);
+
+            Assert.Equal(new[] { InitializationFailureReason.AppNotKnown, InitializationFailureReason.PurchasingUnavailable }, recorder.SetupFailures);
+            store.Purchase(TestItem, "payload");
+            Assert.Equal("BILLING_RESPONSE_RESULT_SERVICE_UNAVAILABLE", recorder.PurchaseFailures.Single().message);
+        }
+
+        [Fact]
+        public void ListedProductsComeBackWithTheirPriceFromPersianDigits()
+        {
+            var (store, recorder) = BoundStore();
+            Bazaar.Products["test_item"] = ("Test item", "۱۲,۵۰۰ ریال");
+            store.RetrieveProducts(new ReadOnlyCollection<ProductDefinition>(new[] { TestItem }));
+
+            ProductDescription product = recorder.Products.Single();
+            Assert.Equal("test_item", product.storeSpecificId);
+            Assert.Equal(12500m, product.metadata.localizedPrice);
+            Assert.Null(product.receipt);
+        }
+
+        [Fact]
+        public void PurchaseNobodyPaysForEndsCancelled()
+        {
+            var (store, recorder) = BoundStore();
+            Bazaar.Products["test_item"] = ("Test item", "1000");
+            store.Purchase(TestItem, "payload");
+            Host.Frames(2);
+
+            Assert.Equal(PurchaseFailureReason.UserCancelled, recorder.PurchaseFailures.Single().reason);
+            Assert.Null(recorder.Receipt);
+        }
+
+        [Fact]
+        public void PaidPurchaseFailsTheSignatureCheckWithoutTheKey()
+        {
+            var (store, recorder) = BoundStore();
+            Bazaar.Products["test_item"] = ("Test item", "1000");
+            Bazaar.PaysFor = "test_item";
+            store.Purchase(TestItem, "payload");
+            Host.Frames(2);
+
+            Assert.Equal(PurchaseFailureReason.SignatureInvalid, recorder.PurchaseFailures.Single().reason);
+            Assert.Null(recorder.Receipt);
+        }
+    }
+}
