@@ -15,7 +15,7 @@ namespace StandIn
         public static readonly Dictionary<string, (string title, string price)> Products = new Dictionary<string, (string, string)>();
 
         /// <summary>Whether the player is signed in to the store; its login screen signs in.</summary>
-        public static bool LoggedIn { get; internal set; }
+        internal static bool LoggedIn;
 
         /// <summary>For tests only: the player pays at the next buy screen for this sku.</summary>
         public static string PaysFor { get; set; }
