@@ -16,9 +16,7 @@ namespace Example
             switch (flow)
             {
                 default:
-                    Host.LoadScene("Splash");
-                    Host.Frames(30);
-                    Console.WriteLine("Scene: " + Host.ActiveScene);
+                    SplashScene.Run();
                     break;
             }
             return 0;

@@ -9,11 +9,7 @@ namespace Example
     {
         public static void Register()
         {
-            Host.RegisterScene("Splash", BuildSplash);
-        }
-
-        public static void BuildSplash()
-        {
+            Host.RegisterScene("Splash", SplashScene.Build);
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
-using jabber;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Networking;

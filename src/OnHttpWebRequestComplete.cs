@@ -1,4 +1,3 @@
-using JetBrains.Annotations;
 
 /// <summary>
 /// Callback type that receives the response data of an HTTP POST.

@@ -28,6 +28,18 @@ namespace StandIn
 
         public static bool QuitRequested => Application.QuitRequested;
 
+        /// <summary>Host names the code uses (auth.example, game-assets.example, the server in ServerConfig) to "127.0.0.1:PORT".</summary>
+        public static IDictionary<string, string> HostMap => UnityEngine.Networking.UnityWebRequest.HostMap;
+
+        /// <summary>Sends every mapped host to one address, e.g. the server stand-in's "127.0.0.1:PORT".</summary>
+        public static void PointHostsAt(string address)
+        {
+            foreach (string host in HostMap.Keys.ToArray()) HostMap[host] = address;
+        }
+
+        /// <summary>The Google account signed in on the device; null for none.</summary>
+        public static string GoogleAccount { get => GooglePlayGames.PlayGamesPlatform.Account; set => GooglePlayGames.PlayGamesPlatform.Account = value; }
+
         public static void Seed(int seed) => UnityEngine.Random.InitState(seed);
 
         public static void RegisterScene(string name, Action builder)
@@ -35,6 +47,8 @@ namespace StandIn
             SceneManager.Builders[name] = builder;
             if (!SceneManager.BuildOrder.Contains(name)) SceneManager.BuildOrder.Add(name);
         }
+
+        public static bool HasScene(string name) => SceneManager.Builders.ContainsKey(name);
 
         /// <summary>Loads the scene as Unity would and runs the frame in which it appears.</summary>
         public static void LoadScene(string name)

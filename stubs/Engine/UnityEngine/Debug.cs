@@ -8,6 +8,7 @@ namespace UnityEngine
 
     public interface ILogger
     {
+        void Log(object message);
         void Log(string tag, object message);
         void LogError(string tag, object message);
         void LogWarning(string tag, object message);
@@ -59,6 +60,7 @@ namespace UnityEngine
         private class Logger : ILogger
         {
             public bool logEnabled { get; set; } = true;
+            public void Log(object message) { if (logEnabled) Debug.Log(message); }
             public void Log(string tag, object message) { if (logEnabled) Debug.Log(tag + ": " + message); }
             public void LogError(string tag, object message) { if (logEnabled) Debug.LogError(tag + ": " + message); }
             public void LogWarning(string tag, object message) { if (logEnabled) Debug.LogWarning(tag + ": " + message); }

@@ -1,0 +1,4 @@
+public class CheckVersionResponse : ServerResponse
+{
+    public CheckVersionData data;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// An item of the shop as the server sends it.
+/// </summary>
+public class ShopItem
+{
+}
