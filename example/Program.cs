@@ -19,9 +19,7 @@ namespace Example
                     IapFlow.Run();
                     break;
                 default:
-                    Host.LoadScene("Splash");
-                    Host.Frames(30);
-                    Console.WriteLine("Scene: " + Host.ActiveScene);
+                    SplashScene.Run();
                     break;
             }
             return 0;
