@@ -16,12 +16,16 @@ public class HumanPlayer : Player
     {
         this.game = game;
         IsWaitingForDice = true;
+        if (Visualiser.instance != null)
+            Visualiser.instance.ShowDiceButton(this);
     }
 
     public override void ChoosePiece(Game game, ValidPiecesData availablePieces)
     {
         this.game = game;
         PiecesToChoose = availablePieces;
+        if (Visualiser.instance != null)
+            Visualiser.instance.MarkPieces(this, availablePieces);
     }
 
     public void ThrowDice()

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using Firebase.Crashlytics;
 using ZenvoTor.UnityUI.UITweene;
-using PersianText;
-using Misavel.UnityTools;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

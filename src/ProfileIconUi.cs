@@ -1,4 +1,3 @@
-using ZenvoTor.UnityUI.UIButtons;
 using ZenvoTor.UnityUI.UITweene;
 using UnityEngine;
 using UnityEngine.UI;
@@ -32,7 +31,7 @@ public class ProfileIconUi : MonoBehaviour
     /// onComplete fires once both textures have arrived, as counted by CheckIfComplete. Callbacks
     /// that arrive after this object is destroyed are ignored.
     /// </summary>
-    public void SetData(string ring, string symbol, Color centerColor, System.Action onComplete)
+    public void SetData(string ring, string symbol, Color centerColor, System.Action onComplete = null)
     {
         CustomizationTexturesCache.GetCustomItemTexture(ring, (Texture2D texture) =>
         {

@@ -96,6 +96,13 @@ namespace StandIn
             return true;
         }
 
+        /// <summary>A key press that the game reads in the next frame (Escape is the phone's back key).</summary>
+        public static void PressKey(KeyCode key)
+        {
+            Input.pressed = key;
+            Input.pressedFrame = Time.frameCount + 1;
+        }
+
         /// <summary>Ends every object and scene, as when the player quits; the next test starts clean.</summary>
         public static void Reset()
         {

@@ -1,0 +1,5 @@
+public class FriendEntity
+{
+    public ulong id;
+    public string name;
+}
