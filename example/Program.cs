@@ -15,6 +15,9 @@ namespace Example
             string flow = args.Length > 0 ? args[0] : "";
             switch (flow)
             {
+                case "offline":
+                    OfflineFlow.Run(args);
+                    break;
                 default:
                     Host.LoadScene("Splash");
                     Host.Frames(30);

@@ -10,6 +10,8 @@ namespace Example
         public static void Register()
         {
             Host.RegisterScene("Splash", BuildSplash);
+            Host.RegisterScene("Game", GameScene.Build);
+            Host.RegisterScene("MainMenu", MainMenuScene.Build);
         }
 
         public static void BuildSplash()

@@ -206,7 +206,7 @@ public class WinnersPopupUi : PopupUI
 
                     int playerPlacementAtEndGame = 0; // Who won
                     for (int k = 0; k < endGameResult.WinnersIndex.Length; k++) {
-                        if (endGameResult.WinnersIndex[k] == endGameResult.WinnersTeams[i].TeamMembers[j]) {
+                        if (endGameResult.WinnersIndex[k] == Board.GetBoardIndex(endGameResult.BoardType, endGameResult.WinnersIndex.Length, endGameResult.WinnersTeams[i].TeamMembers[j])) {
                             playerPlacementAtEndGame = k;
                             break;
                         }

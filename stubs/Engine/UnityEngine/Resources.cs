@@ -29,7 +29,7 @@ namespace UnityEngine
             string file = FindFile(path);
             string assetName = Path.GetFileName(path);
             if (type == typeof(GameObject)) return Prefab(assetName, null);
-            if (typeof(Component).IsAssignableFrom(type)) return Prefab(assetName, type);
+            if (typeof(Component).IsAssignableFrom(type)) return Prefab(assetName, type).GetComponent(type);
             if (type == typeof(TextAsset) || type == typeof(Object))
                 return file == null ? null : new TextAsset(File.ReadAllBytes(file)) { name = assetName };
             if (file == null) return null;

@@ -1,0 +1,12 @@
+namespace Example
+{
+    /// <summary>
+    /// The "MainMenu" scene; later issues fill it.
+    /// </summary>
+    public static class MainMenuScene
+    {
+        public static void Build()
+        {
+        }
+    }
+}

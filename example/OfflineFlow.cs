@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using StandIn;
+using UnityEngine.UI;
+
+namespace Example
+{
+    /// <summary>
+    /// An offline game as the main menu's button would start it, e.g.
+    /// `offline Players4Ludo NoGroup Ai,Ai,Human,Ai`: plays it to the results, tapping for the
+    /// human seats, prints what the player reads, then goes back to the menu.
+    /// </summary>
+    public static class OfflineFlow
+    {
+        public static void Run(string[] args)
+        {
+            Host.FrameStep = 0.1f;
+            Start(new OfflineGameLauncher.GameLaunchingData
+            {
+                boardType = Enum.Parse<Board.BoardType>(args[1]),
+                groupMode = Enum.Parse<GameLauncher.GroupMode>(args[2]),
+                playerTypes = args[3].Split(',').Select(Enum.Parse<Player.PlayerType>).ToArray(),
+            });
+            PlayToResults(Console.WriteLine);
+            Host.Tap(Visualiser.instance.WinnersPopup.transform.Find("BackToMenuButton").GetComponent<Button>());
+            Host.Frame();
+            Console.WriteLine("Scene: " + Host.ActiveScene);
+        }
+
+        public static void Start(OfflineGameLauncher.GameLaunchingData data)
+        {
+            var carrier = new DataCarrier();
+            carrier.putValue(DataCarrierKeys.OFFLINE_DATA_KEY, data);
+            carrier.LoadScene("Game");
+            Host.Frame();
+        }
+
+        /// <summary>
+        /// Runs frames until the results show, taps the dice and then the first marked piece for
+        /// the seats played here, and prints each throw, each move and the finish popup. Returns the
+        /// results as shown: the team ribbons and the rows ("rank name").
+        /// </summary>
+        public static List<string> PlayToResults(Action<string> print)
+        {
+            Visualiser visualiser = Visualiser.instance;
+            var places = new Dictionary<Button, string>();
+            string dice = "";
+            for (int frame = 0; frame < 100000 && !visualiser.WinnersPopup.gameObject.activeSelf; frame++)
+            {
+                Host.Frame();
+                string player = visualiser.UsersUiElements.FirstOrDefault(s => s.gameObject.activeSelf && s.Arrow.gameObject.activeSelf)?.NameText.text;
+                if (visualiser.DiceNumber.text != dice && visualiser.DiceNumber.text != "")
+                    print(player + " throws " + visualiser.DiceNumber.text);
+                dice = visualiser.DiceNumber.text;
+                foreach (Button piece in visualiser.PiecesParent.GetComponentsInChildren<Button>())
+                {
+                    string place = piece.GetComponent<RTLTMPro.RTLTextMeshPro>().text;
+                    if (places.TryGetValue(piece, out string old) && old != place)
+                        print("  " + piece.name + ": " + old + " -> " + place);
+                    places[piece] = place;
+                }
+                if (visualiser.PlayerFinishPopup.gameObject.activeSelf)
+                {
+                    print("Finish popup: " + string.Join(" | ", Host.Texts(visualiser.PlayerFinishPopup.gameObject)));
+                    Host.Tap(visualiser.PlayerFinishPopup.transform.Find("ContinueWatchingButton").GetComponent<Button>());
+                }
+                if (!Host.Tap(visualiser.DiceButton))
+                    Host.Tap(visualiser.PiecesParent.GetComponentsInChildren<Button>().FirstOrDefault(b => b.interactable));
+            }
+
+            WinnersPopupUi winners = visualiser.WinnersPopup;
+            print(string.Join(" | ", Host.Texts(winners.TitleText.gameObject)));
+            var results = new List<string>();
+            foreach (UnityEngine.Transform child in winners.WinnersContent)
+            {
+                var ribbon = child.GetComponent<TeamRibbonInGameEndUi>();
+                var row = child.GetComponent<WinnerRowUi>();
+                results.Add(ribbon != null ? ribbon.TitleText.text : row.RankText.text + " " + row.WinnerNameText.text);
+            }
+            results.ForEach(print);
+            return results;
+        }
+    }
+}
