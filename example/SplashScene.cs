@@ -13,9 +13,6 @@ namespace Example
     {
         public static void Build()
         {
-            // TEMPORARY (issue 6): an empty MainMenu until example/MainMenuScene.cs builds it.
-            if (!Host.HasScene("MainMenu")) Host.RegisterScene("MainMenu", () => { });
-
             var canvas = new GameObject("Canvas");
             canvas.AddComponent<Canvas>();
             canvas.AddComponent<SplashScript>();

@@ -51,8 +51,6 @@ namespace StandIn
             if (!SceneManager.BuildOrder.Contains(name)) SceneManager.BuildOrder.Add(name);
         }
 
-        public static bool HasScene(string name) => SceneManager.Builders.ContainsKey(name);
-
         /// <summary>Loads the scene as Unity would and runs the frame in which it appears.</summary>
         public static void LoadScene(string name)
         {
@@ -119,6 +117,13 @@ namespace StandIn
             GUI.Pressed = caption;
             Frame();
             return GUI.Hit;
+        }
+
+        /// <summary>A key press that the game reads in the next frame (Escape is the phone's back key).</summary>
+        public static void PressKey(KeyCode key)
+        {
+            Input.pressed = key;
+            Input.pressedFrame = Time.frameCount + 1;
         }
 
         /// <summary>Ends every object and scene, as when the player quits; the next test starts clean.</summary>
