@@ -65,7 +65,7 @@ namespace Example
         /// <summary>
         /// A popup starts hidden and opens by scaling up.
         /// </summary>
-        private static void Popup(PopupUI popup)
+        internal static void Popup(PopupUI popup)
         {
             var open = popup.gameObject.AddComponent<UITweenScale>();
             popup.openForward = new UITweener[] { open };

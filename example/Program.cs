@@ -18,6 +18,9 @@ namespace Example
                 case "iap":
                     IapFlow.Run();
                     break;
+                case "menu":
+                    MenuFlow.Run(args);
+                    break;
                 case "offline":
                     OfflineFlow.Run(args);
                     break;

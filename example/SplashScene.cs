@@ -23,6 +23,7 @@ namespace Example
             startUp.AddComponent<LoginInitializer>();
             startUp.AddComponent<FirebaseInitializer>();
             startUp.AddComponent<PushTokenSender>();
+            OnlineMenu.BuildSplash();
         }
 
         /// <summary>

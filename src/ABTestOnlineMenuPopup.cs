@@ -80,7 +80,7 @@ public class ABTestOnlineMenuPopup : PopupUI, IView<User>
 			GameObject dIceRecord = Instantiate(ABTestRecordTablePrefab, ListViewContentTransform);
 			ABTestTableRecord dIceTableRecord = dIceRecord.GetComponent<ABTestTableRecord>();
 			// The row closes this popup when the player lacks coins.
-			dIceTableRecord.Init(tableInfo, tableType, groupMode, _isModern ? GameMode.Ludo : GameMode.Classic, myUser, editProfile, () => 
+			dIceTableRecord.Init(tableInfo, tableType, groupMode, _isModern ? GameMode.Modern : GameMode.Classic, myUser, editProfile, () => 
 			{
 				HidePopup();
 			}, LevelContainerInTopBar);

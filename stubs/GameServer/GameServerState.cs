@@ -23,6 +23,11 @@ namespace GameServer
         /// </summary>
         public int NetworkVersion = 1;
 
+        /// <summary>
+        /// The remote settings the client reads by key.
+        /// </summary>
+        public readonly Dictionary<string, string> RemoteConfig = new Dictionary<string, string> { { "DefaultGameMode", "Ludo" } };
+
         public ServerUser FindOrCreateAccount(string accountKey)
         {
             ServerUser user;
@@ -30,7 +35,6 @@ namespace GameServer
                 return user;
 
             user = new ServerUser { id = nextUserId++, AccountKey = accountKey };
-            user.name = "Player" + user.id;
             Users[user.id] = user;
             byAccountKey[accountKey] = user;
             return user;

@@ -1,0 +1,4 @@
+public class GetSpinnerDesignDataResponse : ServerResponse
+{
+    public SpinnerDesignEntity data;
+}

@@ -1,0 +1,4 @@
+public class PastWinnersResponse : ServerResponse
+{
+    public PastWinnersData data;
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class RemoteConfigResponse : ServerResponse
+{
+    public Dictionary<string, string> data;
+}

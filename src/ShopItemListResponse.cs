@@ -1,0 +1,4 @@
+public class ShopItemListResponse : ServerResponse
+{
+    public ShopItem[] data;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The shop's remote settings; nothing reads a member of them yet.
+/// </summary>
+public class ShopItemsRemoteConfigsData
+{
+}

@@ -1,0 +1,4 @@
+public class ShopItemsRemoteConfigsResponse : ServerResponse
+{
+    public ShopItemsRemoteConfigsData data;
+}

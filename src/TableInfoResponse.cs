@@ -1,0 +1,4 @@
+public class TableInfoResponse : ServerResponse
+{
+    public TableInfoData data;
+}
