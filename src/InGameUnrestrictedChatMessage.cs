@@ -1,0 +1,8 @@
+/// <summary>
+/// A free-text chat line.
+/// </summary>
+public class InGameUnrestrictedChatMessage
+{
+    public string message;
+    public int SenderIndex;
+}
