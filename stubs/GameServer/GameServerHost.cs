@@ -175,7 +175,7 @@ namespace GameServer
             return envelope;
         }
 
-        private static string SessionId(string cookieHeader)
+        internal static string SessionId(string cookieHeader)
         {
             if (cookieHeader == null)
                 return null;

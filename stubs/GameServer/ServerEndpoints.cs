@@ -6,6 +6,11 @@ namespace GameServer
 {
     public class ServerEndpoints
     {
+        /// <summary>
+        /// Seconds a lobby waits for users before robots take the empty seats.
+        /// </summary>
+        public const int LobbyWaitTime = 10;
+
         private readonly GameServerState state;
 
         public ServerEndpoints(GameServerState state)
@@ -23,7 +28,7 @@ namespace GameServer
         {
             return ServerReply.Ok(new JObject
             {
-                ["lobbyWaitTime"] = 10,
+                ["lobbyWaitTime"] = LobbyWaitTime,
                 ["tagetFPS"] = 60,
                 ["serverTickRate"] = 30,
                 ["maxConnection"] = 100

@@ -23,6 +23,7 @@ namespace Mirror
             this.connectionId = connectionId;
             this.client = client;
             this.inbox = inbox;
+            client.NoDelay = true;
         }
 
         /// <summary>

@@ -45,6 +45,20 @@ namespace StandIn
 
         public static string ActiveScene => SceneManager.GetActiveScene().name;
 
+        /// <summary>A prefab made in code, as a scene builder makes a scene's objects: outside every scene, for Instantiate.</summary>
+        public static GameObject Prefab(string name, params Type[] components)
+        {
+            Runtime.PrefabDepth++;
+            try
+            {
+                return new GameObject(name, components);
+            }
+            finally
+            {
+                Runtime.PrefabDepth--;
+            }
+        }
+
         public static void Frame()
         {
             Runtime.RunFrame();

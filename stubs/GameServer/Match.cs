@@ -1,0 +1,153 @@
+// Stand-in for the game's server: one match, its lobby, its seats (a NetworkPlayer each, robots with the project's NetworkAIBehaviour), the project's rules, and the rank rewards at its end.
+using System.Collections.Generic;
+using System.Linq;
+using Mirror;
+using UnityEngine;
+
+namespace GameServer
+{
+    public class Match : IGameEventHandler
+    {
+        private const ulong RobotIds = 1000000;
+
+        public readonly Board.BoardType BoardType;
+        public readonly ServerConnectData.TableType TableType;
+        public readonly GameLauncher.GroupMode GroupMode;
+        public readonly float StartAt;
+
+        private readonly MatchService service;
+        private readonly List<(NetworkConnection conn, ServerUser user)> humans = new List<(NetworkConnection, ServerUser)>();
+        private readonly List<IGameEventHandler> handlers = new List<IGameEventHandler>();
+        private NetworkPlayer[] seats;
+        private Game game;
+
+        public Match(MatchService service, Board.BoardType boardType, ServerConnectData.TableType tableType, GameLauncher.GroupMode groupMode, float startAt)
+        {
+            this.service = service;
+            BoardType = boardType;
+            TableType = tableType;
+            GroupMode = groupMode;
+            StartAt = startAt;
+        }
+
+        public bool IsOpen => seats == null;
+
+        public void Join(NetworkConnection conn, ServerUser user)
+        {
+            humans.Add((conn, user));
+            if (humans.Count == Board.GetMaxPlayerCount(BoardType))
+                Start();
+            else
+                SendUsers(humans.Select(h => Profile(h.user)).ToArray());
+        }
+
+        /// <summary>
+        /// A user who leaves the lobby frees the seat; one who leaves the match has resigned, and
+        /// the rules drop the seat.
+        /// </summary>
+        public void Leave(NetworkConnection conn)
+        {
+            int index = humans.FindIndex(h => h.conn == conn);
+            if (index < 0)
+                return;
+            if (IsOpen)
+            {
+                humans.RemoveAt(index);
+                if (humans.Count == 0)
+                    service.Matches.Remove(this);
+                else
+                    SendUsers(humans.Select(h => Profile(h.user)).ToArray());
+                return;
+            }
+            seats[index].State.isUserConnected = false;
+            seats[index].State.isResigned = true;
+            game.KickPlayerByIndex(index);
+        }
+
+        /// <summary>
+        /// The users take the first seats, robots the rest; every user sees every seat.
+        /// </summary>
+        public void Start()
+        {
+            seats = new NetworkPlayer[Board.GetMaxPlayerCount(BoardType)];
+            for (int i = 0; i < seats.Length; i++)
+            {
+                bool human = i < humans.Count;
+                NetworkPlayer seat = Object.Instantiate(service.playerPrefab).GetComponent<NetworkPlayer>();
+                seat.tableType = TableType;
+                seat.State = new PlayersState.State { playerIndex = i, isUserConnected = human };
+                seat.PlayerDataObject = Profile(human ? humans[i].user : new ServerUser { id = RobotIds + (ulong)i, name = "Robot " + (i + 1) });
+                seat.PlayerDataObject.PlayerType = human ? Player.PlayerType.Human : Player.PlayerType.Ai;
+                seat.PlayerDataObject.GroupNumber = GroupMode == GameLauncher.GroupMode.NoGroup ? i : i % GroupMode.GetGroupInfo().NumberOfGroups;
+                foreach (var h in humans)
+                    seat.netIdentity.AddObserver(h.conn);
+                if (human)
+                {
+                    NetworkServer.AddPlayerForConnection(humans[i].conn, seat.gameObject);
+                    handlers.Add(seat);
+                }
+                else
+                {
+                    handlers.Add(seat.gameObject.AddComponent<NetworkAIBehaviour>());
+                    NetworkServer.Spawn(seat.gameObject);
+                }
+                seats[i] = seat;
+            }
+            SendUsers(seats.Select(s => (UserProfileBasic)s.PlayerDataObject).ToArray());
+            bool modern = BoardType == Board.BoardType.Players4Ludo || BoardType == Board.BoardType.Players6Ludo;
+            game = modern ? new LudoGame(BoardType, seats, this) : (Game)new MenschGame(BoardType, seats, this);
+            game.InitGame();
+        }
+
+        private void SendUsers(UserProfileBasic[] users)
+        {
+            foreach (var h in humans.Where(h => h.conn.IsConnecedAndReady()))
+                h.conn.Send(new ClientNetworkManager.LobbyUsersMessage { users = users });
+        }
+
+        private static PlayerData Profile(ServerUser user)
+        {
+            return new PlayerData { id = user.id, name = user.name, dice = user.dice, ring = user.ring, symbol = user.symbol, colour4 = user.colour4, colour6 = user.colour6, avg_win_rank = user.avg_win_rank, vip = user.vip };
+        }
+
+        public void InitGameState(string gameInfoJson) => handlers.ForEach(h => h.InitGameState(gameInfoJson));
+
+        public void UpdateGameState(string gameinfoJson) => handlers.ForEach(h => h.UpdateGameState(gameinfoJson));
+
+        public void OnThrowDice(int playerIndex, int diceValue) => handlers.ForEach(h => h.OnThrowDice(playerIndex, diceValue));
+
+        public void OnCurrentPlayerChanged(int playerIndex) => handlers.ForEach(h => h.OnCurrentPlayerChanged(playerIndex));
+
+        public void OnPlayerFinishGame(int playerIndex, ulong playerId, int rank, int teamCount, bool hasPenalty) =>
+            handlers.ForEach(h => h.OnPlayerFinishGame(playerIndex, playerId, rank, teamCount, hasPenalty));
+
+        /// <summary>
+        /// Fills in who resigned or was penalised, pays each user the reward of their team's rank,
+        /// tells the seats, and ends the match.
+        /// </summary>
+        public void OnGameEnd(EndGameResultData endGameResult)
+        {
+            endGameResult.PenaltyUserIds = seats.Where(s => s.State.inactivePenalty > 0).Select(s => s.PlayerDataObject.id).ToArray();
+            endGameResult.ResignUserIds = seats.Where(s => s.State.isResigned).Select(s => s.PlayerDataObject.id).ToArray();
+            var rewards = RankTable.For(TableType, seats.Length, GroupMode);
+            lock (service.State)
+            {
+                for (int rank = 1; rank <= endGameResult.WinnersTeams.Length; rank++)
+                {
+                    foreach (int member in endGameResult.WinnersTeams[rank - 1].TeamMembers.Where(m => m < humans.Count))
+                    {
+                        ServerUser user = humans[member].user;
+                        user.coin += rewards[rank].coin;
+                        user.dailytrophy += rewards[rank].trophy;
+                        user.weeklytrophy += rewards[rank].trophy;
+                        user.totaltrophy += rewards[rank].trophy;
+                    }
+                }
+            }
+            handlers.ForEach(h => h.OnGameEnd(endGameResult));
+            foreach (NetworkPlayer seat in seats)
+                NetworkServer.Destroy(seat.gameObject);
+            service.Matches.Remove(this);
+        }
+    }
+}

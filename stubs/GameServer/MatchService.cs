@@ -1,0 +1,54 @@
+// Stand-in for the game's server: the match service, a Mirror server that seats the users who ask for the same kind of match, starts it when it is full or the lobby's wait is over, and ends it.
+using System.Collections.Generic;
+using System.Linq;
+using Mirror;
+using UnityEngine;
+
+namespace GameServer
+{
+    public class MatchService : NetworkManager
+    {
+        public GameServerState State;
+        public readonly List<Match> Matches = new List<Match>();
+
+        public override void OnStartServer()
+        {
+            NetworkServer.RegisterHandler<ClientNetworkManager.JoinMatchMessage>(OnJoin);
+        }
+
+        /// <summary>
+        /// The user is the one of the session the cookie names; without one the connection is
+        /// closed.
+        /// </summary>
+        private void OnJoin(NetworkConnection conn, ClientNetworkManager.JoinMatchMessage message)
+        {
+            ServerUser user;
+            lock (State)
+                user = State.FindSession(GameServerHost.SessionId(message.cookie));
+            if (user == null)
+            {
+                conn.Disconnect();
+                return;
+            }
+            Match match = Matches.FirstOrDefault(m => m.IsOpen && m.BoardType == message.boardType && m.TableType == message.tableType && m.GroupMode == message.groupMode);
+            if (match == null)
+            {
+                match = new Match(this, message.boardType, message.tableType, message.groupMode, Time.time + ServerEndpoints.LobbyWaitTime);
+                Matches.Add(match);
+            }
+            match.Join(conn, user);
+        }
+
+        public override void OnServerDisconnect(NetworkConnection conn)
+        {
+            foreach (Match match in Matches.ToArray())
+                match.Leave(conn);
+        }
+
+        private void Update()
+        {
+            foreach (Match match in Matches.Where(m => m.IsOpen && Time.time >= m.StartAt).ToArray())
+                match.Start();
+        }
+    }
+}
