@@ -123,10 +123,13 @@ namespace GameServer
 
         /// <summary>
         /// Fills in who resigned or was penalised, pays each user the reward of their team's rank,
-        /// tells the seats, and ends the match.
+        /// tells the seats, and ends the match, once: a user who leaves after the last move makes
+        /// the rules end the game again.
         /// </summary>
         public void OnGameEnd(EndGameResultData endGameResult)
         {
+            if (!service.Matches.Remove(this))
+                return;
             endGameResult.PenaltyUserIds = seats.Where(s => s.State.inactivePenalty > 0).Select(s => s.PlayerDataObject.id).ToArray();
             endGameResult.ResignUserIds = seats.Where(s => s.State.isResigned).Select(s => s.PlayerDataObject.id).ToArray();
             var rewards = RankTable.For(TableType, seats.Length, GroupMode);
@@ -147,7 +150,6 @@ namespace GameServer
             handlers.ForEach(h => h.OnGameEnd(endGameResult));
             foreach (NetworkPlayer seat in seats)
                 NetworkServer.Destroy(seat.gameObject);
-            service.Matches.Remove(this);
         }
     }
 }
