@@ -7,7 +7,7 @@ namespace Example
 {
     /// <summary>
     /// The "Game" scene: the canvas with the board's spawn point, the offline launcher, the
-    /// Visualiser with a place for each of the six seats, and the end popups.
+    /// Visualiser with a place for each of the six seats, its menu and the end popups.
     /// </summary>
     public static class GameScene
     {
@@ -48,6 +48,18 @@ namespace Example
             Button(winners.transform, "BackToMenuButton").onClick.AddListener(winners.Pressed_BackToMenuButton);
 
             Button(canvas.transform, "BackToMainMenuButton").onClick.AddListener(launcher.Pressed_BackToMainMenuButton);
+
+            Child(canvas.transform, "HelpSystemSpawnHere");
+            var menu = visualiser.ExtraPopup;
+            Popup(menu);
+            Button(menu.transform, "QuitButton").onClick.AddListener(menu.Pressed_QuitButton);
+            Button(menu.transform, "SoundButton").onClick.AddListener(menu.Pressed_SoundButton);
+            Button(menu.transform, "HelpButton").onClick.AddListener(menu.Pressed_HelpButton);
+            var concede = menu.concedeGamePopup;
+            concede.transform.SetParent(canvas.transform, false);
+            Popup(concede);
+            Button(concede.transform, "YesButton").onClick.AddListener(concede.Pressed_YesButton);
+            Button(concede.transform, "NoButton").onClick.AddListener(concede.Pressed_NoButton);
         }
 
         private static GameObject Child(Transform parent, string name)

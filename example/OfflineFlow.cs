@@ -22,6 +22,11 @@ namespace Example
                 groupMode = Enum.Parse<GameLauncher.GroupMode>(args[2]),
                 playerTypes = args[3].Split(',').Select(Enum.Parse<Player.PlayerType>).ToArray(),
             });
+            if (args.Length > 4 && args[4] == "menu")
+            {
+                InGameMenuFlow.Run();
+                return;
+            }
             PlayToResults(Console.WriteLine);
             Host.Tap(Visualiser.instance.WinnersPopup.transform.Find("BackToMenuButton").GetComponent<Button>());
             Host.Frame();

@@ -1,11 +1,7 @@
 using System;
-using Common.Request;
-using Common.Utility;
-using CustomizationData;
 using DG.Tweening;
 using Mirror;
 using UnityEngine;
-using UnityEngine.Rendering;
 
 /// <summary>
 /// the in game extra popup where you can quit or concede, toggle sound and open help
@@ -94,15 +90,15 @@ public class InGameExtraPopupUi : PopupUI, IView<SettingUserEntity>
         var helpSystemPopupUi = Instantiate(Resources.Load<HelpPopupUi>("UiPrefabs/HelpSystem"));
         switch (LaunchedGameMetaData.Instance.BoardType)
         {
-            case Board.BoardType.Classic:
-            case Board.BoardType.Dozar:
+            case Board.BoardType.Players4Classic:
+            case Board.BoardType.Players6Classic:
                 // Both board families use the same spawn point under the canvas; only the help
                 // section differs.
                 helpSystemPopupUi.transform.SetParent(GameObject.Find("/Canvas/HelpSystemSpawnHere").transform, false);
                 helpSystemPopupUi.InitHelpSystem(HelpSystemDatabase.HelpSystemSections.Classic);
                 break;
-            case Board.BoardType.Modern:
-            case Board.BoardType.MiddleBoard:
+            case Board.BoardType.Players4Ludo:
+            case Board.BoardType.Players6Ludo:
                 helpSystemPopupUi.transform.SetParent(GameObject.Find("/Canvas/HelpSystemSpawnHere").transform, false);
                 helpSystemPopupUi.InitHelpSystem(HelpSystemDatabase.HelpSystemSections.Modern);
                 break;

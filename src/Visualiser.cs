@@ -20,6 +20,8 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
     public Transform PiecesParent;
     public PlayerFinishPopupUi PlayerFinishPopup;
     public WinnersPopupUi WinnersPopup;
+    public Button MenuButton;
+    public InGameExtraPopupUi ExtraPopup;
 
     public int NumberOfPlayers { get; private set; }
 
@@ -28,11 +30,13 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
     private int userXp;
     private Color shiftColorOfPlayer;
     private ulong targetPlayerForShift;
+    private bool playerFinished;
 
     private void Awake()
     {
         instance = this;
         DiceButton.gameObject.SetActive(false);
+        MenuButton.onClick.AddListener(() => ExtraPopup.ShowPopup(playerFinished, (RectTransform)MenuButton.transform, null, null));
     }
 
     public void SetUserXp(int xp)
@@ -106,7 +110,10 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
     public void OnPlayerFinishGame(int playerIndex, ulong playerId, int rank, int teamCount, bool hasPenalty)
     {
         if (gameInfo.Players[playerIndex].PlayerType == Player.PlayerType.Human)
+        {
+            playerFinished = true;
             PlayerFinishPopup.ShowPopup(rank, teamCount, userXp, 0, 0);
+        }
     }
 
     public void OnGameEnd(EndGameResultData endGameResult)
