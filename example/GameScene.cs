@@ -6,8 +6,9 @@ using ZenvoTor.UnityUI.UITweene;
 namespace Example
 {
     /// <summary>
-    /// The "Game" scene: the canvas with the board's spawn point, the offline launcher, the
-    /// Visualiser with a place for each of the six seats, and the end popups.
+    /// The "Game" scene: the canvas with the board's spawn point, the offline and tutorial
+    /// launchers (each starts only on its own key), the Visualiser with a place for each of the six
+    /// seats, the end popups and the tutorial's overlay.
     /// </summary>
     public static class GameScene
     {
@@ -16,6 +17,7 @@ namespace Example
             var canvas = new GameObject("Canvas").AddComponent<Canvas>();
             Child(canvas.transform, "BoardSpawnHere");
             var launcher = Child(canvas.transform, "OfflineGameLauncher").AddComponent<OfflineGameLauncher>();
+            Child(canvas.transform, "TutorialGameLauncher").AddComponent<TutorialGameLauncher>();
 
             var visualiser = Child(canvas.transform, "Visualiser").AddComponent<Visualiser>();
             visualiser.UsersUiElements = Enumerable.Range(0, 6).Select(seat =>
@@ -48,6 +50,7 @@ namespace Example
             Button(winners.transform, "BackToMenuButton").onClick.AddListener(winners.Pressed_BackToMenuButton);
 
             Button(canvas.transform, "BackToMainMenuButton").onClick.AddListener(launcher.Pressed_BackToMainMenuButton);
+            TutorialFlow.BuildOverlay(canvas.transform);
         }
 
         private static GameObject Child(Transform parent, string name)

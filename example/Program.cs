@@ -21,6 +21,12 @@ namespace Example
                 case "offline":
                     OfflineFlow.Run(args);
                     break;
+                case "tutorial":
+                    TutorialFlow.Run(args);
+                    break;
+                case "testgame":
+                    TestGameScene.Run();
+                    break;
                 default:
                     SplashScene.Run();
                     break;

@@ -12,6 +12,7 @@ namespace Example
             Host.RegisterScene("Splash", SplashScene.Build);
             Host.RegisterScene("Game", GameScene.Build);
             Host.RegisterScene("MainMenu", MainMenuScene.Build);
+            Host.RegisterScene("TestGame", TestGameScene.Build);
         }
     }
 }

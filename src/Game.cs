@@ -451,6 +451,8 @@ public abstract class Game
             if (CalculateOptionsToMove(validPieces) == 1)
             {
                 MovePiece(players[state.CurrentPlayerIndex], validPieces.PiecesData[0].Index);
+                // The move saved its own state, or ended the game and removed the save.
+                return;
             }
             else
             {
@@ -596,6 +598,7 @@ public abstract class Game
         if (winnerTeamCounter + kickedTeamCounter >= _teamsList.Count - 1)
         {
             Debug.Log("GAME OVER!");
+            if (!isTutorial) saveObject.DeleteBoardDataFile();
             gameTiming.OnGameEnd(GetEndGameResultData());
             return true;
         }

@@ -16,6 +16,11 @@ public class SaveLoad
         File.WriteAllText(FilePath, JsonConvert.SerializeObject(data, settings));
     }
 
+    public void DeleteBoardDataFile()
+    {
+        File.Delete(FilePath);
+    }
+
     /// <summary>
     /// Null when nothing was saved.
     /// </summary>

@@ -14,11 +14,16 @@ namespace UnityEngine.UI
         public virtual void Select() { }
     }
 
-    public class Button : Selectable
+    public class Button : Selectable, EventSystems.IPointerClickHandler
     {
         public class ButtonClickedEvent : UnityEvent { }
 
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+
+        public void OnPointerClick(EventSystems.PointerEventData eventData)
+        {
+            if (IsActive() && interactable) onClick.Invoke();
+        }
     }
 
     public class Toggle : Selectable
