@@ -72,6 +72,8 @@ public class TestGameLauncher : GameLauncher
 
     public void Pressed_ResetGame()
     {
+        // Ends the old game's event loop and its robots' pending moves.
+        CoroutineManager.Instance.StopAllCoroutines();
         StartAGame();
     }
 }
