@@ -35,6 +35,7 @@ namespace GameServer
         {
             new UserEndpoints(State).Register(this);
             new ServerEndpoints(State).Register(this);
+            new AdsEndpoints(State.Ads, this).Register();
         }
 
         /// <summary>
@@ -122,6 +123,7 @@ namespace GameServer
 
                 JObject envelope;
                 string newSession;
+                byte[] raw;
                 lock (State)
                 {
                     var request = new ServerRequest
@@ -135,6 +137,12 @@ namespace GameServer
                         : handler(request);
                     envelope = Envelope(reply, request);
                     newSession = request.NewSessionId;
+                    raw = reply.Raw;
+                }
+                if (raw != null)
+                {
+                    Write(context, raw, false);
+                    return;
                 }
 
                 if (newSession != null)

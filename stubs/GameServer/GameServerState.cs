@@ -23,6 +23,8 @@ namespace GameServer
         /// </summary>
         public int NetworkVersion = 1;
 
+        public readonly AdsAgency Ads = new AdsAgency();
+
         public ServerUser FindOrCreateAccount(string accountKey)
         {
             ServerUser user;

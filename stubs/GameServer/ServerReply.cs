@@ -7,9 +7,19 @@ namespace GameServer
         public string Message;
         public object Data;
 
+        /// <summary>
+        /// Bytes answered as they are, without the envelope.
+        /// </summary>
+        public byte[] Raw;
+
         public static ServerReply Ok(object data = null, string message = "")
         {
             return new ServerReply { Status = "success", Message = message, Data = data };
+        }
+
+        public static ServerReply Bytes(byte[] raw)
+        {
+            return new ServerReply { Raw = raw };
         }
 
         public static ServerReply Error(string message, object data = null)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity activity on an Android device (com.unity3d.player.UnityPlayer.currentActivity) and the platform objects it takes: Intent, Bundle, ArrayList, PendingIntent.
+// Stand-in for the Unity activity on an Android device (com.unity3d.player.UnityPlayer.currentActivity: services, screens, runOnUiThread) and the platform objects it takes: Intent, Bundle, ArrayList, PendingIntent.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -45,6 +45,9 @@ namespace StandIn.Android
                     return null;
                 case "startIntentSender":
                     Show(((PendingIntent)args[0]).Start);
+                    return null;
+                case "runOnUiThread":
+                    Java.Later(() => ((AndroidJavaRunnable)args[0])());
                     return null;
             }
             return base.Call(method, args);

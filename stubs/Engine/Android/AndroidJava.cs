@@ -6,6 +6,8 @@ using StandIn.Android;
 
 namespace UnityEngine
 {
+    public delegate void AndroidJavaRunnable();
+
     public class AndroidJavaException : Exception
     {
         public AndroidJavaException(string message) : base(message) { }

@@ -23,6 +23,10 @@ namespace StandIn.Android
             ["com.unity3d.player.UnityPlayer"] = () => new UnityPlayer(),
             ["com.android.vending.billing.IInAppBillingService$Stub"] = () => new AidlStub(),
             ["com.farsitel.bazaar.ILoginCheckService$Stub"] = () => new AidlStub(),
+            ["agency.lorlevan.sdk.BannerPosition"] = () => new JavaEnum("TOP", "TOP_LEFT", "TOP_RIGHT", "CENTER", "CENTER_LEFT", "CENTER_RIGHT", "BOTTOM", "BOTTOM_RIGHT", "BOTTOM_LEFT"),
+            ["agency.lorlevan.sdk.VideoOrientation"] = () => new JavaEnum("LANDSCAPE_ONLY", "PORTRAIT_ONLY", "LANDSCAPE_OR_REVERSE", "PORTRAIT_OR_REVERSE", "DEFAULT"),
+            ["java.lang.String"] = () => new JavaString(null),
+            ["java.lang.reflect.Array"] = () => new JavaArray(),
         };
 
         /// <summary>Classes by Java name: their constructors.</summary>
@@ -31,6 +35,10 @@ namespace StandIn.Android
             ["android.content.Intent"] = args => new Intent((string)args[0]),
             ["android.os.Bundle"] = args => new Bundle(),
             ["java.util.ArrayList"] = args => new ArrayList(),
+            ["java.lang.String"] = args => new JavaString((string)args[0]),
+            ["agency.lorlevan.sdk.Ads"] = args => new AdSdk(),
+            ["agency.lorlevan.sdk.NativeResponse"] = args => new NativeModel(),
+            ["agency.lorlevan.sdk.Links"] = args => new JavaLinks(),
         };
 
         internal static JavaObject Class(string name) =>

@@ -135,6 +135,7 @@ namespace StandIn
             Debug.Logs.Clear();
             Application.QuitRequested = false;
             Bazaar.Reset();
+            Ads.Reset();
         }
     }
 }

@@ -6,6 +6,8 @@ namespace UnityEngine
         internal static string Pressed;
         internal static bool Hit;
 
+        public static int depth { get; set; }
+
         public static void Label(Rect position, string text) { }
 
         public static bool Button(Rect position, string text)
@@ -15,5 +17,21 @@ namespace UnityEngine
             Hit = true;
             return true;
         }
+
+        public static bool Button(Rect position, string text, GUIStyle style) => Button(position, text);
+    }
+
+    public class GUIStyleState
+    {
+    }
+
+    public class GUIStyle
+    {
+        public GUIStyleState active = new GUIStyleState();
+        public int fontSize;
+
+        public GUIStyle() { }
+
+        public GUIStyle(string styleName) { }
     }
 }

@@ -1,0 +1,4 @@
+namespace ZenvoTor.Advertisment
+{
+    public delegate void OnHttpWebRequestComplete(HttpPostResponseData data);
+}

@@ -1,0 +1,11 @@
+namespace ZenvoTor.Advertisment
+{
+    public enum VideoAdResult
+    {
+        Completed,
+        Skipped,
+        Unavailable,
+        NoInternet,
+        Error
+    }
+}
