@@ -1,0 +1,104 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Example;
+using GameServer;
+using Lorlevan;
+using StandIn;
+using UnityEngine;
+using Xunit;
+using ZenvoTor.Advertisment;
+using ZenvoTor.Advertisment.CrossPromotion;
+
+namespace Tests
+{
+    public class AdsTests : IDisposable
+    {
+        private readonly GameServerHost server = new GameServerHost();
+
+        public AdsTests()
+        {
+            GameRecorder.ResetEngine();
+            // The mediation is static, as in a player process that starts once.
+            foreach (Type type in new[] { typeof(VideoAdController), typeof(CrossPromotionVideo) })
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsInitOnly && f.Name != "VideoAdvertisersTypes"))
+                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+            server.Start(0);
+            Host.PointHostsAt("127.0.0.1:" + server.Port);
+        }
+
+        public void Dispose() => server.Stop();
+
+        private void StartUp()
+        {
+            AdsFlow.StartUp();
+            Assert.True(Host.RunUntil(() => VideoAdController.Initialized, 20f));
+        }
+
+        [Fact]
+        public void SetUpKeepsTheServersEnabledProvidersInItsPriorityOrder()
+        {
+            server.State.Ads.Providers["UnityAds"] = (5, true);
+            server.State.Ads.Providers["CrossPromotion"] = (1, false);
+
+            StartUp();
+
+            Assert.Equal(new[] { "UnityAds", "Lorlevan" }, AdsFlow.ProviderOrder());
+        }
+
+        [Fact]
+        public void RewardedVideoCompletesThroughTheFirstReadyProviderWithTheSoundMutedWhileItPlays()
+        {
+            StartUp();
+
+            var (result, played, volumeDuring) = AdsFlow.ShowRewarded();
+
+            Assert.Equal(VideoAdResult.Completed, result);
+            Assert.Equal("Lorlevan", played);
+            Assert.Equal(0f, volumeDuring);
+            Assert.Equal(1f, AudioListener.volume);
+        }
+
+        [Fact]
+        public void WithTheFirstProviderDisabledOnTheServerTheNextOnePlays()
+        {
+            server.State.Ads.Providers["Lorlevan"] = (3, false);
+            StartUp();
+
+            var (result, played, volumeDuring) = AdsFlow.ShowRewarded();
+
+            Assert.Equal(VideoAdResult.Completed, result);
+            Assert.Equal("UnityAds", played);
+            Assert.Equal(1f, AudioListener.volume);
+        }
+
+        [Fact]
+        public void WithNoAdToGiveTheCallerGetsUnavailable()
+        {
+            Ads.NoFill = true;
+            server.State.Ads.PromotionVideo = false;
+            StartUp();
+
+            Assert.Equal(VideoAdResult.Unavailable, AdsFlow.ShowRewarded().result);
+            var (result, played, volumeDuring) = AdsFlow.ShowRewarded();
+
+            Assert.Equal(VideoAdResult.Unavailable, result);
+            Assert.Null(played);
+            Assert.Equal(1f, AudioListener.volume);
+        }
+
+        [Fact]
+        public void NativeAdLoadsItsTitleAndLinksAndReportsItsDisplay()
+        {
+            NativeResponse response = null;
+            Singleton<LorlevanSDK>.Instance.CreateNative().SetPlacementId("1222").Build().GetObject(r => response = r, e => throw e);
+
+            Assert.True(Host.RunUntil(() => response != null, 5f));
+            Assert.Equal(Ads.NativeTitle, response.AssetsDM.titel.Text);
+            Assert.Equal(Ads.NativeUrl, response.GetRedirectUrl());
+            response.OnNativeAdDisplay();
+            Assert.Equal(Ads.NativeImptrackers, Ads.Reported);
+            Assert.NotNull(Singleton<LorlevanSDK>.Instance.CreateBanner().SetPlacementId("1222").SetBannerPosition(BannerPosition.BOTTOM).Build().bannerObject);
+        }
+    }
+}
