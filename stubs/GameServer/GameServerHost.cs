@@ -36,6 +36,7 @@ namespace GameServer
             new UserEndpoints(State).Register(this);
             new ServerEndpoints(State).Register(this);
             new DesignDataEndpoints(State).Register(this);
+            new AdsEndpoints(State.Ads, this).Register();
         }
 
         /// <summary>
@@ -123,6 +124,7 @@ namespace GameServer
 
                 JObject envelope;
                 string newSession;
+                byte[] raw;
                 lock (State)
                 {
                     var request = new ServerRequest
@@ -136,6 +138,12 @@ namespace GameServer
                         : handler(request);
                     envelope = Envelope(reply, request);
                     newSession = request.NewSessionId;
+                    raw = reply.Raw;
+                }
+                if (raw != null)
+                {
+                    Write(context, raw, false);
+                    return;
                 }
 
                 if (newSession != null)

@@ -149,6 +149,7 @@ namespace StandIn
             Debug.Logs.Clear();
             Application.QuitRequested = false;
             Bazaar.Reset();
+            Ads.Reset();
         }
     }
 }
