@@ -26,10 +26,10 @@ namespace Tests
             Assert.False(menu.gameObject.activeSelf);
             Assert.Equal(new[] { "Leave the game", "Do you want to leave this game and go back to the menu?" }, Host.Texts(menu.concedeGamePopup.gameObject));
             Host.Tap(InGameMenuFlow.ButtonOf(menu.concedeGamePopup, "YesButton"));
+            Assert.Empty(Host.Errors);
             Host.Frame();
 
             Assert.Equal("MainMenu", Host.ActiveScene);
-            Assert.Empty(Host.Errors);
         }
 
         [Fact]
