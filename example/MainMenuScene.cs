@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace Example
 {
     /// <summary>
@@ -7,6 +9,9 @@ namespace Example
     {
         public static void Build()
         {
+            var canvas = new GameObject("Canvas");
+            canvas.AddComponent<Canvas>();
+            ShellMenu.Build(canvas);
         }
     }
 }

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Rendering;
 
 /// <summary>
 /// Plays a start clip, a repeated loop clip and an end clip as one queued sequence. Clip names are

@@ -4,6 +4,8 @@ using UnityEngine;
 /// <summary>
 /// Texts by key in the player's language, read from the Localization table in Resources (tab separated: a
 /// header line "KEY", then each language; then one line a key). A key with no text gives the key itself.
+/// The language is the device's default until the player or the signed-in user's profile chooses one;
+/// a choice made while signed in is saved with the server.
 /// </summary>
 public static class Localization
 {
@@ -25,6 +27,7 @@ public static class Localization
         {
             if (currentLanguage == value) return;
             currentLanguage = value;
+            if (UserLoginManager.Instance.IsLogin) new UpdateUserLanguageRequest(value).SendRequest();
             onLocalize?.Invoke();
         }
     }

@@ -1,4 +1,3 @@
-using ZenvoTor.UnityUI.UILoadings;
 using TMPro;
 using UnityEngine;
 

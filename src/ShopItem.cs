@@ -3,4 +3,5 @@
 /// </summary>
 public class ShopItem
 {
+    public string storeid;
 }

@@ -30,6 +30,8 @@ public class UserController
             if (resp.Successful)
             {
                 user = resp.data;
+                if (!string.IsNullOrEmpty(user.language))
+                    Localization.language = user.language;
                 foreach (var view in views.ToArray())
                     view.OnDataChanged(user);
             }

@@ -22,6 +22,8 @@ namespace GameServer
 
         public GameServerState State { get; } = new GameServerState();
 
+        public PhoneEndpoints Phones { get; } = new PhoneEndpoints();
+
         /// <summary>
         /// Unix seconds; tests may replace it with a simulated clock.
         /// </summary>
@@ -35,6 +37,7 @@ namespace GameServer
         {
             new UserEndpoints(State).Register(this);
             new ServerEndpoints(State).Register(this);
+            Phones.Register(this);
         }
 
         /// <summary>

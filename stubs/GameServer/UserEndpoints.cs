@@ -119,11 +119,13 @@ namespace GameServer
         }
 
         /// <summary>
-        /// There are no promotions yet, so the answer is success with no item.
+        /// The user's promotion pack as a shop item; with none, success with no item.
         /// </summary>
         private ServerReply HasPromotion(ServerRequest request)
         {
-            return ServerReply.Ok();
+            if (string.IsNullOrEmpty(request.User.promotion_pack))
+                return ServerReply.Ok();
+            return ServerReply.Ok(new JObject { ["storeid"] = request.User.promotion_pack });
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for the Unity activity on an Android device (com.unity3d.player.UnityPlayer.currentActivity) and the platform objects it takes: Intent, Bundle, ArrayList, PendingIntent.
+// Stand-in for the Unity activity on an Android device (com.unity3d.player.UnityPlayer.currentActivity) and the platform objects it takes: Intent, Uri, Bundle, ArrayList, PendingIntent.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -25,6 +25,13 @@ namespace StandIn.Android
         internal static readonly Dictionary<string, Action<Intent>> Screens = new Dictionary<string, Action<Intent>>
         {
             [Bazaar.Package + "/com.farsitel.bazaar.LOGIN"] = intent => Bazaar.LoggedIn = true,
+            [Bazaar.Package + "/android.intent.action.EDIT"] = intent => Bazaar.RatingPagesOpened.Add(intent.Data.Text),
+        };
+
+        /// <summary>The app that opens a link of this scheme when the intent names no package.</summary>
+        internal static readonly Dictionary<string, string> Schemes = new Dictionary<string, string>
+        {
+            ["bazaar"] = Bazaar.Package,
         };
 
         public override object Call(string method, object[] args)
@@ -69,10 +76,11 @@ namespace StandIn.Android
     {
         private readonly string action;
         private string package;
+        internal readonly Uri Data;
 
-        public Intent(string action) { this.action = action; }
+        public Intent(string action, Uri data) { this.action = action; Data = data; }
 
-        internal string Key => package + "/" + action;
+        internal string Key => (package ?? (Data != null && Activity.Schemes.TryGetValue(Data.Scheme, out string app) ? app : null)) + "/" + action;
 
         public override object Call(string method, object[] args)
         {
@@ -80,6 +88,18 @@ namespace StandIn.Android
             package = (string)args[0];
             return this;
         }
+    }
+
+    /// <summary>android.net.Uri: the class parses a link.</summary>
+    internal class Uri : JavaObject
+    {
+        internal readonly string Text;
+
+        public Uri(string text) { Text = text; }
+
+        internal string Scheme => Text.Split(':')[0];
+
+        public override object Call(string method, object[] args) => method == "parse" ? new Uri((string)args[0]) : base.Call(method, args);
     }
 
     internal class Bundle : JavaObject

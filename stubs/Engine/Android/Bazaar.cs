@@ -1,4 +1,4 @@
-// Stand-in for the Bazaar store app on the device: its in-app billing service, login check service, login screen and buy screen. Nobody pays at the buy screen unless a test's own call says so.
+// Stand-in for the Bazaar store app on the device: its in-app billing service, login check service, login screen, buy screen and rating page. Nobody pays at the buy screen unless a test's own call says so.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,6 +20,9 @@ namespace StandIn
         /// <summary>For tests only: the player pays at the next buy screen for this sku.</summary>
         public static string PaysFor { get; set; }
 
+        /// <summary>The links of the store's rating pages that apps opened, e.g. bazaar://details?id=app.</summary>
+        public static readonly List<string> RatingPagesOpened = new List<string>();
+
         internal static readonly List<(string sku, string token, string data)> Owned = new List<(string, string, string)>();
 
         internal static void Reset()
@@ -28,6 +31,7 @@ namespace StandIn
             LoggedIn = false;
             PaysFor = null;
             Owned.Clear();
+            RatingPagesOpened.Clear();
         }
     }
 }

@@ -23,12 +23,13 @@ namespace StandIn.Android
             ["com.unity3d.player.UnityPlayer"] = () => new UnityPlayer(),
             ["com.android.vending.billing.IInAppBillingService$Stub"] = () => new AidlStub(),
             ["com.farsitel.bazaar.ILoginCheckService$Stub"] = () => new AidlStub(),
+            ["android.net.Uri"] = () => new Uri(null),
         };
 
         /// <summary>Classes by Java name: their constructors.</summary>
         internal static readonly Dictionary<string, Func<object[], JavaObject>> Constructors = new Dictionary<string, Func<object[], JavaObject>>
         {
-            ["android.content.Intent"] = args => new Intent((string)args[0]),
+            ["android.content.Intent"] = args => new Intent((string)args[0], args.Length > 1 ? (Uri)args[1] : null),
             ["android.os.Bundle"] = args => new Bundle(),
             ["java.util.ArrayList"] = args => new ArrayList(),
         };

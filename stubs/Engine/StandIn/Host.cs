@@ -126,6 +126,27 @@ namespace StandIn
             Input.pressedFrame = Time.frameCount + 1;
         }
 
+        /// <summary>
+        /// A finger put down at from and moved in a straight line to to over the given simulated
+        /// seconds, then lifted; the game reads each step in its frame.
+        /// </summary>
+        public static void Drag(Vector2 from, Vector2 to, float seconds)
+        {
+            Input.mousePosition = from;
+            Input.mouseHeld = true;
+            Input.mouseDownFrame = Time.frameCount + 1;
+            Frame();
+            int steps = Mathf.Max(1, Mathf.RoundToInt(seconds / FrameStep));
+            for (int i = 1; i <= steps; i++)
+            {
+                Input.mousePosition = Vector2.Lerp(from, to, (float)i / steps);
+                Frame();
+            }
+            Input.mouseHeld = false;
+            Input.mouseUpFrame = Time.frameCount + 1;
+            Frame();
+        }
+
         /// <summary>Ends every object and scene, as when the player quits; the next test starts clean.</summary>
         public static void Reset()
         {
@@ -135,6 +156,8 @@ namespace StandIn
             Debug.Logs.Clear();
             Application.QuitRequested = false;
             Bazaar.Reset();
+            LocalNotificationManager.QueuedPromotions.Clear();
+            Input.mouseHeld = false;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Canvas and CanvasGroup: they hold their values.
+// Stand-in for UnityEngine.Canvas, CanvasGroup and Camera: they hold their values; RectTransformUtility hit-tests a rect.
 namespace UnityEngine
 {
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
@@ -21,6 +21,21 @@ namespace UnityEngine
         public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
         public bool ignoreParentGroups { get; set; }
+    }
+
+    public interface ICanvasRaycastFilter
+    {
+        bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
+    }
+
+    public static class RectTransformUtility
+    {
+        /// <summary>Screen and world are the same with no camera, as on an overlay canvas.</summary>
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
+        {
+            Vector3 local = rect.InverseTransformPoint(cam == null ? (Vector3)screenPoint : cam.ScreenToWorldPoint(screenPoint));
+            return rect.rect.Contains(local);
+        }
     }
 
     public class Camera : Behaviour

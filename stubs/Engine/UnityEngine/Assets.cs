@@ -94,6 +94,7 @@ namespace UnityEngine
     {
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
+        public Vector2 mainTextureOffset { get; set; }
 
         public Material() { }
         public Material(Material source) { color = source.color; mainTexture = source.mainTexture; }

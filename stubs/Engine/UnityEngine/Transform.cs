@@ -157,7 +157,16 @@ namespace UnityEngine
         public Vector2 offsetMin { get; set; }
         public Vector2 offsetMax { get; set; }
 
-        public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
+        /// <summary>Stretched anchors add that share of the parent's size to sizeDelta, as in Unity.</summary>
+        public Rect rect
+        {
+            get
+            {
+                Vector2 size = sizeDelta;
+                if (parent is RectTransform p && anchorMin != anchorMax) size += Vector2.Scale(p.rect.size, anchorMax - anchorMin);
+                return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
+            }
+        }
 
         public void SetSizeWithCurrentAnchors(Axis axis, float size) => sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
 

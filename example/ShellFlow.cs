@@ -1,0 +1,45 @@
+using System;
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+    /// <summary>
+    /// Starts as the player does (Splash, sign-in against GAME_SERVER, MainMenu), drags the menu
+    /// to the next page, taps the shop's tab, waits for the splash to fade, and prints what the
+    /// player reads on the way.
+    /// </summary>
+    public static class ShellFlow
+    {
+        public static void Run()
+        {
+            SplashScene.ApplyEnvironment();
+            Host.LoadScene("Splash");
+            Host.RunUntil(() => Host.ActiveScene == "MainMenu", 60f);
+            float menuLoaded = Time.time;
+            Console.WriteLine("Scene: " + Host.ActiveScene + ", page " + Page());
+
+            Host.Frames(3);
+            Host.Drag(new Vector2(800, 900), new Vector2(300, 900), 0.1f);
+            Host.RunUntil(() => Toggle(SimpleSwipeGesture._currentIndex).isOn, 5f);
+            Console.WriteLine("After a drag to the left: page " + Page());
+
+            Toggle(0).isOn = true;
+            Host.RunUntil(() => Toggle(0).isOn && SimpleSwipeGesture._currentIndex == 0, 5f);
+            Console.WriteLine("After a tap on the " + ShellMenu.Pages[0] + " tab: page " + Page());
+
+            Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<SplashScript>() == null, 10f);
+            Console.WriteLine("Splash gone " + (Time.time - menuLoaded).ToString("0.0") + " s after the menu loaded");
+            var menu = GameObject.Find("/Canvas/MainMenu");
+            Console.WriteLine("Page shows: " + string.Join(" | ", Host.Texts(menu.GetComponent<SimpleSwipeGesture>()._panels[SimpleSwipeGesture._currentIndex].gameObject)));
+            Console.WriteLine("Tabs show: " + string.Join(" | ", Host.Texts(GameObject.Find("/Canvas/MainMenu/_bottomSliderUI"))));
+            foreach (string error in Host.Errors) Console.WriteLine("Error: " + error);
+        }
+
+        private static string Page() => ShellMenu.Pages[SimpleSwipeGesture._currentIndex];
+
+        private static Toggle Toggle(int page) => GameObject.Find("/Canvas/MainMenu/_bottomSliderUI/" + ShellMenu.Pages[page] + "Tab").GetComponent<Toggle>();
+    }
+}
