@@ -4,6 +4,7 @@ using RTLTMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using ZenvoTor.UnityUI.UITweene;
+using static Example.GameScene;
 
 namespace Example
 {
@@ -137,36 +138,12 @@ namespace Example
             return view.button;
         }
 
-        /// <summary>
-        /// A popup starts hidden and opens by scaling up.
-        /// </summary>
-        private static void Popup(PopupUI popup)
-        {
-            popup.openForward = new UITweener[] { popup.gameObject.AddComponent<UITweenScale>() };
-            popup.openReverse = new UITweener[0];
-            popup.closeForward = new UITweener[0];
-            popup.closeReverse = new UITweener[0];
-            popup.gameObject.SetActive(false);
-        }
-
         private static void Stretch(Transform transform)
         {
             var rect = (RectTransform)transform;
             rect.anchorMin = Vector2.zero;
             rect.anchorMax = Vector2.one;
             rect.sizeDelta = Vector2.zero;
-        }
-
-        private static GameObject Child(Transform parent, string name)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            return go;
-        }
-
-        private static Button Button(Transform parent, string name)
-        {
-            return Child(parent, name).AddComponent<Button>();
         }
     }
 }

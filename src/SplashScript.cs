@@ -11,6 +11,7 @@ public class SplashScript : MonoBehaviour
 
     void Start()
     {
+        fade = false;
         DontDestroyOnLoad(this.gameObject);
     }
 
