@@ -15,15 +15,11 @@ namespace Example
     public static class AdsFlow
     {
         /// <summary>
-        /// What AdInitializer.Start (Code.cs) does, until Code.cs is in the build and the Splash
-        /// scene's StartUp object carries an AdInitializer.
+        /// The Splash scene's ad set-up on its own, for a test that starts no scene.
         /// </summary>
         public static void StartUp()
         {
-            var serverInfo = Resources.Load<GameServerInfo>("ServerConfig/ServerConfig");
-            VideoAdController.Init(new InitSetting() { confURL = serverInfo.GetBaseURL() + "Users/adsAgency", market = VersionManager.marketName, version = Application.version, RetryInit = true }, null);
-            VideoAdController.BeganVideoAd += () => AudioListener.volume = 0;
-            VideoAdController.GlobalResultListener += (result, log) => AudioListener.volume = 1;
+            new GameObject("AdInitializer").AddComponent<AdInitializer>();
         }
 
         /// <summary>The providers as the controller holds them, first asked first.</summary>
@@ -59,7 +55,6 @@ namespace Example
         {
             SplashScene.ApplyEnvironment();
             Host.LoadScene("Splash");
-            StartUp();
             Host.RunUntil(() => Host.ActiveScene == "MainMenu" && VideoAdController.Initialized, 60f);
             Console.WriteLine("Scene: " + Host.ActiveScene + ", ads initialized: " + VideoAdController.Initialized);
             if (!VideoAdController.Initialized) return;

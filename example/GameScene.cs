@@ -50,6 +50,7 @@ namespace Example
             Button(winners.transform, "BackToMenuButton").onClick.AddListener(winners.Pressed_BackToMenuButton);
 
             Button(canvas.transform, "BackToMainMenuButton").onClick.AddListener(launcher.Pressed_BackToMainMenuButton);
+            RateUsPopup.Build(canvas.transform);
 
             Child(canvas.transform, "HelpSystemSpawnHere");
             var menu = visualiser.ExtraPopup;
@@ -65,14 +66,14 @@ namespace Example
             TutorialFlow.BuildOverlay(canvas.transform);
         }
 
-        private static GameObject Child(Transform parent, string name)
+        internal static GameObject Child(Transform parent, string name)
         {
             var go = new GameObject(name);
             go.transform.SetParent(parent, false);
             return go;
         }
 
-        private static Button Button(Transform parent, string name)
+        internal static Button Button(Transform parent, string name)
         {
             return Child(parent, name).AddComponent<Button>();
         }

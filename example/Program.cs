@@ -24,6 +24,9 @@ namespace Example
                 case "ads":
                     AdsFlow.Run();
                     break;
+                case "shell":
+                    ShellFlow.Run();
+                    break;
                 case "offline":
                     OfflineFlow.Run(args);
                     break;

@@ -36,6 +36,7 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
     {
         instance = this;
         DiceButton.gameObject.SetActive(false);
+        WinnersPopup.OnWinGamePopupShow += RateUsUserController.Instance.OnGameWon;
         MenuButton.onClick.AddListener(() => ExtraPopup.ShowPopup(playerFinished, (RectTransform)MenuButton.transform, null, null));
     }
 

@@ -22,6 +22,8 @@ namespace GameServer
 
         public GameServerState State { get; } = new GameServerState();
 
+        public PhoneEndpoints Phones { get; } = new PhoneEndpoints();
+
         /// <summary>
         /// Unix seconds; tests may replace it with a simulated clock.
         /// </summary>
@@ -37,6 +39,7 @@ namespace GameServer
             new ServerEndpoints(State).Register(this);
             new DesignDataEndpoints(State).Register(this);
             new AdsEndpoints(State.Ads, this).Register();
+            Phones.Register(this);
         }
 
         /// <summary>

@@ -27,12 +27,13 @@ namespace StandIn.Android
             ["agency.lorlevan.sdk.VideoOrientation"] = () => new JavaEnum("LANDSCAPE_ONLY", "PORTRAIT_ONLY", "LANDSCAPE_OR_REVERSE", "PORTRAIT_OR_REVERSE", "DEFAULT"),
             ["java.lang.String"] = () => new JavaString(null),
             ["java.lang.reflect.Array"] = () => new JavaArray(),
+            ["android.net.Uri"] = () => new Uri(null),
         };
 
         /// <summary>Classes by Java name: their constructors.</summary>
         internal static readonly Dictionary<string, Func<object[], JavaObject>> Constructors = new Dictionary<string, Func<object[], JavaObject>>
         {
-            ["android.content.Intent"] = args => new Intent((string)args[0]),
+            ["android.content.Intent"] = args => new Intent((string)args[0], args.Length > 1 ? (Uri)args[1] : null),
             ["android.os.Bundle"] = args => new Bundle(),
             ["java.util.ArrayList"] = args => new ArrayList(),
             ["java.lang.String"] = args => new JavaString((string)args[0]),
