@@ -41,6 +41,7 @@ namespace Example
             var winners = visualiser.WinnersPopup;
             Popup(winners);
             Popup(winners.friendRequestPopup);
+            Button(winners.friendRequestPopup.transform, "SendRequestButton").onClick.AddListener(winners.friendRequestPopup.Pressed_SendRequest);
             winners.DicesImages = Images(winners.transform);
             winners.WinnerRowPrefab = Resources.Load<WinnerRowUi>("WinnerRow").gameObject;
             winners.WinnerRowPrefab.GetComponent<WinnerRowUi>().ColorIcons = Sprites("Color");
@@ -50,7 +51,7 @@ namespace Example
             Button(canvas.transform, "BackToMainMenuButton").onClick.AddListener(launcher.Pressed_BackToMainMenuButton);
         }
 
-        private static GameObject Child(Transform parent, string name)
+        internal static GameObject Child(Transform parent, string name)
         {
             var go = new GameObject(name);
             go.transform.SetParent(parent, false);
@@ -65,7 +66,7 @@ namespace Example
         /// <summary>
         /// A popup starts hidden and opens by scaling up.
         /// </summary>
-        private static void Popup(PopupUI popup)
+        internal static void Popup(PopupUI popup)
         {
             var open = popup.gameObject.AddComponent<UITweenScale>();
             popup.openForward = new UITweener[] { open };

@@ -7,6 +7,8 @@ namespace Example
     {
         public static void Build()
         {
+            var canvas = new UnityEngine.GameObject("Canvas").AddComponent<UnityEngine.Canvas>();
+            LeaderboardMenu.Build(canvas.transform);
         }
     }
 }

@@ -13,4 +13,10 @@ public class FriendRequestPopupUi : PopupUI
         transform.position = new Vector3(transform.position.x, y, transform.position.z);
         ShowPopup();
     }
+
+    public void Pressed_SendRequest()
+    {
+        FriendController.Instance.SendFriendRequest(_userId);
+        HidePopup();
+    }
 }

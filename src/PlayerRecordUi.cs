@@ -1,4 +1,3 @@
-using ZenvoTor.UnityUI.UIButtons;
 using RTLTMPro;
 using TMPro;
 using UnityEngine;

@@ -9,6 +9,10 @@ namespace GameServer
         public const string SessionCookie = "SESSIONID";
 
         public readonly Dictionary<ulong, ServerUser> Users = new Dictionary<ulong, ServerUser>();
+        public readonly List<ServerClan> Clans = new List<ServerClan>();
+        public readonly List<(ulong from, string type, string content, ulong userId, ulong extra)> Reports = new List<(ulong, string, string, ulong, ulong)>();
+        public readonly List<(ulong from, ulong to)> FriendRequests = new List<(ulong, ulong)>();
+        public readonly List<(ulong a, ulong b)> Friends = new List<(ulong, ulong)>();
         private readonly Dictionary<string, ServerUser> byAccountKey = new Dictionary<string, ServerUser>(StringComparer.Ordinal);
         private readonly Dictionary<string, ulong> sessions = new Dictionary<string, ulong>(StringComparer.Ordinal);
         private ulong nextUserId = 1;
@@ -49,6 +53,11 @@ namespace GameServer
             if (sessionId == null || !sessions.TryGetValue(sessionId, out userId))
                 return null;
             return Users[userId];
+        }
+
+        public ServerClan FindClanOf(ulong userId)
+        {
+            return Clans.Find(c => c.Members.Contains(userId));
         }
 
         public ServerUser FindUser(ulong id)

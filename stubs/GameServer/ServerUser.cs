@@ -47,6 +47,12 @@ namespace GameServer
         [JsonIgnore]
         public string AccountKey;
 
+        /// <summary>
+        /// Games played and won, in teams of two and alone.
+        /// </summary>
+        [JsonIgnore]
+        public int TwoVsTwoGames, TwoVsTwoWins, NoGroupGames, NoGroupWins;
+
         [JsonIgnore]
         public List<string> PushTokens = new List<string>();
 

@@ -13,6 +13,7 @@ namespace TMPro
 
         public virtual string text { get => value; set => this.value = value ?? ""; }
         public TMP_FontAsset font { get; set; }
+        public UnityEngine.Material fontMaterial { get; set; }
         public float fontSize { get; set; } = 36;
         public TextAlignmentOptions alignment { get; set; }
         public bool isRightToLeftText { get; set; }

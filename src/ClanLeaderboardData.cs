@@ -1,0 +1,9 @@
+public class ClanLeaderboardData
+{
+    public ulong id;
+    public int rank;
+    public string name;
+    public int trophy;
+    public string badge;
+    public ulong? clientClanId;
+}

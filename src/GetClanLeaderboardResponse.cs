@@ -1,0 +1,4 @@
+public class GetClanLeaderboardResponse : ServerResponse
+{
+    public ClanLeaderboardData[] data;
+}

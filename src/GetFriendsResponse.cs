@@ -1,0 +1,4 @@
+public class GetFriendsResponse : ServerResponse
+{
+    public FriendEntity[] data;
+}

@@ -1,0 +1,4 @@
+public class GetLeaderboardResponse : ServerResponse
+{
+    public LeaderboardData[] data;
+}

@@ -1,0 +1,5 @@
+public class Match
+{
+    public long starttime;
+    public GameLauncher.GroupMode group_mode;
+}

@@ -1,0 +1,5 @@
+public class MatchInfo
+{
+    public Match Match;
+    public Usermatch[] Usermatch;
+}

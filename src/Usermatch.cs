@@ -1,0 +1,5 @@
+public class Usermatch
+{
+    public ulong user_id;
+    public ServerConnectData.TableType table_type;
+}
