@@ -43,6 +43,7 @@ namespace Example
             var winners = visualiser.WinnersPopup;
             Popup(winners);
             Popup(winners.friendRequestPopup);
+            Button(winners.friendRequestPopup.transform, "SendRequestButton").onClick.AddListener(winners.friendRequestPopup.Pressed_SendRequest);
             winners.DicesImages = Images(winners.transform);
             winners.WinnerRowPrefab = Resources.Load<WinnerRowUi>("WinnerRow").gameObject;
             winners.WinnerRowPrefab.GetComponent<WinnerRowUi>().ColorIcons = Sprites("Color");
