@@ -35,6 +35,7 @@ namespace GameServer
         {
             new UserEndpoints(State).Register(this);
             new ServerEndpoints(State).Register(this);
+            new ClanEndpoints(State).Register(this);
         }
 
         /// <summary>

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace GameServer
 {
-    public class GameServerState
+    public partial class GameServerState
     {
         public const string SessionCookie = "SESSIONID";
 

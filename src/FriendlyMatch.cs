@@ -1,0 +1,4 @@
+public class FriendlyMatch
+{
+    public ulong id;
+}

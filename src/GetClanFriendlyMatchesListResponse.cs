@@ -1,0 +1,4 @@
+public class GetClanFriendlyMatchesListResponse : ServerResponse
+{
+    public GetFriendlyMatchData[] data;
+}

@@ -1,0 +1,7 @@
+public class GetMyClanResponse : ServerResponse
+{
+    /// <summary>
+    /// Null when the user is in no clan.
+    /// </summary>
+    public MyClanEntity data;
+}

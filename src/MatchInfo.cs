@@ -1,0 +1,8 @@
+/// <summary>
+/// A match and its players.
+/// </summary>
+public class MatchInfo
+{
+    public Match Match;
+    public Usermatch[] Usermatch;
+}
