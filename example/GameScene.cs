@@ -50,14 +50,14 @@ namespace Example
             Button(canvas.transform, "BackToMainMenuButton").onClick.AddListener(launcher.Pressed_BackToMainMenuButton);
         }
 
-        private static GameObject Child(Transform parent, string name)
+        internal static GameObject Child(Transform parent, string name)
         {
             var go = new GameObject(name);
             go.transform.SetParent(parent, false);
             return go;
         }
 
-        private static Button Button(Transform parent, string name)
+        internal static Button Button(Transform parent, string name)
         {
             return Child(parent, name).AddComponent<Button>();
         }
@@ -65,7 +65,7 @@ namespace Example
         /// <summary>
         /// A popup starts hidden and opens by scaling up.
         /// </summary>
-        private static void Popup(PopupUI popup)
+        internal static void Popup(PopupUI popup)
         {
             var open = popup.gameObject.AddComponent<UITweenScale>();
             popup.openForward = new UITweener[] { open };
@@ -85,7 +85,7 @@ namespace Example
             }).ToArray();
         }
 
-        private static Sprite[] Sprites(string name)
+        internal static Sprite[] Sprites(string name)
         {
             return Enumerable.Range(0, 6).Select(i => new Sprite { name = name + " " + i }).ToArray();
         }

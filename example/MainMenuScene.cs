@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace Example
 {
     /// <summary>
@@ -7,6 +9,8 @@ namespace Example
     {
         public static void Build()
         {
+            var canvas = new GameObject("Canvas").AddComponent<Canvas>();
+            ClanMenu.Build(canvas);
         }
     }
 }

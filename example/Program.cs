@@ -18,6 +18,9 @@ namespace Example
                 case "iap":
                     IapFlow.Run();
                     break;
+                case "clan":
+                    ClanFlow.Run();
+                    break;
                 case "offline":
                     OfflineFlow.Run(args);
                     break;

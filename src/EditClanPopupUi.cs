@@ -42,18 +42,22 @@ public class EditClanPopupUi : PopupUI, IView<MyClanEntity>
             BadWordsFilterer.isContainBadWords(ClanDescriptionInputField.text))
         {
             MessageBox.Show(Localization.Get("Bad_Word_Message"));
+            EditClanButtonLoading.HideLoading();
         }
         else if (!ClanInputValidation.IsClanNameValid(ClanNameInputField.text.Trim()))
         {
             MessageBox.Show(Localization.Get("Clan_Name_Not_Valid_Message"));
+            EditClanButtonLoading.HideLoading();
         }
         else if (!ClanInputValidation.IsNotContainingPhoneNumber(ClanInputValidation.ConvertNumericChars(ClanNameInputField.text.Trim())))
         {
             MessageBox.Show(Localization.Get("No_PhoneNumber_Message"));
+            EditClanButtonLoading.HideLoading();
         }
         else if (!ClanInputValidation.IsClanDescriptionValid(ClanDescriptionInputField.text.Trim()))
         {
             MessageBox.Show(Localization.Get("Clan_Description_Not_Valid_Message"));
+            EditClanButtonLoading.HideLoading();
         }
         else
         {

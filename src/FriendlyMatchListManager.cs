@@ -52,6 +52,9 @@ public class FriendlyMatchListManager : MonoBehaviour, IView<MyClanEntity>
         // Records removed in RemoveItems are destroyed but stay in this list, which is why the
         // loops here check for null.
         currnentRecords.Clear();
+        // Forgetting the clan and the last list lets OnDataChanged restart the poll on re-enable.
+        myClanId = 0;
+        lastData = null;
     }
     void AddNewItems(GetFriendlyMatchData[] items)
     {

@@ -1,0 +1,181 @@
+using System;
+using System.Linq;
+using Example;
+using GameServer;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class ClanTests : IDisposable
+    {
+        private readonly GameServerHost server = new GameServerHost();
+        private ServerUser alice;
+        private ServerClan clan;
+
+        /// <summary>
+        /// Starts as the player does, signed in as a member of the clan "Founders", and opens the
+        /// clan tab.
+        /// </summary>
+        public ClanTests()
+        {
+            GameRecorder.ResetEngine();
+            Scenes.Register();
+            Host.GoogleAccount = "alice@example.com";
+            server.Start(0);
+            Host.PointHostsAt("127.0.0.1:" + server.Port);
+            Host.LoadScene("Splash");
+            Assert.True(Host.RunUntil(() => Host.ActiveScene == "MainMenu", 30f));
+            lock (server.State)
+            {
+                alice = server.State.Users.Values.Single();
+                clan = server.State.CreateClan("Founders", alice);
+            }
+            Host.Tap(GameObject.Find("/Canvas/ClanTabButton").GetComponent<Button>());
+        }
+
+        public void Dispose() => server.Stop();
+
+        private FriendlyMatchListManager List => UnityEngine.Object.FindObjectOfType<FriendlyMatchListManager>();
+
+        private FriendlyMatchRecord[] Rows => List.chatRoot.GetComponentsInChildren<FriendlyMatchRecord>();
+
+        /// <summary>A clan member waiting in a new match of the clan, as the server keeps it.</summary>
+        private ServerFriendlyMatch Match(int groupMode, params (string name, int group)[] seats)
+        {
+            lock (server.State)
+            {
+                var match = new ServerFriendlyMatch { id = server.State.NextFriendlyMatchId++, player = 4, type = "modern", group_mode = groupMode, require_player = 4 };
+                foreach (var seat in seats)
+                {
+                    ServerUser user = server.State.FindOrCreateAccount(seat.name);
+                    user.name = seat.name;
+                    clan.Members.Add(user.id);
+                    match.Seats.Add(new ServerFriendlyMatch.Seat { UserId = user.id, Group = seat.group, LastFresh = DateTimeOffset.UtcNow.ToUnixTimeSeconds() });
+                }
+                clan.FriendlyMatches.Add(match);
+                return match;
+            }
+        }
+
+        private static void Join(ServerFriendlyMatch match, ServerUser user, int group)
+        {
+            match.Seats.Add(new ServerFriendlyMatch.Seat { UserId = user.id, Group = group, LastFresh = DateTimeOffset.UtcNow.ToUnixTimeSeconds() });
+        }
+
+        [Fact]
+        public void EditClanRefusesBadWordAndPhoneNumberThenServerKeepsNameAndTrophyStep()
+        {
+            Host.Tap(GameObject.Find("/Canvas/ClanPage/EditClanOpenButton").GetComponent<Button>());
+            var edit = UnityEngine.Object.FindObjectOfType<EditClanPopupUi>();
+            Assert.True(Host.RunUntil(() => edit.DetailsGameobject.activeSelf, 30f));
+            Assert.Equal("Founders", edit.ClanNameInputField.text);
+
+            foreach (var (name, message) in new[] { ("stupid owls", "Bad_Word_Message"), ("Owls ۰۹۱۲۳۴۵۶۷۸۹", "No_PhoneNumber_Message") })
+            {
+                edit.ClanNameInputField.text = name;
+                Assert.True(Host.Tap(edit.EditClanButtonLoading.button));
+                Assert.Equal(Localization.Get(message), UnityEngine.Object.FindObjectsOfType<MessageBox>().Last().Message.text);
+                Host.Tap(UnityEngine.Object.FindObjectsOfType<MessageBox>().Last().OkButton);
+                Host.Frame();
+            }
+            edit.ClanNameInputField.text = "Night Owls";
+            edit.Pressed_MoreTrophyButton();
+            edit.Pressed_MoreTrophyButton();
+            Assert.True(Host.Tap(edit.EditClanButtonLoading.button));
+
+            Assert.True(Host.RunUntil(() => !edit.gameObject.activeSelf, 30f));
+            Assert.Equal("Night Owls", clan.name);
+            Assert.Equal(200, clan.require_trophy);
+        }
+
+        [Fact]
+        public void CreatedMatchShowsInListWithJoinedPlayerAndBalloon()
+        {
+            Host.Tap(List.newFriendlyGameButton);
+            Assert.True(Host.RunUntil(() => List.createNewFriendlyClanUi.gameObject.activeSelf, 30f));
+            Assert.True(Host.Tap(List.createNewFriendlyClanUi.CreateButtonLoading.button));
+            Assert.True(Host.RunUntil(() => List.friendlyMatchTopBalloon.gameObject.activeSelf, 30f));
+            lock (server.State)
+            {
+                ServerUser bob = server.State.FindOrCreateAccount("bob");
+                bob.name = "bob";
+                clan.Members.Add(bob.id);
+                Join(clan.FriendlyMatches.Single(), bob, 1);
+            }
+
+            string balloon = string.Format(Localization.Get("FriendlyMatchPlayers"), 2, 4);
+            Assert.True(Host.RunUntil(() => List.friendlyMatchTopBalloon.PlayersLabel.text == balloon, 30f));
+            Assert.Equal(new[] { alice.name, "bob" }, Host.Texts(Rows.Single().gameObject).Skip(1));
+            Assert.Equal("1", List.ballonManager.CountLabel.text);
+            Assert.False(List.newFriendlyGameButton.interactable);
+        }
+
+        [Fact]
+        public void MatchGoneFromServerLeavesListAndBalloonCount()
+        {
+            ServerFriendlyMatch first = Match(0, ("bob", 0));
+            Match(0, ("carol", 1));
+            Assert.True(Host.RunUntil(() => Rows.Length == 2, 30f));
+            Assert.Equal("2", List.ballonManager.CountLabel.text);
+
+            lock (server.State)
+                clan.FriendlyMatches.Remove(first);
+
+            Assert.True(Host.RunUntil(() => Rows.Length == 1, 30f));
+            Assert.Contains("carol", Host.Texts(Rows[0].gameObject));
+            Assert.Equal("1", List.ballonManager.CountLabel.text);
+        }
+
+        [Fact]
+        public void ReopenedClanPageShowsTheMatchesAgain()
+        {
+            Match(0, ("bob", 0));
+            Assert.True(Host.RunUntil(() => Rows.Length == 1, 30f));
+            GameObject page = List.transform.parent.gameObject;
+
+            page.SetActive(false);
+            Host.Frame();
+            page.SetActive(true);
+
+            Assert.True(Host.RunUntil(() => Rows.Length == 1, 30f));
+        }
+
+        [Fact]
+        public void JoinOffersOnlyTeamsWithRoomAndSeatsUserInChosenTeam()
+        {
+            ServerFriendlyMatch match = Match(1, ("bob", 0), ("carol", 0));
+            Assert.True(Host.RunUntil(() => Rows.Length == 1, 30f));
+            FriendlyMatchRecord row = Rows[0];
+            var loading = row.joinButton.GetComponent<LoadingButtonView>();
+
+            loading.ShowLoading();
+            row.Pressed_JoinButton(loading);
+
+            Assert.True(row.TeamChooseRoot.activeSelf);
+            Assert.False(row.RedTeamButton.gameObject.activeSelf);
+            Assert.True(row.BlueTeamButton.gameObject.activeSelf);
+            Assert.False(row.YellowTeamButton.gameObject.activeSelf);
+            Assert.True(Host.Tap(row.BlueTeamButton));
+            Assert.True(Host.RunUntil(() => { lock (server.State) return match.Seats.Any(s => s.UserId == alice.id); }, 30f));
+            Assert.Equal(1, match.Seats.Single(s => s.UserId == alice.id).Group);
+            Assert.True(row.joinButton.interactable);
+        }
+
+        [Fact]
+        public void FullMatchOfTheUserLoadsGameWithFriendlyLaunchData()
+        {
+            ServerFriendlyMatch match = Match(1, ("bob", 0), ("carol", 1), ("dave", 1));
+            lock (server.State)
+                Join(match, alice, 0);
+
+            Assert.True(Host.RunUntil(() => Host.ActiveScene == "Game", 30f));
+            var launch = (OnlineGameLauncher.GameLaunchingData)DataCarrier.CurrentDataCarrier.getValue("online_data_key");
+            Assert.Equal(ServerConnectData.TableType.Friendly, launch.tableType);
+            Assert.Equal(GameLauncher.GroupMode.TwoVsTwo, launch.groupMode);
+            Assert.Equal(Board.BoardType.Players4Ludo, launch.boardType);
+        }
+    }
+}
