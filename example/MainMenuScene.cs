@@ -1,5 +1,3 @@
-using UnityEngine;
-
 namespace Example
 {
     /// <summary>
@@ -9,7 +7,8 @@ namespace Example
     {
         public static void Build()
         {
-            var canvas = new GameObject("Canvas").AddComponent<Canvas>();
+            var canvas = new UnityEngine.GameObject("Canvas").AddComponent<UnityEngine.Canvas>();
+            OnlineMenu.Build(canvas);
             ClanMenu.Build(canvas);
         }
     }

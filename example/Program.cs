@@ -21,8 +21,17 @@ namespace Example
                 case "clan":
                     ClanFlow.Run();
                     break;
+                case "menu":
+                    MenuFlow.Run(args);
+                    break;
                 case "offline":
                     OfflineFlow.Run(args);
+                    break;
+                case "tutorial":
+                    TutorialFlow.Run(args);
+                    break;
+                case "testgame":
+                    TestGameScene.Run();
                     break;
                 default:
                     SplashScene.Run();

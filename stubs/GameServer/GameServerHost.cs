@@ -35,6 +35,7 @@ namespace GameServer
         {
             new UserEndpoints(State).Register(this);
             new ServerEndpoints(State).Register(this);
+            new DesignDataEndpoints(State).Register(this);
             new ClanEndpoints(State).Register(this);
         }
 
@@ -176,7 +177,7 @@ namespace GameServer
             return envelope;
         }
 
-        private static string SessionId(string cookieHeader)
+        internal static string SessionId(string cookieHeader)
         {
             if (cookieHeader == null)
                 return null;
