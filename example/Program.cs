@@ -24,6 +24,9 @@ namespace Example
                 case "menu":
                     MenuFlow.Run(args);
                     break;
+                case "ads":
+                    AdsFlow.Run();
+                    break;
                 case "offline":
                     OfflineFlow.Run(args);
                     break;
