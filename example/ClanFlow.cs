@@ -25,13 +25,15 @@ namespace Example
             Host.LoadScene("Splash");
             Host.RunUntil(() => Host.ActiveScene == "MainMenu", 60f);
             string server = Host.HostMap["game-server.example"];
+            new UpdateUserProfileRequest("alice").SendRequest();
             string clan = null;
             HttpWebRequestSender.Instance.SendPostRequest(new HttpPostRequestData(
                 Resources.Load<GameServerInfo>("ServerConfig/ServerConfig").GetBaseURL() + "Clans/createClan", "name=Founders",
                 resp => clan = resp.Response));
             Host.RunUntil(() => clan != null, 30f);
-            Console.WriteLine("Founded: " + clan);
-            string clanId = (string)JObject.Parse(clan)["data"]["id"];
+            JToken founded = JObject.Parse(clan)["data"];
+            Console.WriteLine("Founded: " + founded.ToString(Newtonsoft.Json.Formatting.None));
+            string clanId = (string)founded["id"];
             var friends = new[] { "bob", "carol", "dave" }.Select(name => new Account(server, name)).ToArray();
             foreach (Account friend in friends)
                 friend.Post("Clans/joinClan", "clan_id=" + clanId);

@@ -31,6 +31,7 @@ namespace Tests
             lock (server.State)
             {
                 alice = server.State.Users.Values.Single();
+                alice.name = "alice";
                 clan = server.State.CreateClan("Founders", alice);
             }
             Host.Tap(GameObject.Find("/Canvas/ClanTabButton").GetComponent<Button>());
