@@ -102,7 +102,7 @@ namespace Example
             }).ToArray();
         }
 
-        private static Sprite[] Sprites(string name)
+        internal static Sprite[] Sprites(string name)
         {
             return Enumerable.Range(0, 6).Select(i => new Sprite { name = name + " " + i }).ToArray();
         }

@@ -13,6 +13,7 @@ namespace Example
             OnlineMenu.Build(canvas.AddComponent<Canvas>());
             ShellMenu.Build(canvas);
             LeaderboardMenu.Build(canvas.transform);
+            ClanMenu.Build(canvas.GetComponent<Canvas>());
         }
     }
 }

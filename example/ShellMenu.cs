@@ -134,7 +134,7 @@ namespace Example
         {
             view.button.name = name;
             view.button.onClick.AddListener(view.ShowLoading);
-            view.loading.SetActive(false);
+            view.Loading.SetActive(false);
             return view.button;
         }
 

@@ -2,22 +2,26 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// A button that shows a spinner, and takes no taps, while its request is on the way.
+/// A button that shows a spinner in place of its label while its request runs (the scene wires
+/// ShowLoading to the click, before the handler); it cannot be pressed meanwhile.
 /// </summary>
 public class LoadingButtonView : MonoBehaviour
 {
     public Button button;
-    public GameObject loading;
+    public GameObject Label;
+    public GameObject Loading;
 
     public void ShowLoading()
     {
-        loading.SetActive(true);
         button.interactable = false;
+        Label.SetActive(false);
+        Loading.SetActive(true);
     }
 
     public void HideLoading(bool interactable = true)
     {
-        loading.SetActive(false);
         button.interactable = interactable;
+        Label.SetActive(true);
+        Loading.SetActive(false);
     }
 }

@@ -1,3 +1,6 @@
+/// <summary>
+/// A match and its players.
+/// </summary>
 public class MatchInfo
 {
     public Match Match;

@@ -34,7 +34,7 @@ namespace Tests
             carol.name = "Carol";
             var clan = new ServerClan { id = 7, name = "Carols", description = "We play" };
             clan.Members.Add(carol.id);
-            server.State.Clans.Add(clan);
+            server.State.Clans[clan.id] = clan;
 
             Host.LoadScene("Splash");
             Assert.True(Host.RunUntil(() => Host.ActiveScene == "MainMenu", 30f));

@@ -41,6 +41,7 @@ namespace GameServer
             new AdsEndpoints(State.Ads, this).Register();
             Phones.Register(this);
             new LeaderboardEndpoints(State).Register(this);
+            new ClanEndpoints(State).Register(this);
         }
 
         /// <summary>

@@ -4,12 +4,11 @@ using System.Collections.Generic;
 
 namespace GameServer
 {
-    public class GameServerState
+    public partial class GameServerState
     {
         public const string SessionCookie = "SESSIONID";
 
         public readonly Dictionary<ulong, ServerUser> Users = new Dictionary<ulong, ServerUser>();
-        public readonly List<ServerClan> Clans = new List<ServerClan>();
         public readonly List<(ulong from, string type, string content, ulong userId, ulong extra)> Reports = new List<(ulong, string, string, ulong, ulong)>();
         public readonly List<(ulong from, ulong to)> FriendRequests = new List<(ulong, ulong)>();
         public readonly List<(ulong a, ulong b)> Friends = new List<(ulong, ulong)>();
@@ -58,11 +57,6 @@ namespace GameServer
             if (sessionId == null || !sessions.TryGetValue(sessionId, out userId))
                 return null;
             return Users[userId];
-        }
-
-        public ServerClan FindClanOf(ulong userId)
-        {
-            return Clans.Find(c => c.Members.Contains(userId));
         }
 
         public ServerUser FindUser(ulong id)

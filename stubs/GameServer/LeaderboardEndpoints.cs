@@ -19,7 +19,6 @@ namespace GameServer
             host.Route("Leaderboards/getLeaderboard", GetLeaderboard, true);
             host.Route("Leaderboards/getClanLeaderboard", GetClanLeaderboard, true);
             host.Route("Users/getPublicProfile", GetPublicProfile, true);
-            host.Route("Clans/createClan", CreateClan, true);
             host.Route("Clans/getClanInfo", GetClanInfo, true);
             host.Route("Reports/submitReport", SubmitReport, true);
             host.Route("Friends/sendFriendRequest", SendFriendRequest, true);
@@ -55,9 +54,9 @@ namespace GameServer
 
         private ServerReply GetClanLeaderboard(ServerRequest request)
         {
-            ServerClan own = state.FindClanOf(request.User.id);
+            ServerClan own = state.ClanOf(request.User.id);
             var rows = new JArray();
-            foreach (ServerClan clan in state.Clans.OrderByDescending(ClanTrophy).ThenBy(c => c.id))
+            foreach (ServerClan clan in state.Clans.Values.OrderByDescending(ClanTrophy).ThenBy(c => c.id))
             {
                 rows.Add(new JObject
                 {
@@ -86,12 +85,12 @@ namespace GameServer
             info["xp"] = user.xp;
             info["totaltrophy"] = user.totaltrophy;
             info["lastlogindate"] = user.lastlogindate;
-            ServerClan clan = state.FindClanOf(user.id);
+            ServerClan clan = state.ClanOf(user.id);
             return ServerReply.Ok(new JObject
             {
                 ["userInfo"] = info,
                 ["matchInfo"] = null,
-                ["clanInfo"] = clan == null ? null : new JObject { ["Clan"] = clan.ToJson() },
+                ["clanInfo"] = clan == null ? null : new JObject { ["Clan"] = JObject.FromObject(clan) },
                 ["matchStatus"] = new JObject
                 {
                     ["TwoVsTwo"] = new JObject { ["all"] = user.TwoVsTwoGames, ["win"] = user.TwoVsTwoWins },
@@ -100,36 +99,15 @@ namespace GameServer
             });
         }
 
-        /// <summary>
-        /// The user founds a clan and is its first member; one clan a user.
-        /// </summary>
-        private ServerReply CreateClan(ServerRequest request)
-        {
-            string name = (request.Get("name") ?? "").Trim();
-            if (name.Length == 0)
-                return ServerReply.Error("name is empty");
-            if (state.FindClanOf(request.User.id) != null)
-                return ServerReply.Error("already in a clan");
-
-            var clan = new ServerClan
-            {
-                id = (ulong)state.Clans.Count + 1, name = name, badge = request.Get("badge") ?? "",
-                description = request.Get("description") ?? ""
-            };
-            clan.Members.Add(request.User.id);
-            state.Clans.Add(clan);
-            return ServerReply.Ok(clan.ToJson());
-        }
-
         private ServerReply GetClanInfo(ServerRequest request)
         {
             ulong id;
-            ServerClan clan = ulong.TryParse(request.Get("clanId"), out id) ? state.Clans.Find(c => c.id == id) : null;
-            if (clan == null)
+            ServerClan clan;
+            if (!ulong.TryParse(request.Get("clanId"), out id) || !state.Clans.TryGetValue(id, out clan))
                 return ServerReply.Error("no such clan");
             return ServerReply.Ok(new JObject
             {
-                ["Clan"] = clan.ToJson(),
+                ["Clan"] = JObject.FromObject(clan),
                 ["trophy"] = ClanTrophy(clan),
                 ["members"] = new JArray(clan.Members.Select(m => state.FindUser(m).ToBasicJson()))
             });

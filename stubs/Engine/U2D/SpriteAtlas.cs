@@ -1,8 +1,9 @@
-// Stand-in for UnityEngine.U2D.SpriteAtlas: art is blank, so each name gives a blank sprite of that name.
+// Stand-in for UnityEngine.U2D.SpriteAtlas: art is blank, so every name gives a placeholder sprite.
 namespace UnityEngine.U2D
 {
     public class SpriteAtlas : Object
     {
-        public Sprite GetSprite(string name) => new Sprite { name = name };
+        /// <summary>As Unity does, the atlas hands out a copy named "name(Clone)".</summary>
+        public Sprite GetSprite(string name) => new Sprite { name = name + "(Clone)" };
     }
 }
