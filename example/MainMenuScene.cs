@@ -12,6 +12,7 @@ namespace Example
             var canvas = new GameObject("Canvas");
             OnlineMenu.Build(canvas.AddComponent<Canvas>());
             ShellMenu.Build(canvas);
+            CustomizationMenu.Build(canvas.GetComponent<Canvas>());
         }
     }
 }

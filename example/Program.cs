@@ -15,6 +15,9 @@ namespace Example
             string flow = args.Length > 0 ? args[0] : "";
             switch (flow)
             {
+                case "customize":
+                    CustomizeFlow.Run();
+                    break;
                 case "iap":
                     IapFlow.Run();
                     break;

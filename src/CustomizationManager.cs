@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using MelteTor.Helpers.SerializationHelper;
 using Newtonsoft.Json;
 using System.Linq;
-using MelteTor.ABTesting;
 using UnityEngine;
 
 /// <summary>

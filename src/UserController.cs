@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 /// <summary>
@@ -55,6 +56,23 @@ public class UserController
                 if (!success && views.Contains(view))
                     view.OnFailedGetInitData();
             });
+    }
+
+    /// <summary>
+    /// Saves the picks on the server; on success every view gets the user the server answered with.
+    /// </summary>
+    public void UpdateCustomDataInServer(CustomizationManagerData data, Action onDone)
+    {
+        new UpdateUserCustomInfoRequest(data.Color4, data.Color6, data.Dice, data.Ring, data.Symbol).SendRequest().Done(resp =>
+        {
+            if (resp.Successful)
+            {
+                user = resp.userInfo.User;
+                foreach (var view in views.ToArray())
+                    view.OnDataChanged(user);
+            }
+            onDone();
+        });
     }
 
     public void RemoveViewListener(IView<User> view)

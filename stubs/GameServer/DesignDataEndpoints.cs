@@ -73,15 +73,20 @@ namespace GameServer
             return ServerReply.Ok(new JObject { ["entrance"] = entrance, ["award"] = award });
         }
 
+        /// <summary>
+        /// Type, store id, currency, price (coins, or videos for a video item).
+        /// </summary>
+        public static readonly string[][] ShopList =
+        {
+            new[] { "Dice", "dice_1", "Coin", "0" }, new[] { "Dice", "dice_2", "Coin", "200" },
+            new[] { "Ring", "ring_1", "Coin", "0" }, new[] { "Ring", "ring_2", "Video", "3" },
+            new[] { "Symbol", "symbol_1", "Coin", "0" }, new[] { "Symbol", "symbol_2", "Vip", "0" },
+            new[] { "Dice", "dice_3", "Coin", "0" }, new[] { "Ring", "ring_3", "Coin", "80" }
+        };
+
         private ServerReply ShopItems(ServerRequest request)
         {
-            string[][] items =
-            {
-                new[] { "Dice", "dice_1", "Coin", "0" }, new[] { "Dice", "dice_2", "Coin", "200" },
-                new[] { "Ring", "ring_1", "Coin", "0" }, new[] { "Ring", "ring_2", "Video", "3" },
-                new[] { "Symbol", "symbol_1", "Coin", "0" }, new[] { "Symbol", "symbol_2", "Vip", "0" }
-            };
-            return ServerReply.Ok(new JArray(items.Select((item, i) => new JObject
+            return ServerReply.Ok(new JArray(ShopList.Select((item, i) => new JObject
             {
                 ["id"] = i + 1,
                 ["itemtype"] = item[0],

@@ -40,6 +40,7 @@ namespace GameServer
             new DesignDataEndpoints(State).Register(this);
             new AdsEndpoints(State.Ads, this).Register();
             Phones.Register(this);
+            new ShopEndpoints().Register(this);
         }
 
         /// <summary>

@@ -51,6 +51,12 @@ namespace GameServer
         public List<string> PushTokens = new List<string>();
 
         /// <summary>
+        /// The shop items bought or being unlocked, by store id.
+        /// </summary>
+        [JsonIgnore]
+        public Dictionary<string, ShopEndpoints.BankItem> Bank = new Dictionary<string, ShopEndpoints.BankItem>();
+
+        /// <summary>
         /// Unix seconds from which the next ad reward may be claimed.
         /// </summary>
         [JsonIgnore]

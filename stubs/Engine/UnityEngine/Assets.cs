@@ -95,9 +95,11 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
         public Vector2 mainTextureOffset { get; set; }
+        public Shader shader { get; set; }
 
         public Material() { }
-        public Material(Material source) { color = source.color; mainTexture = source.mainTexture; }
+        public Material(Material source) { color = source.color; mainTexture = source.mainTexture; shader = source.shader; }
+        public Material(Shader shader) { this.shader = shader; }
     }
 
     public class Font : Object { }

@@ -1,0 +1,4 @@
+public class PaymentListResponse : ServerResponse
+{
+    public PaymentListData data;
+}
