@@ -13,6 +13,7 @@ namespace Example
             OnlineMenu.Build(canvas.AddComponent<Canvas>());
             ShellMenu.Build(canvas);
             CustomizationMenu.Build(canvas.GetComponent<Canvas>());
+            LeaderboardMenu.Build(canvas.transform);
         }
     }
 }

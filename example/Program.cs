@@ -30,6 +30,9 @@ namespace Example
                 case "shell":
                     ShellFlow.Run();
                     break;
+                case "leaderboard":
+                    LeaderboardFlow.Run();
+                    break;
                 case "offline":
                     OfflineFlow.Run(args);
                     break;
