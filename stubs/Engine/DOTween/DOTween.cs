@@ -11,7 +11,7 @@ namespace DG.Tweening
 
     public class Tween
     {
-        internal Transform target;
+        public object target;
         internal float duration;
         internal float elapsed;
         internal float delay;
@@ -125,14 +125,21 @@ namespace DG.Tweening
         private static DOTween runner;
         private readonly List<Tween> tweens = new List<Tween>();
 
-        internal static Tweener Start(Transform target, float duration, Func<Action<float>> begin)
+        internal static Tweener Start(object target, float duration, Func<Action<float>> begin) => Start(new Tweener(), target, duration, begin);
+
+        /// <summary>As DOTween does on its first tween, the project's module utilities are initialized once.</summary>
+        internal static T Start<T>(T tween, object target, float duration, Func<Action<float>> begin) where T : Tween
         {
             if (runner == null)
             {
                 runner = new GameObject("[DOTween]").AddComponent<DOTween>();
                 DontDestroyOnLoad(runner.gameObject);
+                foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+                    assembly.GetType("DG.Tweening.DOTweenModuleUtils")?.GetMethod("Init")?.Invoke(null, null);
             }
-            var tween = new Tweener { target = target, duration = duration, begin = begin };
+            tween.target = target;
+            tween.duration = duration;
+            tween.begin = begin;
             runner.tweens.Add(tween);
             return tween;
         }
@@ -141,7 +148,7 @@ namespace DG.Tweening
         {
             foreach (Tween tween in tweens.ToArray())
             {
-                if (tween.target == null)
+                if (tween.target is UnityEngine.Object o && o == null)
                 {
                     tweens.Remove(tween);
                     continue;
