@@ -16,10 +16,12 @@ namespace Example
         {
             var canvas = new GameObject("Canvas").AddComponent<Canvas>();
             Child(canvas.transform, "BoardSpawnHere");
-            var launcher = Child(canvas.transform, "OfflineGameLauncher").AddComponent<OfflineGameLauncher>();
+            var online = DataCarrier.CurrentDataCarrier?.getValue("online_data_key") != null ? OnlineGameScene.Build(canvas.transform) : null;
+            GameLauncher launcher = online ?? (GameLauncher)Child(canvas.transform, "OfflineGameLauncher").AddComponent<OfflineGameLauncher>();
             Child(canvas.transform, "TutorialGameLauncher").AddComponent<TutorialGameLauncher>();
 
             var visualiser = Child(canvas.transform, "Visualiser").AddComponent<Visualiser>();
+            if (online != null) online.NetworkManager.GameEventHandler = visualiser;
             visualiser.UsersUiElements = Enumerable.Range(0, 6).Select(seat =>
             {
                 var ui = Child(visualiser.transform, "Seat " + seat).AddComponent<UserUiElements>();
@@ -65,7 +67,7 @@ namespace Example
             TutorialFlow.BuildOverlay(canvas.transform);
         }
 
-        private static GameObject Child(Transform parent, string name)
+        internal static GameObject Child(Transform parent, string name)
         {
             var go = new GameObject(name);
             go.transform.SetParent(parent, false);

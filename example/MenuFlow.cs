@@ -20,11 +20,28 @@ namespace Example
             Host.RunUntil(() => Host.ActiveScene == "MainMenu", 60f);
             Host.Frames(2);
             Console.WriteLine("Signed in: " + UserLoginManager.Instance.IsLogin);
+            EnterTable("ModernButton", 0, args.Length > 1 ? args[1] : "Alice");
+            Host.Frames(2);
+            Console.WriteLine("Scene: " + Host.ActiveScene);
+            var data = DataCarrier.CurrentDataCarrier?.getValue("online_data_key") as OnlineGameLauncher.GameLaunchingData;
+            if (data != null)
+                Console.WriteLine("Launch data: " + data.boardType + ", " + data.groupMode + ", " + data.tableType + ", colour " + data.selectedColor);
+            foreach (string text in Host.Texts()) Console.WriteLine("Shows: " + text);
+            UserController.Instance.LoadData().Done((success, user) => Console.WriteLine("User on the server: " + user.name + ", " + user.coin + " coins, " + user.xp + " xp"));
+            Host.Frames(5);
+        }
 
+        /// <summary>
+        /// Presses a mode button in MainMenu, answers the tutorial question with No, gives the name
+        /// when asked, prints the table popup's rows and enters the given row; waits for the Game
+        /// scene.
+        /// </summary>
+        internal static void EnterTable(string modeButton, int rowIndex, string name)
+        {
             var manager = UnityEngine.Object.FindObjectOfType<ABTestManager>();
             GameObject buttons = manager.VariantGameModeButtons.activeSelf ? manager.VariantGameModeButtons : manager.DefaultGameModeButtons;
             Console.WriteLine("Mode buttons: " + buttons.name);
-            Host.Tap(buttons.transform.Find("ModernButton").GetComponent<Button>());
+            Host.Tap(buttons.transform.Find(modeButton).GetComponent<Button>());
             Host.Frames(2);
 
             MessageBox question = UnityEngine.Object.FindObjectOfType<MessageBox>();
@@ -38,7 +55,6 @@ namespace Example
             EditProfilePopupUi editProfile = manager._editProfile;
             if (editProfile.gameObject.activeSelf)
             {
-                string name = args.Length > 1 ? args[1] : "Alice";
                 Console.WriteLine("Asked for a name; gives " + name);
                 editProfile.NameInput.text = name;
                 editProfile.Pressed_ConfirmButton();
@@ -46,24 +62,17 @@ namespace Example
             }
 
             ABTestOnlineMenuPopup tables = manager.aBTestOnlineMenuPopup;
-            if (Host.RunUntil(() => tables.ListViewContentTransform.childCount > 0, 10f))
+            Host.RunUntil(() => Host.ActiveScene == "Game" || tables.ListViewContentTransform.childCount > 0, 10f);
+            if (Host.ActiveScene != "Game" && tables.ListViewContentTransform.childCount > 0)
             {
                 foreach (ABTestTableRecord row in tables.ListViewContentTransform.GetComponentsInChildren<ABTestTableRecord>())
                     Console.WriteLine("Table: " + row.title.text + (row.LockFeatureParent.activeSelf
                         ? " (locked: " + row.LockFeatureText.text + ")"
                         : ", fee " + row.entryFeeValue.text + ", first prize " + row.topPrizeValue.text + " coins and " + row.trophyValue.text + " trophies"));
-                Host.Tap(tables.ListViewContentTransform.GetComponentsInChildren<ABTestTableRecord>().First().EnterGameButton);
+                Host.Tap(tables.ListViewContentTransform.GetComponentsInChildren<ABTestTableRecord>()[rowIndex].EnterGameButton);
             }
 
             Host.RunUntil(() => Host.ActiveScene == "Game", 30f);
-            Host.Frames(2);
-            Console.WriteLine("Scene: " + Host.ActiveScene);
-            var data = DataCarrier.CurrentDataCarrier?.getValue("online_data_key") as OnlineGameLauncher.GameLaunchingData;
-            if (data != null)
-                Console.WriteLine("Launch data: " + data.boardType + ", " + data.groupMode + ", " + data.tableType + ", colour " + data.selectedColor);
-            foreach (string text in Host.Texts()) Console.WriteLine("Shows: " + text);
-            UserController.Instance.LoadData().Done((success, user) => Console.WriteLine("User on the server: " + user.name + ", " + user.coin + " coins, " + user.xp + " xp"));
-            Host.Frames(5);
         }
     }
 }

@@ -21,6 +21,9 @@ namespace Example
                 case "menu":
                     MenuFlow.Run(args);
                     break;
+                case "online":
+                    OnlineFlow.Run(args);
+                    break;
                 case "offline":
                     OfflineFlow.Run(args);
                     break;

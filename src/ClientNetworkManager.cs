@@ -58,8 +58,19 @@ public class ClientNetworkManager : NetworkManager
         joinMessage = new JoinMatchMessage { boardType = boardType, tableType = tableType, groupMode = groupMode, reconnect = reconnect, cookie = SessionCookie };
         networkAddress = serverInfo.ip;
         networkPort = serverInfo.port;
-        NetworkClient.RegisterHandler<LobbyUsersMessage>((conn, message) => LobbyUsers = message.users);
+        NetworkClient.RegisterHandler<LobbyUsersMessage>(OnLobbyUsers);
         StartClient();
+    }
+
+    /// <summary>
+    /// The server sends the users as they join, and every seat when play begins.
+    /// </summary>
+    private void OnLobbyUsers(NetworkConnection conn, LobbyUsersMessage message)
+    {
+        LobbyUsers = message.users;
+        LobbyManager.Instance.SetUsers(message.users);
+        if (message.users.Length == Board.GetMaxPlayerCount(joinMessage.boardType))
+            LobbyManager.Instance.Hide();
     }
 
     public override void OnClientConnect(NetworkConnection conn)

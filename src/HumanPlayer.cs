@@ -17,7 +17,7 @@ public class HumanPlayer : Player
         this.game = game;
         IsWaitingForDice = true;
         if (Visualiser.instance != null)
-            Visualiser.instance.ShowDiceButton(this);
+            Visualiser.instance.ShowDiceButton(ThrowDice);
     }
 
     public override void ChoosePiece(Game game, ValidPiecesData availablePieces)
@@ -25,7 +25,7 @@ public class HumanPlayer : Player
         this.game = game;
         PiecesToChoose = availablePieces;
         if (Visualiser.instance != null)
-            Visualiser.instance.MarkPieces(this, availablePieces);
+            Visualiser.instance.MarkPieces(MovePiece, availablePieces);
     }
 
     public void ThrowDice()

@@ -14,6 +14,8 @@ public class NetworkPlayer : NetworkBehaviour, IPlayer, IGameEventHandler
     public ServerConnectData.TableType tableType;
     public PlayersState.State State = new PlayersState.State();
 
+    public event System.Action Resigned;
+
     public bool IsWaitingForDice { get; private set; }
     public ValidPiecesData PiecesToChoose { get; private set; }
 
@@ -74,11 +76,15 @@ public class NetworkPlayer : NetworkBehaviour, IPlayer, IGameEventHandler
     private void TargetDoDice(NetworkReader reader)
     {
         IsWaitingForDice = true;
+        if (Visualiser.instance != null)
+            Visualiser.instance.ShowDiceButton(ThrowDice);
     }
 
     private void TargetChoosePiece(NetworkReader reader)
     {
         PiecesToChoose = GeneratedNetworkCode._ReadValidPiecesData_None(reader);
+        if (Visualiser.instance != null)
+            Visualiser.instance.MarkPieces(MovePiece, PiecesToChoose);
     }
 
     public void ThrowDice()
@@ -95,6 +101,19 @@ public class NetworkPlayer : NetworkBehaviour, IPlayer, IGameEventHandler
         var writer = new NetworkWriter();
         writer.WritePackedInt32(pieceIndex);
         SendCommandInternal(nameof(CmdMovePiece), writer);
+    }
+
+    /// <summary>
+    /// Concedes the match: the server drops this seat from the game and counts it as resigned.
+    /// </summary>
+    public void Resign()
+    {
+        SendCommandInternal(nameof(CmdResign), new NetworkWriter());
+    }
+
+    private void CmdResign(NetworkReader reader)
+    {
+        Resigned?.Invoke();
     }
 
     private void CmdThrowDice(NetworkReader reader)

@@ -91,6 +91,7 @@ public class OnlineGameLauncher : GameLauncher
         }
         else
         {
+            NetworkManager.SessionCookie = HttpWebRequestSender.Instance.GetCookieString(new System.Uri(Resources.Load<GameServerInfo>("ServerConfig/ServerConfig").GetBaseURL()));
             NetworkManager.StartGame(gameData.boardType, gameData.tableType, gameData.groupMode, gameData.undoneGame, serverData);
             _ = GameObject.Find("/Canvas/BoardSpawnHere").transform;
 
@@ -99,6 +100,7 @@ public class OnlineGameLauncher : GameLauncher
             LaunchedGameMetaData.Instance.BoardType = gameData.boardType;
             LaunchedGameMetaData.Instance.GroupMode = gameData.groupMode;
             LaunchedGameMetaData.Instance.IsReconnect = gameData.undoneGame;
+            LaunchedGameMetaData.Instance.RankInfo = null;
 
             // Started before metadata is used elsewhere; it polls until rank info arrives.
             StartCoroutine(GetRankInfo());

@@ -1,4 +1,3 @@
-using ZenvoTor.UnityUI.UIButtons;
 using ZenvoTor.UnityUI.UITweene;
 using RTLTMPro;
 using System.Collections;

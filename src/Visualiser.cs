@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Linq;
+using Mirror;
 using Newtonsoft.Json;
 using RTLTMPro;
 using UnityEngine;
@@ -36,7 +37,11 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
     {
         instance = this;
         DiceButton.gameObject.SetActive(false);
-        MenuButton.onClick.AddListener(() => ExtraPopup.ShowPopup(playerFinished, (RectTransform)MenuButton.transform, null, null));
+        MenuButton.onClick.AddListener(() =>
+        {
+            NetworkPlayer player = NetworkClient.localPlayer == null ? null : NetworkClient.localPlayer.GetComponent<NetworkPlayer>();
+            ExtraPopup.ShowPopup(playerFinished, (RectTransform)MenuButton.transform, player, player == null ? null : player.Resign);
+        });
     }
 
     public void SetUserXp(int xp)
@@ -120,20 +125,23 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
     {
         DiceButton.gameObject.SetActive(false);
         UnmarkPieces();
-        WinnersPopup.ShowPopup(endGameResult);
+        if (LaunchedGameMetaData.Instance.IsOnline)
+            WinnersPopup.ShowPopup(endGameResult, 0, targetPlayerForShift, null, LaunchedGameMetaData.Instance.RankInfo);
+        else
+            WinnersPopup.ShowPopup(endGameResult);
     }
 
     /// <summary>
     /// The dice button of a seat played here; a tap rolls the die and throws for that player.
     /// </summary>
-    public void ShowDiceButton(HumanPlayer player)
+    public void ShowDiceButton(System.Action throwDice)
     {
         DiceButton.onClick.RemoveAllListeners();
         DiceButton.onClick.AddListener(() =>
         {
             DiceButton.gameObject.SetActive(false);
             Dice.StartRotate();
-            player.ThrowDice();
+            throwDice();
         });
         DiceButton.gameObject.SetActive(true);
     }
@@ -141,7 +149,7 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
     /// <summary>
     /// Makes the pieces that can move tappable; a tap moves that piece.
     /// </summary>
-    public void MarkPieces(HumanPlayer player, ValidPiecesData availablePieces)
+    public void MarkPieces(System.Action<int> movePiece, ValidPiecesData availablePieces)
     {
         foreach (var validPiece in availablePieces.PiecesData)
         {
@@ -149,7 +157,7 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
             pieces[validPiece.Id].onClick.AddListener(() =>
             {
                 UnmarkPieces();
-                player.MovePiece(validPiece.Index);
+                movePiece(validPiece.Index);
             });
         }
     }

@@ -36,6 +36,7 @@ namespace GameServer
             new UserEndpoints(State).Register(this);
             new ServerEndpoints(State).Register(this);
             new DesignDataEndpoints(State).Register(this);
+            new OnlineEndpoints(State).Register(this);
         }
 
         /// <summary>

@@ -28,6 +28,11 @@ namespace GameServer
         /// </summary>
         public readonly Dictionary<string, string> RemoteConfig = new Dictionary<string, string> { { "DefaultGameMode", "Ludo" } };
 
+        /// <summary>
+        /// The port of this server's match service, which the multiplayer address names.
+        /// </summary>
+        public int MatchPort;
+
         public ServerUser FindOrCreateAccount(string accountKey)
         {
             ServerUser user;

@@ -10,6 +10,13 @@ namespace GameServer
     {
         private const ulong RobotIds = 1000000;
 
+        /// <summary>
+        /// The experience of a match played to its end: the first one reaches level 2.
+        /// </summary>
+        private const int MatchXp = 50;
+        private static readonly RankInfoResponse.RankInfo Resigned = new RankInfoResponse.RankInfo { coin = 0, trophy = -20 };
+        private static readonly RankInfoResponse.RankInfo Penalised = new RankInfoResponse.RankInfo { coin = 0, trophy = -15 };
+
         public readonly Board.BoardType BoardType;
         public readonly ServerConnectData.TableType TableType;
         public readonly GameLauncher.GroupMode GroupMode;
@@ -60,6 +67,11 @@ namespace GameServer
                 return;
             }
             seats[index].State.isUserConnected = false;
+            Resign(index);
+        }
+
+        private void Resign(int index)
+        {
             seats[index].State.isResigned = true;
             game.KickPlayerByIndex(index);
         }
@@ -84,6 +96,8 @@ namespace GameServer
                 if (human)
                 {
                     NetworkServer.AddPlayerForConnection(humans[i].conn, seat.gameObject);
+                    int index = i;
+                    seat.Resigned += () => Resign(index);
                     handlers.Add(seat);
                 }
                 else
@@ -122,9 +136,10 @@ namespace GameServer
             handlers.ForEach(h => h.OnPlayerFinishGame(playerIndex, playerId, rank, teamCount, hasPenalty));
 
         /// <summary>
-        /// Fills in who resigned or was penalised, pays each user the reward of their team's rank,
-        /// tells the seats, and ends the match, once: a user who leaves after the last move makes
-        /// the rules end the game again.
+        /// Fills in who resigned or was penalised, pays each user the reward of their team's rank
+        /// (nothing and 20 trophies off for resigning, 15 off for a penalty, as the results show)
+        /// and MatchXp to those who did not resign, tells the seats, and ends the match, once: a
+        /// user who leaves after the last move makes the rules end the game again.
         /// </summary>
         public void OnGameEnd(EndGameResultData endGameResult)
         {
@@ -140,10 +155,13 @@ namespace GameServer
                     foreach (int member in endGameResult.WinnersTeams[rank - 1].TeamMembers.Where(m => m < humans.Count))
                     {
                         ServerUser user = humans[member].user;
-                        user.coin += rewards[rank].coin;
-                        user.dailytrophy += rewards[rank].trophy;
-                        user.weeklytrophy += rewards[rank].trophy;
-                        user.totaltrophy += rewards[rank].trophy;
+                        var reward = seats[member].State.isResigned ? Resigned : seats[member].State.inactivePenalty > 0 ? Penalised : rewards[rank];
+                        user.coin += reward.coin;
+                        user.dailytrophy += reward.trophy;
+                        user.weeklytrophy += reward.trophy;
+                        user.totaltrophy += reward.trophy;
+                        if (!seats[member].State.isResigned)
+                            user.xp += MatchXp;
                     }
                 }
             }

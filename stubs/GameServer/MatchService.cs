@@ -14,6 +14,7 @@ namespace GameServer
         public override void OnStartServer()
         {
             NetworkServer.RegisterHandler<ClientNetworkManager.JoinMatchMessage>(OnJoin);
+            State.MatchPort = networkPort;
         }
 
         /// <summary>

@@ -6,21 +6,15 @@ namespace GameServer
     public static class RankTable
     {
         /// <summary>
-        /// Coins per rank step, by ServerConnectData.TableType: Beginner, Intermediate,
-        /// Professional, Friendly.
-        /// </summary>
-        private static readonly int[] Stakes = { 50, 200, 500, 0 };
-
-        /// <summary>
-        /// Ranks run from 1 to the number of teams (of players when there are no groups); of n
-        /// ranks, rank r earns stake * (n - r) coins and 10 * (n - r) trophies, the last nothing.
+        /// Ranks run from 1 to the number of teams (of players when there are no groups); each
+        /// earns the award of that place in the table info, which the menu's table rows show.
         /// </summary>
         public static Dictionary<int, RankInfoResponse.RankInfo> For(ServerConnectData.TableType table, int players, GameLauncher.GroupMode group)
         {
             int teams = group == GameLauncher.GroupMode.NoGroup ? players : group.GetGroupInfo().NumberOfGroups;
             var ranks = new Dictionary<int, RankInfoResponse.RankInfo>();
             for (int rank = 1; rank <= teams; rank++)
-                ranks[rank] = new RankInfoResponse.RankInfo { coin = Stakes[(int)table] * (teams - rank), trophy = 10 * (teams - rank) };
+                ranks[rank] = new RankInfoResponse.RankInfo { coin = DesignDataEndpoints.AwardCoin((int)table, teams, rank), trophy = DesignDataEndpoints.AwardTrophy((int)table, teams, rank) };
             return ranks;
         }
     }

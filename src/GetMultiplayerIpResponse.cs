@@ -1,0 +1,4 @@
+public class GetMultiplayerIpResponse : ServerResponse
+{
+    public MultiplayerIpData data;
+}
