@@ -52,6 +52,7 @@ namespace Example
             Button(winners.transform, "BackToMenuButton").onClick.AddListener(winners.Pressed_BackToMenuButton);
 
             Button(canvas.transform, "BackToMainMenuButton").onClick.AddListener(launcher.Pressed_BackToMainMenuButton);
+            RateUsPopup.Build(canvas.transform);
 
             Child(canvas.transform, "HelpSystemSpawnHere");
             var menu = visualiser.ExtraPopup;
@@ -74,7 +75,7 @@ namespace Example
             return go;
         }
 
-        private static Button Button(Transform parent, string name)
+        internal static Button Button(Transform parent, string name)
         {
             return Child(parent, name).AddComponent<Button>();
         }

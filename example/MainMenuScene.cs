@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace Example
 {
     /// <summary>
@@ -7,8 +9,9 @@ namespace Example
     {
         public static void Build()
         {
-            var canvas = new UnityEngine.GameObject("Canvas").AddComponent<UnityEngine.Canvas>();
-            OnlineMenu.Build(canvas);
+            var canvas = new GameObject("Canvas");
+            OnlineMenu.Build(canvas.AddComponent<Canvas>());
+            ShellMenu.Build(canvas);
         }
     }
 }

@@ -24,6 +24,12 @@ namespace Example
                 case "online":
                     OnlineFlow.Run(args);
                     break;
+                case "ads":
+                    AdsFlow.Run();
+                    break;
+                case "shell":
+                    ShellFlow.Run();
+                    break;
                 case "offline":
                     OfflineFlow.Run(args);
                     break;

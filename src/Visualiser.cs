@@ -37,6 +37,7 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
     {
         instance = this;
         DiceButton.gameObject.SetActive(false);
+        WinnersPopup.OnWinGamePopupShow += RateUsUserController.Instance.OnGameWon;
         MenuButton.onClick.AddListener(() =>
         {
             NetworkPlayer player = NetworkClient.localPlayer == null ? null : NetworkClient.localPlayer.GetComponent<NetworkPlayer>();

@@ -22,6 +22,8 @@ namespace GameServer
 
         public GameServerState State { get; } = new GameServerState();
 
+        public PhoneEndpoints Phones { get; } = new PhoneEndpoints();
+
         /// <summary>
         /// Unix seconds; tests may replace it with a simulated clock.
         /// </summary>
@@ -37,6 +39,8 @@ namespace GameServer
             new ServerEndpoints(State).Register(this);
             new DesignDataEndpoints(State).Register(this);
             new OnlineEndpoints(State).Register(this);
+            new AdsEndpoints(State.Ads, this).Register();
+            Phones.Register(this);
         }
 
         /// <summary>
@@ -124,6 +128,7 @@ namespace GameServer
 
                 JObject envelope;
                 string newSession;
+                byte[] raw;
                 lock (State)
                 {
                     var request = new ServerRequest
@@ -137,6 +142,12 @@ namespace GameServer
                         : handler(request);
                     envelope = Envelope(reply, request);
                     newSession = request.NewSessionId;
+                    raw = reply.Raw;
+                }
+                if (raw != null)
+                {
+                    Write(context, raw, false);
+                    return;
                 }
 
                 if (newSession != null)

@@ -27,6 +27,7 @@ namespace GameServer
         /// The remote settings the client reads by key.
         /// </summary>
         public readonly Dictionary<string, string> RemoteConfig = new Dictionary<string, string> { { "DefaultGameMode", "Ludo" } };
+        public readonly AdsAgency Ads = new AdsAgency();
 
         /// <summary>
         /// The port of this server's match service, which the multiplayer address names.
