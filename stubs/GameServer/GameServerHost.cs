@@ -41,6 +41,7 @@ namespace GameServer
             new OnlineEndpoints(State).Register(this);
             new AdsEndpoints(State.Ads, this).Register();
             Phones.Register(this);
+            new LeaderboardEndpoints(State).Register(this);
         }
 
         /// <summary>
