@@ -55,6 +55,7 @@ namespace Tests
             Scenes.Register();
             new DataCarrier().LoadScene("Game");
             Host.Frame();
+            LaunchedGameMetaData.Instance.IsOnline = false;
             LaunchedGameMetaData.Instance.GroupMode = GameLauncher.GroupMode.TwoVsTwo;
             IPlayer[] players = Enumerable.Range(0, 4).Select(i =>
             {

@@ -71,10 +71,15 @@ namespace Tests
             OnlineFlow.Start(new OnlineGameLauncher.GameLaunchingData { boardType = Board.BoardType.Players4Ludo, groupMode = GameLauncher.GroupMode.NoGroup, tableType = ServerConnectData.TableType.Beginner, selectedColor = Board.Colors4Players[0] });
         }
 
+        /// <summary>
+        /// The rank rewards of an earlier match are still set when this one starts; the results
+        /// must show this table's.
+        /// </summary>
         [Fact]
         public void MatchFromTheGameScenePlaysToRankedResultsAndPaysTheRankReward()
         {
             User before = LoadUser();
+            LaunchedGameMetaData.Instance.RankInfo = GameServer.RankTable.For(ServerConnectData.TableType.Professional, 4, GameLauncher.GroupMode.NoGroup);
             StartBeginnerModern();
             var clock = Stopwatch.StartNew();
             while (NetworkClient.localPlayer == null && clock.Elapsed < TimeSpan.FromSeconds(30))
