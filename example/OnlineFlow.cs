@@ -28,6 +28,7 @@ namespace Example
             MenuFlow.EnterTable("ModernButton", 0, "Alice");
             PlayToResults(Console.WriteLine, args.Contains("concede"));
             PrintUser("after");
+            foreach (string error in Host.Errors) Console.WriteLine("Error: " + error.Split('\n')[0]);
             if (!args.Contains("team"))
                 return;
 
