@@ -27,6 +27,9 @@ namespace Example
                 case "menu":
                     MenuFlow.Run(args);
                     break;
+                case "online":
+                    OnlineFlow.Run(args);
+                    break;
                 case "ads":
                     AdsFlow.Run();
                     break;

@@ -38,6 +38,7 @@ namespace GameServer
             new UserEndpoints(State).Register(this);
             new ServerEndpoints(State).Register(this);
             new DesignDataEndpoints(State).Register(this);
+            new OnlineEndpoints(State).Register(this);
             new AdsEndpoints(State.Ads, this).Register();
             Phones.Register(this);
             new ShopEndpoints().Register(this);

@@ -32,6 +32,11 @@ namespace GameServer
         public readonly Dictionary<string, string> RemoteConfig = new Dictionary<string, string> { { "DefaultGameMode", "Ludo" } };
         public readonly AdsAgency Ads = new AdsAgency();
 
+        /// <summary>
+        /// The port of this server's match service, which the multiplayer address names.
+        /// </summary>
+        public int MatchPort;
+
         public ServerUser FindOrCreateAccount(string accountKey)
         {
             ServerUser user;
