@@ -11,14 +11,14 @@ namespace Example
     {
         public static void BuildSplash()
         {
-            var designData = new GameObject("DesignData");
-            designData.AddComponent<RemoteConfigManager>();
-            designData.AddComponent<ShopItemsConfigsDataManager>();
-            designData.AddComponent<ShopItemsDataManager>();
-            designData.AddComponent<SpinnerDesignDataManager>();
-            designData.AddComponent<TableInfoDesignDataManager>();
-            designData.AddComponent<UserHasPromotionDataManager>();
-            designData.AddComponent<WeeklyAwardDataManager>();
+            // One object a manager: a duplicate manager destroys its whole object.
+            new GameObject("RemoteConfigManager").AddComponent<RemoteConfigManager>();
+            new GameObject("ShopItemsConfigsDataManager").AddComponent<ShopItemsConfigsDataManager>();
+            new GameObject("ShopItemsDataManager").AddComponent<ShopItemsDataManager>();
+            new GameObject("SpinnerDesignDataManager").AddComponent<SpinnerDesignDataManager>();
+            new GameObject("TableInfoDesignDataManager").AddComponent<TableInfoDesignDataManager>();
+            new GameObject("UserHasPromotionDataManager").AddComponent<UserHasPromotionDataManager>();
+            new GameObject("WeeklyAwardDataManager").AddComponent<WeeklyAwardDataManager>();
         }
 
         public static ABTestManager Build(Canvas canvas)

@@ -162,7 +162,7 @@ namespace Tests
             Assert.True(Host.Tap(row.BlueTeamButton));
             Assert.True(Host.RunUntil(() => { lock (server.State) return match.Seats.Any(s => s.UserId == alice.id); }, 30f));
             Assert.Equal(1, match.Seats.Single(s => s.UserId == alice.id).Group);
-            Assert.True(row.joinButton.interactable);
+            Assert.True(Host.RunUntil(() => row.joinButton.interactable, 1f));
         }
 
         [Fact]

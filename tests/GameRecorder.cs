@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Newtonsoft.Json;
 using StandIn;
 
@@ -31,6 +32,13 @@ namespace Tests
         public static void ResetEngine(int seed = 1)
         {
             Host.Reset();
+            // A new start of the program has none of the last one's plain singletons (and the
+            // listeners they hold for objects that are gone).
+            foreach (var type in typeof(Game).Assembly.GetTypes())
+                if (!typeof(UnityEngine.Object).IsAssignableFrom(type) && !type.ContainsGenericParameters)
+                    foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+                        if (field.FieldType == type && !field.IsInitOnly && !field.IsLiteral)
+                            field.SetValue(null, null);
             Host.Seed(seed);
             Host.FrameStep = 0.1f;
             Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
