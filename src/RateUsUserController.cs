@@ -1,8 +1,10 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
 /// Whether the player rated the game, and the wins since the last "no", kept on the device. A won
-/// game opens the rate-us popup once enough wins have come and the player has not rated.
+/// game opens the rate-us popup of the game's own canvas (the splash's canvas may still be up) once
+/// enough wins have come and the player has not rated.
 /// </summary>
 public class RateUsUserController : IEzSaver
 {
@@ -32,7 +34,7 @@ public class RateUsUserController : IEzSaver
         data.winCounter++;
         this.WriteToFile(data, FileName);
         if (!data.rated && data.winCounter >= WinsBeforeAsking)
-            GameObject.Find("/Canvas").GetComponentInChildren<PopupRateUsUi>(true).ShowPopup();
+            UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects().First(g => g.name == "Canvas").GetComponentInChildren<PopupRateUsUi>(true).ShowPopup();
     }
 
     public void SetRateUsForUser()
