@@ -65,6 +65,7 @@ namespace Example
             Button(concede.transform, "YesButton").onClick.AddListener(concede.Pressed_YesButton);
             Button(concede.transform, "NoButton").onClick.AddListener(concede.Pressed_NoButton);
             TutorialFlow.BuildOverlay(canvas.transform);
+            ChatUi.Build(canvas.transform, visualiser);
         }
 
         internal static GameObject Child(Transform parent, string name)

@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The preset chat sentences; each sentence's text is a localization key and its tags tell when a
-/// robot may say it.
+/// The preset chat sentences by category, the emojis and the gifts; each sentence's text is a
+/// localization key and its tags tell when a robot may say it.
 /// </summary>
 public class ChatDatabase : ScriptableObject
 {
@@ -24,10 +24,34 @@ public class ChatDatabase : ScriptableObject
         public Tags Tags;
     }
 
+    /// <summary>
+    /// Category is the store id of the shop item that unlocks its sentences.
+    /// </summary>
     public class SentencesCategory
     {
+        public string Category;
         public Sentence[] Sentences;
     }
 
+    /// <summary>
+    /// Name is a store id of the shop.
+    /// </summary>
+    public class Item
+    {
+        public string Name;
+    }
+
+    public class GiftsDatabase
+    {
+        public Item[] Gift;
+    }
+
+    public class EmojisDatabase
+    {
+        public Item[] Emojis;
+    }
+
     public SentencesCategory[] sentencesDatabase;
+    public GiftsDatabase giftsDatabase;
+    public EmojisDatabase emojisDatabase;
 }

@@ -8,6 +8,7 @@ using Mirror;
 public class InGameChat : NetworkBehaviour
 {
     public static event Action<InGameChatMessage> OnChatReceived;
+    public static event Action<InGameUnrestrictedChatMessage> OnUnrestrictedChatReceived;
 
     public void SendChat(InGameChatMessage chatMessage)
     {
@@ -26,7 +27,7 @@ public class InGameChat : NetworkBehaviour
         RelayChat(GeneratedNetworkCode._ReadInGameChatMessage_None(reader));
     }
 
-    private void RelayChat(InGameChatMessage chatMessage)
+    protected virtual void RelayChat(InGameChatMessage chatMessage)
     {
         chatMessage.SenderIndex = GetComponent<NetworkPlayer>().State.playerIndex;
         var writer = new NetworkWriter();
@@ -37,5 +38,30 @@ public class InGameChat : NetworkBehaviour
     private void RpcReceiveChat(NetworkReader reader)
     {
         OnChatReceived?.Invoke(GeneratedNetworkCode._ReadInGameChatMessage_None(reader));
+    }
+
+    public void SendUnrestrictedChat(InGameUnrestrictedChatMessage chatMessage)
+    {
+        var writer = new NetworkWriter();
+        GeneratedNetworkCode._WriteInGameUnrestrictedChatMessage_None(writer, chatMessage);
+        SendCommandInternal(nameof(CmdSendUnrestrictedChat), writer);
+    }
+
+    private void CmdSendUnrestrictedChat(NetworkReader reader)
+    {
+        RelayUnrestrictedChat(GeneratedNetworkCode._ReadInGameUnrestrictedChatMessage_None(reader));
+    }
+
+    protected virtual void RelayUnrestrictedChat(InGameUnrestrictedChatMessage chatMessage)
+    {
+        chatMessage.SenderIndex = GetComponent<NetworkPlayer>().State.playerIndex;
+        var writer = new NetworkWriter();
+        GeneratedNetworkCode._WriteInGameUnrestrictedChatMessage_None(writer, chatMessage);
+        SendRPCInternal(nameof(RpcReceiveUnrestrictedChat), writer);
+    }
+
+    private void RpcReceiveUnrestrictedChat(NetworkReader reader)
+    {
+        OnUnrestrictedChatReceived?.Invoke(GeneratedNetworkCode._ReadInGameUnrestrictedChatMessage_None(reader));
     }
 }

@@ -1,6 +1,4 @@
 using System.Linq;
-using Common.Request;
-using Common.Utility;
 using UnityEngine;
 
 /// <summary>

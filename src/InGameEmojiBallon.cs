@@ -1,5 +1,4 @@
 using System.Collections;
-using DataContainers;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,4 @@
 using System.Collections;
-using CustomizationData;
-using DataContainers;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -7,7 +7,11 @@ public class ShopItem
     {
         Ring,
         Symbol,
-        Dice
+        Dice,
+        Sentence,
+        Emoji,
+        Gift,
+        Chat
     }
 
     public enum CurrencyType

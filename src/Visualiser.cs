@@ -1,13 +1,17 @@
 using System.Collections;
 using System.Linq;
+using Mirror;
 using Newtonsoft.Json;
 using RTLTMPro;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
 /// Shows the game of the Game scene from the events it sends (seats, pieces, dice, turn), takes the
 /// taps of the seats played on this device and opens the end popups. UsersUiElements are by seat.
+/// Online it also shows the chat: what each seat says appears over it, and emojis and gifts go to
+/// the seats they are sent to.
 /// </summary>
 public class Visualiser : MonoBehaviour, IGameEventHandler
 {
@@ -22,6 +26,13 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
     public WinnersPopupUi WinnersPopup;
     public Button MenuButton;
     public InGameExtraPopupUi ExtraPopup;
+    public InGameChatPopupUi ChatPopup;
+    public InGameEmojiBallon EmojiBallonPrefab;
+    public InGameGiftBallon GiftBallonPrefab;
+    public UnrestrictedChatBallon ChatBallonPrefab;
+    public UnrestrictedChatPopupUi UnrestrictedChatPopup;
+    public TMP_InputField ChatInput;
+    public Button ChatInputButton;
 
     public int NumberOfPlayers { get; private set; }
 
@@ -31,6 +42,7 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
     private Color shiftColorOfPlayer;
     private ulong targetPlayerForShift;
     private bool playerFinished;
+    private string[] chats;
 
     private void Awake()
     {
@@ -38,7 +50,27 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
         DiceButton.gameObject.SetActive(false);
         WinnersPopup.OnWinGamePopupShow += RateUsUserController.Instance.OnGameWon;
         MenuButton.onClick.AddListener(() => ExtraPopup.ShowPopup(playerFinished, (RectTransform)MenuButton.transform, null, null));
+        ChatInputButton.onClick.AddListener(() => UserController.Instance.LoadData().Done((success, user) => UnrestrictedChatPopup.ShowPopup(ChatInput, user)));
+        ChatInput.onSubmit.AddListener(text =>
+        {
+            ChatInput.text = "";
+            LocalChat?.SendUnrestrictedChat(new InGameUnrestrictedChatMessage { message = text });
+        });
     }
+
+    private void OnEnable()
+    {
+        InGameChat.OnChatReceived += ShowChat;
+        InGameChat.OnUnrestrictedChatReceived += ShowChat;
+    }
+
+    private void OnDisable()
+    {
+        InGameChat.OnChatReceived -= ShowChat;
+        InGameChat.OnUnrestrictedChatReceived -= ShowChat;
+    }
+
+    private static InGameChat LocalChat => NetworkClient.localPlayer?.GetComponent<InGameChat>();
 
     public void SetUserXp(int xp)
     {
@@ -59,6 +91,7 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
     {
         gameInfo = JsonConvert.DeserializeObject<Game.GameInfo>(gameInfoJson);
         NumberOfPlayers = gameInfo.Players.Length;
+        chats = new string[NumberOfPlayers];
         foreach (var seat in UsersUiElements)
             seat.gameObject.SetActive(false);
         for (int i = 0; i < NumberOfPlayers; i++)
@@ -71,6 +104,14 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
             seat.Lights.SetData(ColorOf(i));
             seat.Arrow.gameObject.SetActive(false);
             seat.Timer.gameObject.SetActive(false);
+            int playerIndex = i;
+            seat.ChatButton.onClick.RemoveAllListeners();
+            seat.ChatButton.onClick.AddListener(() =>
+            {
+                var chat = LocalChat;
+                var player = gameInfo.Players[playerIndex];
+                ChatPopup.ShowPopup(player.name, playerIndex, player.id, chats[playerIndex], chat, message => chat.SendChat(message));
+            });
         }
 
         pieces = gameInfo.BoardInfo.pieces.Select(piece =>
@@ -162,6 +203,42 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
             piece.interactable = false;
             piece.onClick.RemoveAllListeners();
         }
+    }
+
+    /// <summary>
+    /// A line shows over its sender's seat; an emoji or gift travels from the sender to its
+    /// receiver, or to every seat. A gift of this device's user has cost coins, so the user is
+    /// loaded again.
+    /// </summary>
+    private void ShowChat(InGameChatMessage message)
+    {
+        var sender = UsersUiElements[SeatOf(message.SenderIndex)].transform;
+        if (message.type == InGameChatMessage.MessageType.Text)
+        {
+            ShowChat(new InGameUnrestrictedChatMessage { message = Localization.Get(message.message), SenderIndex = message.SenderIndex });
+            return;
+        }
+        var receivers = message.ReceiverIndex < 0 ? Enumerable.Range(0, NumberOfPlayers) : new[] { message.ReceiverIndex };
+        foreach (int receiver in receivers)
+        {
+            var seat = UsersUiElements[SeatOf(receiver)].transform;
+            if (message.type == InGameChatMessage.MessageType.Emoji)
+                Instantiate(EmojiBallonPrefab, seat).Show(message, sender.position, seat.position);
+            else
+                Instantiate(GiftBallonPrefab, seat).Show(message, sender.position, seat.position);
+        }
+        if (message.type == InGameChatMessage.MessageType.Gift && LocalChat != null && LocalChat.GetComponent<NetworkPlayer>().State.playerIndex == message.SenderIndex)
+            UserController.Instance.LoadData();
+    }
+
+    /// <summary>
+    /// The line is kept with what its sender said, which a report of that player sends.
+    /// </summary>
+    private void ShowChat(InGameUnrestrictedChatMessage message)
+    {
+        chats[message.SenderIndex] += message.message + "\n";
+        var seat = UsersUiElements[SeatOf(message.SenderIndex)].transform;
+        Instantiate(ChatBallonPrefab, seat).Show(message, seat.position);
     }
 
     /// <summary>

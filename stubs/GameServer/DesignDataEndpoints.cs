@@ -74,14 +74,19 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Type, store id, currency, price (coins, or videos for a video item).
+        /// Type, store id, currency, price (coins, videos for a video item, or the level that
+        /// unlocks a level item).
         /// </summary>
         public static readonly string[][] ShopList =
         {
             new[] { "Dice", "dice_1", "Coin", "0" }, new[] { "Dice", "dice_2", "Coin", "200" },
             new[] { "Ring", "ring_1", "Coin", "0" }, new[] { "Ring", "ring_2", "Video", "3" },
             new[] { "Symbol", "symbol_1", "Coin", "0" }, new[] { "Symbol", "symbol_2", "Vip", "0" },
-            new[] { "Dice", "dice_3", "Coin", "0" }, new[] { "Ring", "ring_3", "Coin", "80" }
+            new[] { "Dice", "dice_3", "Coin", "0" }, new[] { "Ring", "ring_3", "Coin", "80" },
+            new[] { "Sentence", "chat_category_basic", "Coin", "0" }, new[] { "Sentence", "chat_category_fun", "Coin", "60" },
+            new[] { "Emoji", "emoji_smile", "Coin", "0" }, new[] { "Emoji", "emoji_wink", "Level", "3" }, new[] { "Emoji", "emoji_cool", "Coin", "40" },
+            new[] { "Gift", "gift_rose", "Coin", "10" }, new[] { "Gift", "gift_cake", "Coin", "25" },
+            new[] { "Chat", "in_game_chat", "Coin", "30" }
         };
 
         private ServerReply ShopItems(ServerRequest request)

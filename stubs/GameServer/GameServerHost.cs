@@ -43,6 +43,7 @@ namespace GameServer
             new ShopEndpoints().Register(this);
             new LeaderboardEndpoints(State).Register(this);
             new ClanEndpoints(State).Register(this);
+            new ChatEndpoints(State).Register(this);
         }
 
         /// <summary>

@@ -76,7 +76,8 @@ namespace GameServer
                 NetworkPlayer seat = Object.Instantiate(service.playerPrefab).GetComponent<NetworkPlayer>();
                 seat.tableType = TableType;
                 seat.State = new PlayersState.State { playerIndex = i, isUserConnected = human };
-                seat.PlayerDataObject = Profile(human ? humans[i].user : new ServerUser { id = RobotIds + (ulong)i, name = "Robot " + (i + 1) });
+                seat.PlayerDataObject = Profile(human ? humans[i].user : Robot(i));
+                seat.GetComponent<ServerChat>().Seats = seats.Length;
                 seat.PlayerDataObject.PlayerType = human ? Player.PlayerType.Human : Player.PlayerType.Ai;
                 seat.PlayerDataObject.GroupNumber = GroupMode == GameLauncher.GroupMode.NoGroup ? i : i % GroupMode.GetGroupInfo().NumberOfGroups;
                 foreach (var h in humans)
@@ -97,6 +98,17 @@ namespace GameServer
             bool modern = BoardType == Board.BoardType.Players4Ludo || BoardType == Board.BoardType.Players6Ludo;
             game = modern ? new LudoGame(BoardType, seats, this) : (Game)new MenschGame(BoardType, seats, this);
             game.InitGame();
+        }
+
+        /// <summary>
+        /// A robot has an account, so that a user may report it or ask it for friendship.
+        /// </summary>
+        private ServerUser Robot(int seat)
+        {
+            var robot = new ServerUser { id = RobotIds + (ulong)seat, name = "Robot " + (seat + 1) };
+            lock (service.State)
+                service.State.Users[robot.id] = robot;
+            return robot;
         }
 
         private void SendUsers(UserProfileBasic[] users)

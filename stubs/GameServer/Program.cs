@@ -38,7 +38,7 @@ namespace GameServer
             var service = new GameObject("MatchService").AddComponent<MatchService>();
             service.State = host.State;
             service.networkPort = args.Length > 1 ? matchPort : host.Port + 1;
-            service.playerPrefab = Host.Prefab("NetworkPlayer", typeof(NetworkIdentity), typeof(NetworkPlayer), typeof(InGameChat));
+            service.playerPrefab = Host.Prefab("NetworkPlayer", typeof(NetworkIdentity), typeof(NetworkPlayer), typeof(ServerChat));
             service.StartServer();
             Console.WriteLine("GameServer matches on 127.0.0.1:" + service.networkPort);
 

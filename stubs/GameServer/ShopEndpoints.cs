@@ -32,7 +32,7 @@ namespace GameServer
         /// <summary>
         /// storeIds= is a comma list. Coin items are paid together or not at all; a video item
         /// counts one watched video per call and is owned when the count reaches its price; VIP and
-        /// unknown items are refused.
+        /// unknown items are refused. The free-text chat is free while the user's in_game_chat is 0.
         /// </summary>
         private ServerReply BuyItems(ServerRequest request)
         {
@@ -48,10 +48,12 @@ namespace GameServer
             if (items.Count == 0)
                 return ServerReply.Error("no item to buy");
 
-            int cost = items.Where(i => i[2] == "Coin" && !Owned(user, i[1])).Sum(i => int.Parse(i[3]));
+            int cost = items.Where(i => i[2] == "Coin" && !Owned(user, i[1]) && !(i[1] == "in_game_chat" && user.in_game_chat == 0)).Sum(i => int.Parse(i[3]));
             if (cost > user.coin)
                 return ServerReply.Error("not enough coins");
             user.coin -= cost;
+            if (items.Any(i => i[1] == "in_game_chat"))
+                user.in_game_chat = 1;
 
             foreach (string[] item in items)
             {
@@ -66,7 +68,7 @@ namespace GameServer
             return ServerReply.Ok(Bank(user));
         }
 
-        private static bool Owned(ServerUser user, string storeId)
+        public static bool Owned(ServerUser user, string storeId)
         {
             BankItem bank;
             return user.Bank.TryGetValue(storeId, out bank) && bank.state == 1;

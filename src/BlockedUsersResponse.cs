@@ -1,0 +1,4 @@
+public class BlockedUsersResponse : ServerResponse
+{
+    public BlockedUser[] data;
+}
