@@ -42,6 +42,9 @@ namespace Example
                 case "tutorial":
                     TutorialFlow.Run(args);
                     break;
+                case "chat":
+                    ChatFlow.Run();
+                    break;
                 case "testgame":
                     TestGameScene.Run();
                     break;
