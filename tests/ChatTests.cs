@@ -1,0 +1,169 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Example;
+using GameServer;
+using Mirror;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class ChatTests
+    {
+        private static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        /// <summary>
+        /// Starts the server as a child on free ports, signs the user in through the Splash scene
+        /// and joins a match of robots; the match runs at twenty times real time.
+        /// </summary>
+        private static Process JoinMatch(out Visualiser visualiser)
+        {
+            int httpPort = FreePort();
+            int matchPort = FreePort();
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true };
+            foreach (string arg in new[] { "exec", Path.Combine(AppContext.BaseDirectory, "GameServer.dll"), httpPort.ToString(), matchPort.ToString(), "20" })
+                start.ArgumentList.Add(arg);
+            Process server = Process.Start(start);
+            server.StandardOutput.ReadLine();
+            server.StandardOutput.ReadLine();
+            GameRecorder.ResetEngine();
+            Scenes.Register();
+            Host.GoogleAccount = "chat@example.com";
+            Host.PointHostsAt("127.0.0.1:" + httpPort);
+            Host.LoadScene("Splash");
+            Assert.True(Host.RunUntil(() => Host.ActiveScene == "MainMenu", 30f));
+            visualiser = ChatFlow.JoinMatch(matchPort);
+            Visualiser joined = visualiser;
+            Assert.True(ChatFlow.Play(() => joined.NumberOfPlayers == 4, 30));
+            return server;
+        }
+
+        private static void Stop(Process server)
+        {
+            NetworkClient.Disconnect();
+            server.Kill(true);
+            server.WaitForExit();
+        }
+
+        private static int Coins()
+        {
+            int coins = -1;
+            UserController.Instance.LoadData().Done((success, user) => coins = user.coin);
+            ChatFlow.Play(() => coins >= 0, 10);
+            return coins;
+        }
+
+        [Fact]
+        public void SentenceEmojiAndGiftShowOverTheSeatTheyAreSentToAndTheGiftCostsCoins()
+        {
+            Process server = JoinMatch(out Visualiser visualiser);
+            try
+            {
+                UserUiElements me = visualiser.UsersUiElements[0];
+                UserUiElements robot = visualiser.UsersUiElements[2];
+                int before = Coins();
+
+                ChatFlow.Chat(visualiser, me, popup => Host.Tap(popup.SentenceCategoryContentTransform.GetComponentsInChildren<Button>().First(b => b.GetComponent<RTLTMPro.RTLTextMeshPro>().text == "Good luck!")));
+                Assert.True(ChatFlow.Play(() => ChatFlow.Balloon<UnrestrictedChatBallon>(me)?.message.text == "Good luck!", 10));
+                ChatFlow.Chat(visualiser, robot, popup => Host.Tap(popup.EmojisContentTransform.GetComponentsInChildren<Button>().First(b => !b.GetComponent<EmojiRecordUi>().LockIcon.activeSelf)));
+                Assert.True(ChatFlow.Play(() => ChatFlow.Balloon<InGameEmojiBallon>(robot) != null, 10));
+                Assert.Equal(2, ChatFlow.Balloon<InGameEmojiBallon>(robot).reciverIndex);
+                ChatFlow.Chat(visualiser, me, popup =>
+                {
+                    popup.GiftsContentTransform.GetComponentsInChildren<Toggle>().First().isOn = true;
+                    Host.Tap(popup.SendGiftButton);
+                });
+                Assert.True(ChatFlow.Play(() => ChatFlow.Balloon<InGameGiftBallon>(me) != null, 10));
+                Assert.Equal(before - 10, Coins());
+                Assert.True(ChatFlow.Play(() => visualiser.UsersUiElements.Skip(1).Any(s => ChatFlow.Balloon<UnrestrictedChatBallon>(s) != null), 60));
+            }
+            finally
+            {
+                Stop(server);
+            }
+        }
+
+        [Fact]
+        public void FreeTextChatIsBoughtOnceAndATypedLineReachesTheSeats()
+        {
+            Process server = JoinMatch(out Visualiser visualiser);
+            try
+            {
+                UserUiElements me = visualiser.UsersUiElements[0];
+                visualiser.ChatInput.onSubmit.Invoke("unpaid");
+
+                ChatFlow.BuyAndSay(visualiser, "gl hf");
+
+                Assert.True(visualiser.UnrestrictedChatPopup.FreeText.activeSelf);
+                Assert.True(ChatFlow.Play(() => ChatFlow.Balloon<UnrestrictedChatBallon>(me)?.message.text == "gl hf", 10));
+                Assert.DoesNotContain(me.GetComponentsInChildren<UnrestrictedChatBallon>(), b => b.message.text == "unpaid");
+                Assert.Equal(100, Coins());
+            }
+            finally
+            {
+                Stop(server);
+            }
+        }
+
+        [Fact]
+        public void BlockFriendRequestAndReportFromTheChatAreRecordedByTheServer()
+        {
+            var server = new GameServerHost();
+            GameRecorder.ResetEngine();
+            Scenes.Register();
+            Host.GoogleAccount = "alice@example.com";
+            server.Start(0);
+            try
+            {
+                Host.PointHostsAt("127.0.0.1:" + server.Port);
+                Host.LoadScene("Splash");
+                Assert.True(Host.RunUntil(() => Host.ActiveScene == "MainMenu", 30f));
+                ServerUser alice = server.State.Users.Values.Single();
+                ServerUser bob = server.State.FindOrCreateAccount("bob");
+                Host.LoadScene("Game");
+                InGameChatExtraPopupUi extra = Visualiser.instance.ChatPopup.inGameChatExtraPopup;
+                Button Tap(string name) => extra.transform.Find(name).GetComponent<Button>();
+                void Open()
+                {
+                    Assert.True(Host.RunUntil(() => !extra.gameObject.activeSelf, 5f));
+                    extra.ShowPopup(Visualiser.instance.ChatPopup.ExtraButton, bob.id, "bob", "Bye!\n");
+                }
+
+                Open();
+                Host.Tap(Tap("BlockButton"));
+                Assert.True(Host.RunUntil(() => server.State.Blocks.Contains((alice.id, bob.id)), 10f));
+                Open();
+                Assert.True(extra.BlockIconGameobject.activeSelf);
+                Host.Tap(Tap("FriendRequestButton"));
+                Assert.True(Host.Tap(UnityEngine.Object.FindObjectsOfType<MessageBox>().Single(b => b.YesButton.gameObject.activeSelf).YesButton));
+                Host.Frame();
+                Host.Tap(Tap("ReportButton"));
+                Assert.True(Host.Tap(UnityEngine.Object.FindObjectsOfType<MessageBox>().Single(b => b.YesButton.gameObject.activeSelf).YesButton));
+
+                Assert.True(Host.RunUntil(() => server.State.Reports.Count == 1 && server.State.FriendRequests.Count == 1, 10f));
+                Assert.Equal((alice.id, bob.id), server.State.FriendRequests[0]);
+                Assert.Equal((alice.id, "inGameChat", "Bye!\n", bob.id, 0ul), server.State.Reports[0]);
+                Open();
+                Host.Tap(Tap("BlockButton"));
+                Assert.True(Host.RunUntil(() => server.State.Blocks.Count == 0, 10f));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+    }
+}
