@@ -10,7 +10,8 @@ using UnityEngine.UI;
 namespace Example
 {
     /// <summary>
-    /// Signs in, joins a Ludo match against the server's robots and, while playing its turns, sends
+    /// Signs in, enters the Beginner modern table from MainMenu (a match against the server's
+    /// robots; GAME_SERVER names a server started with a SPEED of about 20) and, while playing its turns, sends
     /// a sentence, an emoji and a gift to its own seat, waits for a robot's line, blocks a robot,
     /// asks it for friendship and reports it, then buys the free-text chat and types a line;
     /// it prints each balloon and what the server answers.
@@ -23,7 +24,8 @@ namespace Example
             Host.LoadScene("Splash");
             Host.RunUntil(() => Host.ActiveScene == "MainMenu", 60f);
             Console.WriteLine("Signed in: " + UserLoginManager.Instance.IsLogin);
-            Visualiser visualiser = JoinMatch(new Uri("http://" + Environment.GetEnvironmentVariable("GAME_SERVER")).Port + 1);
+            MenuFlow.EnterTable("ModernButton", 0, "Alice");
+            Visualiser visualiser = Visualiser.instance;
             if (!Play(() => visualiser.NumberOfPlayers > 0, 30))
                 return;
             Console.WriteLine("Seats: " + string.Join(", ", visualiser.UsersUiElements.Where(s => s.gameObject.activeSelf).Select(s => s.NameText.text)));
@@ -69,22 +71,17 @@ namespace Example
         }
 
         /// <summary>
-        /// Loads the Game scene and joins a 4-seat Ludo match of the signed-in user on the match
-        /// server at this port; the Visualiser shows it.
+        /// Starts the Game scene's online path for a Beginner 4-seat Ludo match; the Visualiser
+        /// shows it.
         /// </summary>
-        public static Visualiser JoinMatch(int matchPort)
+        public static Visualiser JoinMatch()
         {
-            Host.LoadScene("Game");
-            var manager = new GameObject("NetworkManager").AddComponent<ClientNetworkManager>();
-            manager.playerPrefab = NetworkPlayerPrefab.Build();
-            manager.GameEventHandler = Visualiser.instance;
-            manager.SessionCookie = HttpWebRequestSender.Instance.GetCookieString(new Uri(Resources.Load<GameServerInfo>("ServerConfig/ServerConfig").GetBaseURL()));
-            manager.StartGame(Board.BoardType.Players4Ludo, ServerConnectData.TableType.Beginner, GameLauncher.GroupMode.NoGroup, false, new MultiplayerIpData.ServerInfo { ip = "127.0.0.1", port = matchPort });
+            OnlineFlow.Start(new OnlineGameLauncher.GameLaunchingData { boardType = Board.BoardType.Players4Ludo, groupMode = GameLauncher.GroupMode.NoGroup, tableType = ServerConnectData.TableType.Beginner, selectedColor = Board.Colors4Players[0] });
             return Visualiser.instance;
         }
 
         /// <summary>
-        /// Runs frames, throwing and moving for the user when it is their turn, until the condition
+        /// Runs frames, tapping the dice and then a marked piece for the user, until the condition
         /// holds or the real seconds are over.
         /// </summary>
         public static bool Play(Func<bool> until, double seconds)
@@ -95,11 +92,9 @@ namespace Example
                 if (clock.Elapsed.TotalSeconds > seconds)
                     return false;
                 Host.Frame();
-                NetworkPlayer me = NetworkClient.localPlayer?.GetComponent<NetworkPlayer>();
-                if (me != null && me.IsWaitingForDice)
-                    me.ThrowDice();
-                else if (me != null && me.PiecesToChoose != null)
-                    me.MovePiece(me.PiecesToChoose.PiecesData[0].Index);
+                Visualiser visualiser = Visualiser.instance;
+                if (!Host.Tap(visualiser.DiceButton))
+                    Host.Tap(visualiser.PiecesParent.GetComponentsInChildren<Button>().FirstOrDefault(b => b.interactable));
                 Thread.Sleep(1);
             }
             return true;

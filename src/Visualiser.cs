@@ -49,7 +49,11 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
         instance = this;
         DiceButton.gameObject.SetActive(false);
         WinnersPopup.OnWinGamePopupShow += RateUsUserController.Instance.OnGameWon;
-        MenuButton.onClick.AddListener(() => ExtraPopup.ShowPopup(playerFinished, (RectTransform)MenuButton.transform, null, null));
+        MenuButton.onClick.AddListener(() =>
+        {
+            NetworkPlayer player = NetworkClient.localPlayer == null ? null : NetworkClient.localPlayer.GetComponent<NetworkPlayer>();
+            ExtraPopup.ShowPopup(playerFinished, (RectTransform)MenuButton.transform, player, player == null ? null : player.Resign);
+        });
         ChatInputButton.onClick.AddListener(() => UserController.Instance.LoadData().Done((success, user) => UnrestrictedChatPopup.ShowPopup(ChatInput, user)));
         ChatInput.onSubmit.AddListener(text =>
         {
@@ -70,7 +74,7 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
         InGameChat.OnUnrestrictedChatReceived -= ShowChat;
     }
 
-    private static InGameChat LocalChat => NetworkClient.localPlayer?.GetComponent<InGameChat>();
+    private static InGameChat LocalChat => NetworkClient.localPlayer == null ? null : NetworkClient.localPlayer.GetComponent<InGameChat>();
 
     public void SetUserXp(int xp)
     {
@@ -162,20 +166,23 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
     {
         DiceButton.gameObject.SetActive(false);
         UnmarkPieces();
-        WinnersPopup.ShowPopup(endGameResult);
+        if (LaunchedGameMetaData.Instance.IsOnline)
+            WinnersPopup.ShowPopup(endGameResult, 0, targetPlayerForShift, null, LaunchedGameMetaData.Instance.RankInfo);
+        else
+            WinnersPopup.ShowPopup(endGameResult);
     }
 
     /// <summary>
     /// The dice button of a seat played here; a tap rolls the die and throws for that player.
     /// </summary>
-    public void ShowDiceButton(HumanPlayer player)
+    public void ShowDiceButton(System.Action throwDice)
     {
         DiceButton.onClick.RemoveAllListeners();
         DiceButton.onClick.AddListener(() =>
         {
             DiceButton.gameObject.SetActive(false);
             Dice.StartRotate();
-            player.ThrowDice();
+            throwDice();
         });
         DiceButton.gameObject.SetActive(true);
     }
@@ -183,7 +190,7 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
     /// <summary>
     /// Makes the pieces that can move tappable; a tap moves that piece.
     /// </summary>
-    public void MarkPieces(HumanPlayer player, ValidPiecesData availablePieces)
+    public void MarkPieces(System.Action<int> movePiece, ValidPiecesData availablePieces)
     {
         foreach (var validPiece in availablePieces.PiecesData)
         {
@@ -191,7 +198,7 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
             pieces[validPiece.Id].onClick.AddListener(() =>
             {
                 UnmarkPieces();
-                player.MovePiece(validPiece.Index);
+                movePiece(validPiece.Index);
             });
         }
     }

@@ -45,7 +45,7 @@ namespace Tests
             Host.PointHostsAt("127.0.0.1:" + httpPort);
             Host.LoadScene("Splash");
             Assert.True(Host.RunUntil(() => Host.ActiveScene == "MainMenu", 30f));
-            visualiser = ChatFlow.JoinMatch(matchPort);
+            visualiser = ChatFlow.JoinMatch();
             Visualiser joined = visualiser;
             Assert.True(ChatFlow.Play(() => joined.NumberOfPlayers == 4, 30));
             return server;
