@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Example;
 using GameServer;
 using Mirror;
@@ -16,23 +14,15 @@ namespace Tests
 {
     public class ChatTests
     {
-        private static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
-        }
-
         /// <summary>
         /// Starts the server as a child on free ports, signs the user in through the Splash scene
-        /// and joins a match of robots; the match runs at twenty times real time.
+        /// and joins a match of robots through the Game scene's online path; the match runs at
+        /// twenty times real time.
         /// </summary>
         private static Process JoinMatch(out Visualiser visualiser)
         {
-            int httpPort = FreePort();
-            int matchPort = FreePort();
+            int httpPort = OnlineTests.FreePort();
+            int matchPort = OnlineTests.FreePort();
             var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true };
             foreach (string arg in new[] { "exec", Path.Combine(AppContext.BaseDirectory, "GameServer.dll"), httpPort.ToString(), matchPort.ToString(), "20" })
                 start.ArgumentList.Add(arg);

@@ -41,7 +41,7 @@ namespace Tests
             InGameChat.OnChatReceived += chats.Add;
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
