@@ -9,9 +9,8 @@ using Xunit;
 
 namespace Tests
 {
-    public class ClanTests : IDisposable
+    public class ClanTests : ServerTest
     {
-        private readonly GameServerHost server = new GameServerHost();
         private ServerUser alice;
         private ServerClan clan;
 
@@ -21,11 +20,6 @@ namespace Tests
         /// </summary>
         public ClanTests()
         {
-            GameRecorder.ResetEngine();
-            Scenes.Register();
-            Host.GoogleAccount = "alice@example.com";
-            server.Start(0);
-            Host.PointHostsAt("127.0.0.1:" + server.Port);
             Host.LoadScene("Splash");
             Assert.True(Host.RunUntil(() => Host.ActiveScene == "MainMenu", 30f));
             lock (server.State)
@@ -36,8 +30,6 @@ namespace Tests
             }
             Host.Tap(GameObject.Find("/Canvas/ClanTabButton").GetComponent<Button>());
         }
-
-        public void Dispose() => server.Stop();
 
         private FriendlyMatchListManager List => UnityEngine.Object.FindObjectOfType<FriendlyMatchListManager>();
 

@@ -10,28 +10,8 @@ using ZenvoTor.Advertisment;
 
 namespace Tests
 {
-    public class CustomizationTests : IDisposable
+    public class CustomizationTests : ServerTest
     {
-        private readonly GameServerHost server = new GameServerHost();
-
-        public CustomizationTests()
-        {
-            GameRecorder.ResetEngine();
-            Scenes.Register();
-            Host.GoogleAccount = "alice@example.com";
-            server.Start(0);
-            Host.PointHostsAt("127.0.0.1:" + server.Port);
-        }
-
-        public void Dispose() => server.Stop();
-
-        private ServerUser SignIn()
-        {
-            Host.LoadScene("Splash");
-            Assert.True(Host.RunUntil(() => Host.ActiveScene == "MainMenu", 30f));
-            return server.State.Users.Values.Single();
-        }
-
         private static DicesPageUI OpenPage()
         {
             DicesPageUI page = CustomizeFlow.Open();

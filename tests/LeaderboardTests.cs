@@ -8,9 +8,8 @@ using Xunit;
 
 namespace Tests
 {
-    public class LeaderboardTests : IDisposable
+    public class LeaderboardTests : ServerTest
     {
-        private readonly GameServerHost server = new GameServerHost();
         private ServerUser bob;
         private ServerUser carol;
         private ServerUser alice;
@@ -20,11 +19,6 @@ namespace Tests
         /// </summary>
         public LeaderboardTests()
         {
-            GameRecorder.ResetEngine();
-            Scenes.Register();
-            Host.GoogleAccount = "alice@example.com";
-            server.Start(0);
-            Host.PointHostsAt("127.0.0.1:" + server.Port);
 
             HttpTests.Answer(new GoogleLoginRequest("bob").SendRequest());
             HttpTests.Answer(new GoogleLoginRequest("carol").SendRequest());
@@ -41,8 +35,6 @@ namespace Tests
             alice = server.State.Users.Values.Single(u => u != bob && u != carol);
             alice.name = "Alice";
         }
-
-        public void Dispose() => server.Stop();
 
         private static PlayerRecordUi[] OpenWeekly()
         {

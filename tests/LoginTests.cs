@@ -7,21 +7,8 @@ using Xunit;
 
 namespace Tests
 {
-    public class LoginTests : IDisposable
+    public class LoginTests : ServerTest
     {
-        private readonly GameServerHost server = new GameServerHost();
-
-        public LoginTests()
-        {
-            GameRecorder.ResetEngine();
-            Scenes.Register();
-            Host.GoogleAccount = "alice@example.com";
-            server.Start(0);
-            Host.PointHostsAt("127.0.0.1:" + server.Port);
-        }
-
-        public void Dispose() => server.Stop();
-
         private class UserView : IView<User>
         {
             public User Shown;

@@ -8,28 +8,8 @@ using Xunit;
 
 namespace Tests
 {
-    public class MenuOnlineTests : IDisposable
+    public class MenuOnlineTests : ServerTest
     {
-        private readonly GameServerHost server = new GameServerHost();
-
-        public MenuOnlineTests()
-        {
-            GameRecorder.ResetEngine();
-            Scenes.Register();
-            Host.GoogleAccount = "alice@example.com";
-            server.Start(0);
-            Host.PointHostsAt("127.0.0.1:" + server.Port);
-        }
-
-        public void Dispose() => server.Stop();
-
-        private ServerUser SignIn()
-        {
-            Host.LoadScene("Splash");
-            Assert.True(Host.RunUntil(() => Host.ActiveScene == "MainMenu", 30f));
-            return server.State.Users.Values.Single();
-        }
-
         /// <summary>The server's account changes; the client loads it again.</summary>
         private void Reload()
         {
