@@ -109,6 +109,39 @@ namespace Tests
         }
 
         [Fact]
+        public void FreeTextChatAfterTheFreeOfferIsBoughtWithCoins()
+        {
+            var server = new GameServerHost();
+            GameRecorder.ResetEngine();
+            Scenes.Register();
+            Host.GoogleAccount = "alice@example.com";
+            server.Start(0);
+            try
+            {
+                Host.PointHostsAt("127.0.0.1:" + server.Port);
+                Host.LoadScene("Splash");
+                Assert.True(Host.RunUntil(() => Host.ActiveScene == "MainMenu", 30f));
+                ServerUser alice = server.State.Users.Values.Single();
+                alice.in_game_chat = 1;
+                Host.LoadScene("Game");
+                Visualiser visualiser = Visualiser.instance;
+                UnrestrictedChatPopupUi paywall = visualiser.UnrestrictedChatPopup;
+
+                Host.Tap(visualiser.ChatInputButton);
+                Assert.True(Host.RunUntil(() => paywall.gameObject.activeSelf, 5f));
+                Assert.False(paywall.FreeText.activeSelf);
+                Host.Tap(paywall.LoadingButtonView.button);
+
+                Assert.True(Host.RunUntil(() => visualiser.ChatInput.isFocused, 5f));
+                Assert.Equal(70, alice.coin);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
         public void BlockFriendRequestAndReportFromTheChatAreRecordedByTheServer()
         {
             var server = new GameServerHost();

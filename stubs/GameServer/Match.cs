@@ -150,7 +150,8 @@ namespace GameServer
         /// <summary>
         /// Fills in who resigned or was penalised, pays each user the reward of their team's rank
         /// (nothing and 20 trophies off for resigning, 15 off for a penalty, as the results show)
-        /// and MatchXp to those who did not resign, tells the seats, and ends the match, once: a
+        /// and MatchXp to those who did not resign, ends each user's free-text chat (bought for one
+        /// match: its single pay), tells the seats, and ends the match, once: a
         /// user who leaves after the last move makes the rules end the game again.
         /// </summary>
         public void OnGameEnd(EndGameResultData endGameResult)
@@ -174,6 +175,7 @@ namespace GameServer
                         user.totaltrophy += reward.trophy;
                         if (!seats[member].State.isResigned)
                             user.xp += MatchXp;
+                        user.Bank.Remove("in_game_chat");
                     }
                 }
             }
