@@ -56,6 +56,7 @@ namespace Example
             RateUsPopup.Build(canvas.transform);
 
             Child(canvas.transform, "HelpSystemSpawnHere");
+            Child(canvas.transform, "MessageBoxSpawnHere");
             var menu = visualiser.ExtraPopup;
             Popup(menu);
             Button(menu.transform, "QuitButton").onClick.AddListener(menu.Pressed_QuitButton);

@@ -8,8 +8,8 @@ namespace Example
 {
     /// <summary>
     /// Starts as the player does (Splash, sign-in against GAME_SERVER, MainMenu), drags the menu
-    /// to the next page, taps the shop's tab, waits for the splash to fade, and prints what the
-    /// player reads on the way.
+    /// to the next page, taps the shop's tab, flicks twice back home, waits for the splash to fade,
+    /// and prints what the player reads on the way and whether the home page's glow is culled.
     /// </summary>
     public static class ShellFlow
     {
@@ -24,11 +24,20 @@ namespace Example
             Host.Frames(3);
             Host.Drag(new Vector2(800, 900), new Vector2(300, 900), 0.1f);
             Host.RunUntil(() => Toggle(SimpleSwipeGesture._currentIndex).isOn, 5f);
-            Console.WriteLine("After a drag to the left: page " + Page());
+            Console.WriteLine("After a drag to the left: page " + Page() + ", the home page's glow " + Glow());
 
             Toggle(0).isOn = true;
             Host.RunUntil(() => Toggle(0).isOn && SimpleSwipeGesture._currentIndex == 0, 5f);
             Console.WriteLine("After a tap on the " + ShellMenu.Pages[0] + " tab: page " + Page());
+
+            for (int flick = 0; flick < 2; flick++)
+            {
+                Host.Drag(new Vector2(800, 900), new Vector2(300, 900), 0.1f);
+                Host.Frames(2);
+                Console.WriteLine("After a flick to the left: page " + Page() + " (tab on: " + ShellMenu.Pages.First(page => Toggle(Array.IndexOf(ShellMenu.Pages, page)).isOn) + ")");
+            }
+            Host.RunUntil(() => Glow() == "shown", 3f);
+            Console.WriteLine("Back home, the glow " + Glow());
 
             Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<SplashScript>() == null, 10f);
             Console.WriteLine("Splash gone " + (Time.time - menuLoaded).ToString("0.0") + " s after the menu loaded");
@@ -37,6 +46,8 @@ namespace Example
             Console.WriteLine("Tabs show: " + string.Join(" | ", Host.Texts(GameObject.Find("/Canvas/MainMenu/_bottomSliderUI"))));
             foreach (string error in Host.Errors) Console.WriteLine("Error: " + error);
         }
+
+        private static string Glow() => GameObject.Find("/Canvas/MainMenu/_scrollRect/_view/_content/Home/Glow").GetComponent<Image>().enabled ? "shown" : "culled";
 
         private static string Page() => ShellMenu.Pages[SimpleSwipeGesture._currentIndex];
 

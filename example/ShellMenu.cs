@@ -33,7 +33,10 @@ namespace Example
             swipe._view.SetParent(scroll.transform, false);
             Stretch(swipe._view);
             swipe._content.SetParent(swipe._view, false);
-            Stretch(swipe._content);
+            swipe._content.anchorMin = Vector2.zero;
+            swipe._content.anchorMax = new Vector2(0, 1);
+            swipe._content.pivot = new Vector2(0, 0.5f);
+            swipe._content.sizeDelta = new Vector2((Screen.width + 100) * Pages.Length, 0);
             scroll.viewport = swipe._view;
             scroll.content = swipe._content;
             swipe._panels = Pages.Select(page =>
@@ -41,6 +44,7 @@ namespace Example
                 var panel = Child(swipe._content, page).GetComponent<RectTransform>();
                 panel.anchorMin = new Vector2(0, 0);
                 panel.anchorMax = new Vector2(0, 1);
+                panel.pivot = new Vector2(0, 0.5f);
                 Child(panel, "Title").AddComponent<Text>().text = Localization.Get("Main_Menu_" + page);
                 return panel;
             }).ToArray();

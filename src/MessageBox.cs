@@ -1,11 +1,14 @@
 using System;
+using System.Linq;
 using RTLTMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
 /// A message with Yes/No or Ok buttons, or a tooltip that goes by itself, shown under
-/// /Canvas/MessageBoxSpawnHere. OnResult gets the button that closed it.
+/// /Canvas/MessageBoxSpawnHere, the active scene's where it has one; a box shown on the splash
+/// moves to the next scene's, so it outlives the splash. OnResult gets the button that closed it.
 /// </summary>
 public class MessageBox : MonoBehaviour
 {
@@ -25,9 +28,9 @@ public class MessageBox : MonoBehaviour
     public static MessageBox Show(string message, string title, MessageBoxType type)
     {
         var box = new GameObject("MessageBox");
-        GameObject spawnPoint = GameObject.Find("/Canvas/MessageBoxSpawnHere");
+        Transform spawnPoint = SpawnPoint();
         if (spawnPoint != null)
-            box.transform.SetParent(spawnPoint.transform, false);
+            box.transform.SetParent(spawnPoint, false);
 
         var messageBox = box.AddComponent<MessageBox>();
         messageBox.Title.text = title;
@@ -36,6 +39,13 @@ public class MessageBox : MonoBehaviour
         messageBox.NoButton.gameObject.SetActive(type == MessageBoxType.YesNo);
         messageBox.OkButton.gameObject.SetActive(type == MessageBoxType.Ok);
         return messageBox;
+    }
+
+    private static Transform SpawnPoint()
+    {
+        Transform spawnPoint = SceneManager.GetActiveScene().GetRootGameObjects().Where(g => g.name == "Canvas")
+            .Select(g => g.transform.Find("MessageBoxSpawnHere")).FirstOrDefault(t => t != null);
+        return spawnPoint != null ? spawnPoint : GameObject.Find("/Canvas/MessageBoxSpawnHere")?.transform;
     }
 
     /// <summary>
@@ -54,6 +64,19 @@ public class MessageBox : MonoBehaviour
         YesButton.onClick.AddListener(() => Close(MessageBoxButtonType.Yes));
         NoButton.onClick.AddListener(() => Close(MessageBoxButtonType.No));
         OkButton.onClick.AddListener(() => Close(MessageBoxButtonType.Ok));
+        SceneManager.sceneLoaded += OnSceneLoaded;
+    }
+
+    private void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
+    }
+
+    private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+    {
+        Transform spawnPoint = SpawnPoint();
+        if (spawnPoint != null)
+            transform.SetParent(spawnPoint, false);
     }
 
     private void Close(MessageBoxButtonType button)

@@ -32,14 +32,18 @@ namespace Tests
         }
 
         [Fact]
-        public void StartUpWithServerStoppedReachesMainMenuOfflineAndSaysSo()
+        public void StartUpWithServerStoppedReachesMainMenuOfflineAndSaysSoUntilTapped()
         {
             server.Stop();
             Host.LoadScene("Splash");
 
             Assert.True(Host.RunUntil(() => Host.ActiveScene == "MainMenu", 30f));
             Assert.False(UserLoginManager.Instance.IsLogin);
+            Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<SplashScript>() == null, 10f));
             Assert.Contains(Localization.Get("No_Internet_Message"), Host.Texts());
+            Host.Tap(UnityEngine.Object.FindObjectOfType<MessageBox>().OkButton);
+            Host.Frames(1);
+            Assert.DoesNotContain(Localization.Get("No_Internet_Message"), Host.Texts());
         }
     }
 }

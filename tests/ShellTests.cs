@@ -65,6 +65,35 @@ namespace Tests
         }
 
         [Fact]
+        public void TwoFlicksInARowEachTakeTheTabAlong()
+        {
+            StartUp();
+            Host.Frames(3);
+            Tab(0).isOn = true;
+            Assert.True(Host.RunUntil(() => Menu("MainMenu/_scrollRect").GetComponent<ScrollRect>().horizontalNormalizedPosition < 0.01f, 3f));
+            for (int page = 1; page <= 2; page++)
+            {
+                Host.Drag(new Vector2(800, 900), new Vector2(300, 900), 0.1f);
+                Assert.Equal(page, SimpleSwipeGesture._currentIndex);
+                Assert.True(Host.RunUntil(() => Tab(page).isOn, 3f));
+            }
+        }
+
+        [Fact]
+        public void AGlowIsCulledWhileItsPageIsSwipedAwayAndShownBack()
+        {
+            StartUp();
+            Host.Frames(3);
+            var glow = Menu("MainMenu/_scrollRect/_view/_content/Home/Glow").GetComponent<Image>();
+            Assert.True(glow.enabled);
+
+            Host.Drag(new Vector2(800, 900), new Vector2(300, 900), 0.1f);
+            Assert.True(Host.RunUntil(() => !glow.enabled && Tab(3).isOn, 3f));
+            Tab(2).isOn = true;
+            Assert.True(Host.RunUntil(() => glow.enabled, 3f));
+        }
+
+        [Fact]
         public void BadgeShowsANewPromotionUntilTheShopIsOpened()
         {
             StartUp();

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application: a player on a desktop; its data folder is set by the host.
+// Stand-in for UnityEngine.Application: a player on an Android phone; its data folder is set by the host.
 using System;
 using System.IO;
 
@@ -28,7 +28,7 @@ namespace UnityEngine
         public static bool isEditor => false;
         public static bool isPlaying => true;
         public static bool isMobilePlatform => false;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static string version { get; internal set; } = "1.0.0";
         public static string identifier { get; internal set; } = "com.example.boardgame";
         public static string productName => "BoardGame";

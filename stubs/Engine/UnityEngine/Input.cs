@@ -23,6 +23,6 @@ namespace UnityEngine
 
         public static bool GetMouseButtonUp(int button) => button == 0 && Time.frameCount == mouseUpFrame;
 
-        public static bool GetMouseButton(int button) => button == 0 && (mouseHeld || Time.frameCount == mouseUpFrame);
+        public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
     }
 }

@@ -146,7 +146,7 @@ namespace UnityEngine
                 {
                     foreach (FieldInfo f in t.GetFields(All | BindingFlags.DeclaredOnly))
                     {
-                        if (!IsSerialized(f) || f.GetValue(c) != null) continue;
+                        if (!IsSerialized(f) || f.GetValue(c) != null || FilledByOwnCode(f)) continue;
                         object value = MakeFieldValue(f.FieldType, f.Name, c);
                         if (value != null) f.SetValue(c, value);
                     }
@@ -156,6 +156,28 @@ namespace UnityEngine
             {
                 wiring.Remove(type);
             }
+        }
+
+        /// <summary>
+        /// A field that a method of its class both reads and sets, as "if it is null, fill it"
+        /// does, is left for that code to fill.
+        /// </summary>
+        private static bool FilledByOwnCode(FieldInfo f)
+        {
+            foreach (MethodInfo m in f.DeclaringType.GetMethods(All | BindingFlags.DeclaredOnly))
+            {
+                byte[] il = m.GetMethodBody()?.GetILAsByteArray();
+                if (il != null && HasFieldOp(il, 0x7B, f) && HasFieldOp(il, 0x7D, f)) return true;
+            }
+            return false;
+        }
+
+        /// <summary>Whether the IL holds the opcode (ldfld 0x7B, stfld 0x7D) with the field's token.</summary>
+        private static bool HasFieldOp(byte[] il, byte opcode, FieldInfo f)
+        {
+            for (int i = 0; i + 4 < il.Length; i++)
+                if (il[i] == opcode && BitConverter.ToInt32(il, i + 1) == f.MetadataToken) return true;
+            return false;
         }
 
         private static object MakeFieldValue(Type type, string name, Component owner)
