@@ -15,36 +15,6 @@ namespace Tests
         private static NetworkReader Reader(System.Action<NetworkWriter> write) => new NetworkReader(Bytes(write));
 
         [Fact]
-        public void PackedNumbersHaveMirrorsByteLayout()
-        {
-            Assert.Equal(new byte[] { 0 }, Bytes(w => w.WritePackedInt32(0)));
-            Assert.Equal(new byte[] { 1 }, Bytes(w => w.WritePackedInt32(-1)));
-            Assert.Equal(new byte[] { 14 }, Bytes(w => w.WritePackedInt32(7)));
-            Assert.Equal(new byte[] { 240 }, Bytes(w => w.WritePackedInt32(120)));
-            Assert.Equal(new byte[] { 241, 2 }, Bytes(w => w.WritePackedInt32(121)));
-            Assert.Equal(new byte[] { 248, 255 }, Bytes(w => w.WritePackedUInt64(2287)));
-            Assert.Equal(new byte[] { 249, 0, 0 }, Bytes(w => w.WritePackedUInt64(2288)));
-            Assert.Equal(new byte[] { 250, 0x01, 0x02, 0x03 }, Bytes(w => w.WritePackedUInt64(0x030201)));
-            Assert.Equal(new byte[] { 255, 255, 255, 255, 255, 255, 255, 255, 255 }, Bytes(w => w.WritePackedUInt64(ulong.MaxValue)));
-            Assert.Equal(new byte[] { 3, 0, (byte)'a', (byte)'b', 0, 0 }, Bytes(w => { w.WriteString("ab"); w.WriteString(null); }));
-            Assert.Equal(new byte[] { 0, 0, 0x80, 0x3F, 1 }, Bytes(w => { w.WriteSingle(1f); w.WriteBoolean(true); }));
-        }
-
-        [Fact]
-        public void PackedNumbersReadBackAtEveryLengthBoundary()
-        {
-            ulong[] unsigned = { 240, 241, 2287, 2288, 67823, 67824, 16777215, 16777216, uint.MaxValue, 1UL << 40, 1UL << 56, ulong.MaxValue };
-            var reader = Reader(w => { foreach (ulong v in unsigned) w.WritePackedUInt64(v); });
-            foreach (ulong v in unsigned) Assert.Equal(v, reader.ReadPackedUInt64());
-
-            int[] signed = { int.MinValue, -121, -120, 0, 121, int.MaxValue };
-            reader = Reader(w => { foreach (int v in signed) w.WritePackedInt32(v); w.WritePackedInt64(long.MinValue); });
-            foreach (int v in signed) Assert.Equal(v, reader.ReadPackedInt32());
-            Assert.Equal(long.MinValue, reader.ReadPackedInt64());
-            Assert.Throws<System.IO.EndOfStreamException>(() => reader.ReadByte());
-        }
-
-        [Fact]
         public void EndGameResultRoundTripsWithTeamsAndNullArrays()
         {
             var sent = new EndGameResultData

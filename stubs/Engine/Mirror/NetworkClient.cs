@@ -17,7 +17,7 @@ namespace Mirror
         public static Action<NetworkConnection> OnConnectedEvent;
         public static Action<NetworkConnection> OnDisconnectedEvent;
 
-        private static readonly Dictionary<ushort, Action<NetworkConnection, NetworkReader>> handlers = new Dictionary<ushort, Action<NetworkConnection, NetworkReader>>();
+        private static readonly Dictionary<string, Action<NetworkConnection, NetworkReader>> handlers = new Dictionary<string, Action<NetworkConnection, NetworkReader>>();
         private static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
         private static ConcurrentQueue<(NetworkConnection, byte[])> inbox = new ConcurrentQueue<(NetworkConnection, byte[])>();
 

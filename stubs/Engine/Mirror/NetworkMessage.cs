@@ -1,4 +1,4 @@
-// Stand-in for Mirror's messages: NetworkMessage, MessagePacker (a 2-byte id from the type name, then the fields) and the system messages for connect, ready, spawn, destroy and remote calls.
+// Stand-in for Mirror's messages: NetworkMessage, MessagePacker (the type's full name as its id, then the fields) and the system messages for connect, ready, spawn, destroy and remote calls.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -16,27 +16,17 @@ namespace Mirror
 
     public static class MessagePacker
     {
-        public static ushort GetId(Type type)
-        {
-            unchecked
-            {
-                int hash = 23;
-                foreach (char c in type.FullName) hash = hash * 31 + c;
-                return (ushort)hash;
-            }
-        }
-
         public static byte[] Pack<T>(T message) where T : NetworkMessage
         {
             var writer = new NetworkWriter();
-            writer.WriteUInt16(GetId(typeof(T)));
+            writer.WriteString(typeof(T).FullName);
             message.Serialize(writer);
             return writer.ToArray();
         }
 
-        internal static void Register<T>(Dictionary<ushort, Action<NetworkConnection, NetworkReader>> handlers, Action<NetworkConnection, T> handler) where T : NetworkMessage, new()
+        internal static void Register<T>(Dictionary<string, Action<NetworkConnection, NetworkReader>> handlers, Action<NetworkConnection, T> handler) where T : NetworkMessage, new()
         {
-            handlers[GetId(typeof(T))] = (conn, reader) =>
+            handlers[typeof(T).FullName] = (conn, reader) =>
             {
                 var message = new T();
                 message.Deserialize(reader);
@@ -48,14 +38,14 @@ namespace Mirror
         /// A message nobody handles is dropped with an error, as Mirror does; a failing handler is
         /// logged and the next message still runs.
         /// </summary>
-        internal static void Dispatch(Dictionary<ushort, Action<NetworkConnection, NetworkReader>> handlers, NetworkConnection conn, byte[] frame)
+        internal static void Dispatch(Dictionary<string, Action<NetworkConnection, NetworkReader>> handlers, NetworkConnection conn, byte[] frame)
         {
             try
             {
                 var reader = new NetworkReader(frame);
-                ushort id = reader.ReadUInt16();
+                string id = reader.ReadString();
                 if (handlers.TryGetValue(id, out var handler)) handler(conn, reader);
-                else Debug.LogError("Unknown message ID " + id + " for connection " + conn.connectionId);
+                else Debug.LogError("No handler for message " + id + " from connection " + conn.connectionId);
             }
             catch (Exception e)
             {

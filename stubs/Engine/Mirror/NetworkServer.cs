@@ -17,7 +17,7 @@ namespace Mirror
         public static Action<NetworkConnection> OnConnectedEvent;
         public static Action<NetworkConnection> OnDisconnectedEvent;
 
-        private static readonly Dictionary<ushort, Action<NetworkConnection, NetworkReader>> handlers = new Dictionary<ushort, Action<NetworkConnection, NetworkReader>>();
+        private static readonly Dictionary<string, Action<NetworkConnection, NetworkReader>> handlers = new Dictionary<string, Action<NetworkConnection, NetworkReader>>();
         private static readonly ConcurrentQueue<(NetworkConnection, byte[])> inbox = new ConcurrentQueue<(NetworkConnection, byte[])>();
         private static TcpListener listener;
         private static int nextConnectionId = 1;
