@@ -100,7 +100,7 @@ namespace Tests
                 Assert.True(visualiser.UnrestrictedChatPopup.FreeText.activeSelf);
                 Assert.True(ChatFlow.Play(() => ChatFlow.Balloon<UnrestrictedChatBallon>(me)?.message.text == "gl hf", 10));
                 Assert.DoesNotContain(me.GetComponentsInChildren<UnrestrictedChatBallon>(), b => b.message.text == "unpaid");
-                Assert.Equal(100, Coins());
+                Assert.Equal(100 - DesignDataEndpoints.TableFees[0], Coins());
             }
             finally
             {

@@ -100,7 +100,7 @@ namespace Tests
             Assert.Equal(rewards.Keys.Select(rank => rank + " " + rewards[rank].coin + " " + rewards[rank].trophy), rows.Select(r => r.Split(' ')).Select(r => r[0] + " " + r[r.Length - 2] + " " + r[r.Length - 1]));
             int myRank = 1 + rows.FindIndex(r => !r.Contains("Robot"));
             User after = LoadUser();
-            Assert.Equal(before.coin + rewards[myRank].coin, after.coin);
+            Assert.Equal(before.coin - GameServer.DesignDataEndpoints.TableFees[0] + rewards[myRank].coin, after.coin);
             Assert.Equal(before.totaltrophy + rewards[myRank].trophy, after.totaltrophy);
             Assert.False(LobbyManager.Instance.TopObject.activeSelf);
         }
@@ -117,7 +117,7 @@ namespace Tests
             Assert.EndsWith(" 0 -20 resigned", rows.Last());
             Assert.Equal(3, rows.Count(r => r.Contains("Robot") && !r.EndsWith("resigned")));
             User after = LoadUser();
-            Assert.Equal(before.coin, after.coin);
+            Assert.Equal(before.coin - GameServer.DesignDataEndpoints.TableFees[0], after.coin);
             Assert.Equal(before.totaltrophy - 20, after.totaltrophy);
             Assert.Equal(before.xp, after.xp);
         }

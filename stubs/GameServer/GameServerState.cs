@@ -37,6 +37,11 @@ namespace GameServer
         /// </summary>
         public int MatchPort;
 
+        /// <summary>
+        /// The running match of each user in one, as the public profile answers it.
+        /// </summary>
+        public readonly Dictionary<ulong, MatchInfo> Playing = new Dictionary<ulong, MatchInfo>();
+
         public ServerUser FindOrCreateAccount(string accountKey)
         {
             ServerUser user;

@@ -86,10 +86,11 @@ namespace GameServer
             info["totaltrophy"] = user.totaltrophy;
             info["lastlogindate"] = user.lastlogindate;
             ServerClan clan = state.ClanOf(user.id);
+            MatchInfo match;
             return ServerReply.Ok(new JObject
             {
                 ["userInfo"] = info,
-                ["matchInfo"] = null,
+                ["matchInfo"] = state.Playing.TryGetValue(user.id, out match) ? JObject.FromObject(match) : null,
                 ["clanInfo"] = clan == null ? null : new JObject { ["Clan"] = JObject.FromObject(clan) },
                 ["matchStatus"] = new JObject
                 {

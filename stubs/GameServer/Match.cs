@@ -1,4 +1,4 @@
-// Stand-in for the game's server: one match, its lobby, its seats (a NetworkPlayer each, robots with the project's NetworkAIBehaviour), the project's rules, and the rank rewards at its end.
+// Stand-in for the game's server: one match, its lobby, its seats (a NetworkPlayer each, robots with the project's NetworkAIBehaviour), the project's rules, the entry fee at its start and the rank rewards at its end.
 using System.Collections.Generic;
 using System.Linq;
 using Mirror;
@@ -16,11 +16,17 @@ namespace GameServer
         private const int MatchXp = 50;
         private static readonly RankInfoResponse.RankInfo Resigned = new RankInfoResponse.RankInfo { coin = 0, trophy = -20 };
         private static readonly RankInfoResponse.RankInfo Penalised = new RankInfoResponse.RankInfo { coin = 0, trophy = -15 };
+        private static readonly RankInfoResponse.RankInfo Unpaid = new RankInfoResponse.RankInfo { coin = 0, trophy = 0 };
 
         public readonly Board.BoardType BoardType;
         public readonly ServerConnectData.TableType TableType;
         public readonly GameLauncher.GroupMode GroupMode;
         public readonly float StartAt;
+
+        /// <summary>
+        /// The clan's friendly match whose members this match seats, or null.
+        /// </summary>
+        public readonly ServerFriendlyMatch Friendly;
 
         private readonly MatchService service;
         private readonly List<(NetworkConnection conn, ServerUser user)> humans = new List<(NetworkConnection, ServerUser)>();
@@ -28,12 +34,13 @@ namespace GameServer
         private NetworkPlayer[] seats;
         private Game game;
 
-        public Match(MatchService service, Board.BoardType boardType, ServerConnectData.TableType tableType, GameLauncher.GroupMode groupMode, float startAt)
+        public Match(MatchService service, Board.BoardType boardType, ServerConnectData.TableType tableType, GameLauncher.GroupMode groupMode, ServerFriendlyMatch friendly, float startAt)
         {
             this.service = service;
             BoardType = boardType;
             TableType = tableType;
             GroupMode = groupMode;
+            Friendly = friendly;
             StartAt = startAt;
         }
 
@@ -42,7 +49,7 @@ namespace GameServer
         public void Join(NetworkConnection conn, ServerUser user)
         {
             humans.Add((conn, user));
-            if (humans.Count == Board.GetMaxPlayerCount(BoardType))
+            if (humans.Count == (Friendly == null ? Board.GetMaxPlayerCount(BoardType) : Friendly.require_player))
                 Start();
             else
                 SendUsers(humans.Select(h => Profile(h.user)).ToArray());
@@ -73,11 +80,15 @@ namespace GameServer
         private void Resign(int index)
         {
             seats[index].State.isResigned = true;
+            lock (service.State)
+                service.State.Playing.Remove(humans[index].user.id);
             game.KickPlayerByIndex(index);
         }
 
         /// <summary>
-        /// The users take the first seats, robots the rest; every user sees every seat.
+        /// The users take the first seats, robots the rest; every user sees every seat. Each user pays
+        /// the table's entry fee and is playing this match until it ends or they resign; a friendly
+        /// match has launched.
         /// </summary>
         public void Start()
         {
@@ -109,6 +120,21 @@ namespace GameServer
                 seats[i] = seat;
             }
             SendUsers(seats.Select(s => (UserProfileBasic)s.PlayerDataObject).ToArray());
+            var info = new MatchInfo
+            {
+                Match = new global::Match { state = global::Match.State.Started, player = seats.Length, group_mode = GroupMode, starttime = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() },
+                Usermatch = humans.Select(h => new Usermatch { user_id = h.user.id, table_type = TableType }).ToArray()
+            };
+            lock (service.State)
+            {
+                foreach (var h in humans)
+                {
+                    h.user.coin -= DesignDataEndpoints.TableFees[(int)TableType];
+                    service.State.Playing[h.user.id] = info;
+                }
+                if (Friendly != null)
+                    Friendly.state = (int)global::Match.State.Started;
+            }
             bool modern = BoardType == Board.BoardType.Players4Ludo || BoardType == Board.BoardType.Players6Ludo;
             game = modern ? new LudoGame(BoardType, seats, this) : (Game)new MenschGame(BoardType, seats, this);
             game.InitGame();
@@ -149,8 +175,9 @@ namespace GameServer
 
         /// <summary>
         /// Fills in who resigned or was penalised, pays each user the reward of their team's rank
-        /// (nothing and 20 trophies off for resigning, 15 off for a penalty, as the results show)
-        /// and MatchXp to those who did not resign, ends each user's free-text chat (bought for one
+        /// (nothing and 20 trophies off for resigning, 15 off for a penalty, as the results show;
+        /// nothing at all in a friendly match) and MatchXp to those who did not resign, counts each
+        /// user's single or team game and win, ends each user's free-text chat (bought for one
         /// match: its single pay), tells the seats, and ends the match, once: a
         /// user who leaves after the last move makes the rules end the game again.
         /// </summary>
@@ -168,13 +195,27 @@ namespace GameServer
                     foreach (int member in endGameResult.WinnersTeams[rank - 1].TeamMembers.Where(m => m < humans.Count))
                     {
                         ServerUser user = humans[member].user;
-                        var reward = seats[member].State.isResigned ? Resigned : seats[member].State.inactivePenalty > 0 ? Penalised : rewards[rank];
+                        var reward = TableType == ServerConnectData.TableType.Friendly ? Unpaid : seats[member].State.isResigned ? Resigned : seats[member].State.inactivePenalty > 0 ? Penalised : rewards[rank];
                         user.coin += reward.coin;
                         user.dailytrophy += reward.trophy;
                         user.weeklytrophy += reward.trophy;
                         user.totaltrophy += reward.trophy;
                         if (!seats[member].State.isResigned)
+                        {
                             user.xp += MatchXp;
+                            service.State.Playing.Remove(user.id);
+                        }
+                        int won = rank == 1 && !seats[member].State.isResigned ? 1 : 0;
+                        if (GroupMode == GameLauncher.GroupMode.NoGroup)
+                        {
+                            user.NoGroupGames++;
+                            user.NoGroupWins += won;
+                        }
+                        else
+                        {
+                            user.TwoVsTwoGames++;
+                            user.TwoVsTwoWins += won;
+                        }
                         user.Bank.Remove("in_game_chat");
                     }
                 }

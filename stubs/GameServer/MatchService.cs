@@ -19,22 +19,28 @@ namespace GameServer
 
         /// <summary>
         /// The user is the one of the session the cookie names; without one the connection is
-        /// closed.
+        /// closed. A friendly join goes to the match of the user's full friendly match, which waits
+        /// for all its members.
         /// </summary>
         private void OnJoin(NetworkConnection conn, ClientNetworkManager.JoinMatchMessage message)
         {
             ServerUser user;
+            ServerFriendlyMatch friendly = null;
             lock (State)
+            {
                 user = State.FindSession(GameServerHost.SessionId(message.cookie));
+                if (user != null && message.tableType == ServerConnectData.TableType.Friendly)
+                    friendly = State.ClanOf(user.id)?.FriendlyMatches.FirstOrDefault(m => m.state == (int)global::Match.State.NotStarted && m.Seats.Count == m.require_player && m.Seats.Any(s => s.UserId == user.id));
+            }
             if (user == null)
             {
                 conn.Disconnect();
                 return;
             }
-            Match match = Matches.FirstOrDefault(m => m.IsOpen && m.BoardType == message.boardType && m.TableType == message.tableType && m.GroupMode == message.groupMode);
+            Match match = Matches.FirstOrDefault(m => m.IsOpen && m.Friendly == friendly && m.BoardType == message.boardType && m.TableType == message.tableType && m.GroupMode == message.groupMode);
             if (match == null)
             {
-                match = new Match(this, message.boardType, message.tableType, message.groupMode, Time.time + ServerEndpoints.LobbyWaitTime);
+                match = new Match(this, message.boardType, message.tableType, message.groupMode, friendly, friendly == null ? Time.time + ServerEndpoints.LobbyWaitTime : float.PositiveInfinity);
                 Matches.Add(match);
             }
             match.Join(conn, user);

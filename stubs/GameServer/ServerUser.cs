@@ -48,7 +48,7 @@ namespace GameServer
         public string AccountKey;
 
         /// <summary>
-        /// Games played and won, in teams of two and alone.
+        /// Finished games played and won, in teams (of any group mode) and alone.
         /// </summary>
         [JsonIgnore]
         public int TwoVsTwoGames, TwoVsTwoWins, NoGroupGames, NoGroupWins;
