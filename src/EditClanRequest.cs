@@ -1,3 +1,5 @@
+using System;
+
 public class EditClanRequest : BaseRequest<ServerResponse>
 {
     public const string URL = "Clans/editClan";
@@ -20,7 +22,7 @@ public class EditClanRequest : BaseRequest<ServerResponse>
     public override ResponsePromise<ServerResponse> SendRequest()
     {
         SubmitRequest(URL, string.Format("clan_id={0}&name={1}&badge={2}&description={3}&require_trophy={4}",
-            clanId, name, badge, description, requireTrophy));
+            clanId, Uri.EscapeDataString(name), Uri.EscapeDataString(badge), Uri.EscapeDataString(description), requireTrophy));
         return Promise;
     }
 }

@@ -59,7 +59,7 @@ namespace Tests
         }
 
         [Fact]
-        public void EditClanRefusesBadWordAndPhoneNumberThenServerKeepsNameAndTrophyStep()
+        public void EditClanRefusesBadWordAndPhoneNumberThenServerKeepsNameDescriptionAndTrophyStep()
         {
             Host.Tap(GameObject.Find("/Canvas/ClanPage/EditClanOpenButton").GetComponent<Button>());
             var edit = UnityEngine.Object.FindObjectOfType<EditClanPopupUi>();
@@ -75,12 +75,14 @@ namespace Tests
                 Host.Frame();
             }
             edit.ClanNameInputField.text = "Night Owls";
+            edit.ClanDescriptionInputField.text = "Tea & biscuits";
             edit.Pressed_MoreTrophyButton();
             edit.Pressed_MoreTrophyButton();
             Assert.True(Host.Tap(edit.EditClanButtonLoading.button));
 
             Assert.True(Host.RunUntil(() => !edit.gameObject.activeSelf, 30f));
             Assert.Equal("Night Owls", clan.name);
+            Assert.Equal("Tea & biscuits", clan.description);
             Assert.Equal(200, clan.require_trophy);
         }
 
