@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
 using System.Text;
 using Newtonsoft.Json.Linq;
 using StandIn;
@@ -11,11 +12,15 @@ using UnityEngine.UI;
 namespace Example
 {
     /// <summary>
-    /// Starts as the player does (GAME_SERVER, GOOGLE_ACCOUNT), founds a clan on the server and
-    /// has three more accounts (their own HTTP sessions) join it; opens the clan tab, edits the
-    /// clan (a bad word and a phone number first), creates a two-against-two friendly match that
-    /// the others join, and prints the list, the balloon and, once the match is full, the scene
-    /// and the launch data.
+    /// Starts as the player does (GAME_SERVER, GOOGLE_ACCOUNT), founds a clan on the server (or
+    /// keeps the one an earlier run founded) and has three more accounts (their own HTTP sessions)
+    /// join it; opens the clan tab, edits the clan (a bad word and a phone number first). bob
+    /// creates a two-against-two friendly match; the user joins it with the record's join button,
+    /// leaves it with its leave button and joins again, the others fill it, and the flow prints the
+    /// list, the balloon and, once the match is full, the scene and the launch data. The others
+    /// then take their seats at the match service, the lobby shows everyone in one game, they
+    /// resign and the user plays to the results; everyone's coins and trophies on the server are
+    /// printed before and after.
     /// </summary>
     public static class ClanFlow
     {
@@ -26,13 +31,10 @@ namespace Example
             Host.RunUntil(() => Host.ActiveScene == "MainMenu", 60f);
             string server = Host.HostMap["game-server.example"];
             new UpdateUserProfileRequest("alice").SendRequest();
-            string clan = null;
-            HttpWebRequestSender.Instance.SendPostRequest(new HttpPostRequestData(
-                Resources.Load<GameServerInfo>("ServerConfig/ServerConfig").GetBaseURL() + "Clans/createClan", "name=Founders",
-                resp => clan = resp.Response));
-            Host.RunUntil(() => clan != null, 30f);
-            JToken founded = JObject.Parse(clan)["data"];
-            Console.WriteLine("Founded: " + founded.ToString(Newtonsoft.Json.Formatting.None));
+            JToken founded = Post("Clans/createClan", "name=Founders")["data"];
+            if (!founded.HasValues)
+                founded = Post("Clans/getMyClan", "")["data"]["Clan"];
+            Console.WriteLine("Clan: " + founded.ToString(Newtonsoft.Json.Formatting.None));
             string clanId = (string)founded["id"];
             var friends = new[] { "bob", "carol", "dave" }.Select(name => new Account(server, name)).ToArray();
             foreach (Account friend in friends)
@@ -63,23 +65,59 @@ namespace Example
             Console.WriteLine("Server keeps: " + friends[0].Post("Clans/getMyClan", "")["data"]["Clan"].ToString(Newtonsoft.Json.Formatting.None));
 
             var list = UnityEngine.Object.FindObjectOfType<FriendlyMatchListManager>();
-            Host.Tap(list.newFriendlyGameButton);
-            Host.RunUntil(() => list.createNewFriendlyClanUi.gameObject.activeSelf, 30f);
-            list.createNewFriendlyClanUi.TeamToggle.isOn = true;
-            Host.Tap(list.createNewFriendlyClanUi.CreateButtonLoading.button);
-            Host.RunUntil(() => list.friendlyMatchTopBalloon.gameObject.activeSelf, 30f);
-            string matchId = (string)friends[0].Post("Clans/getFriendlyMatches", "clan_id=" + clanId)["data"][0]["FriendlyMatch"]["id"];
-            Console.WriteLine("bob joins team 1: " + friends[0].Post("Clans/joinFriendlyMatch", "friendly_match_id=" + matchId + "&group_number=1")["status"]);
+            string matchId = (string)friends[0].Post("Clans/createFriendlyMatch", "player=4&type=modern&group_mode=1&require_player=4")["data"]["FriendlyMatch"]["id"];
+            FriendlyMatchRecord record = null;
+            Host.RunUntil(() => (record = list.chatRoot.GetComponentsInChildren<FriendlyMatchRecord>().FirstOrDefault(r => r.friendlyMatch_Id.ToString() == matchId)) != null, 30f);
+            Host.Tap(record.joinButton);
+            Host.Tap(record.BlueTeamButton);
+            Host.RunUntil(() => record.leaveButton.isActiveAndEnabled, 30f);
+            Console.WriteLine("alice joins team 1 with the join button: " + string.Join(" | ", Host.Texts(record.gameObject)));
+            Host.Tap(record.leaveButton);
+            Host.RunUntil(() => record.joinButton.isActiveAndEnabled && record.joinButton.interactable, 30f);
+            Console.WriteLine("alice leaves with the leave button: " + string.Join(" | ", Host.Texts(record.gameObject)));
+            Host.Tap(record.joinButton);
+            Host.Tap(record.BlueTeamButton);
             Host.RunUntil(() => Host.Texts(list.friendlyMatchTopBalloon.gameObject).Any(t => t.Contains("2 of")), 30f);
-            foreach (FriendlyMatchRecord record in list.chatRoot.GetComponentsInChildren<FriendlyMatchRecord>())
-                Console.WriteLine("Row: " + string.Join(" | ", Host.Texts(record.gameObject)));
             Console.WriteLine("Balloon: " + string.Join(" | ", Host.Texts(list.friendlyMatchTopBalloon.gameObject)) + "; waiting matches: " + list.ballonManager.CountLabel.text);
 
+            string before = Purses(friends);
             friends[1].Post("Clans/joinFriendlyMatch", "friendly_match_id=" + matchId + "&group_number=0");
             friends[2].Post("Clans/joinFriendlyMatch", "friendly_match_id=" + matchId + "&group_number=1");
             Host.RunUntil(() => Host.ActiveScene == "Game", 30f);
             var launch = (OnlineGameLauncher.GameLaunchingData)DataCarrier.CurrentDataCarrier.getValue("online_data_key");
             Console.WriteLine("Scene: " + Host.ActiveScene + "; launch: " + launch.boardType + ", " + launch.groupMode + ", " + launch.tableType + ", colour " + launch.selectedColor);
+
+            int port = (int)friends[0].Post("Servers/multiplayerIp", "")["data"]["iran"][0]["port"];
+            TcpClient[] seats = friends.Select(f => OnlineFlow.Sit(port, f.Cookie, launch.boardType, launch.tableType, launch.groupMode)).ToArray();
+            var manager = UnityEngine.Object.FindObjectOfType<ClientNetworkManager>();
+            ChatFlow.Play(() => manager.LobbyUsers?.Length == seats.Length + 1, 60);
+            Console.WriteLine("One game seats: " + string.Join(", ", manager.LobbyUsers.Select(u => u.name)) + "; the others resign");
+            foreach (TcpClient seat in seats)
+                seat.Close();
+            OnlineFlow.PlayToResults(Console.WriteLine, false);
+            Console.WriteLine("Coins and trophies before: " + before);
+            Console.WriteLine("Coins and trophies after: " + Purses(friends));
+        }
+
+        /// <summary>
+        /// A POST on the user's own session, as the game's requests send it.
+        /// </summary>
+        private static JObject Post(string path, string body)
+        {
+            string answer = null;
+            HttpWebRequestSender.Instance.SendPostRequest(new HttpPostRequestData(
+                Resources.Load<GameServerInfo>("ServerConfig/ServerConfig").GetBaseURL() + path, body, resp => answer = resp.Response));
+            Host.RunUntil(() => answer != null, 30f);
+            return JObject.Parse(answer);
+        }
+
+        /// <summary>
+        /// The coins and trophies that the server keeps for the user and the others.
+        /// </summary>
+        private static string Purses(Account[] friends)
+        {
+            return string.Join(", ", new[] { Post("Clans/getMyClan", "") }.Concat(friends.Select(f => f.Post("Clans/getMyClan", "")))
+                .Select(answer => answer["userInfo"]["User"]).Select(u => u["name"] + " " + u["coin"] + "/" + u["totaltrophy"]));
         }
 
         /// <summary>
@@ -88,13 +126,16 @@ namespace Example
         private class Account
         {
             private readonly HttpClient http;
+            private readonly CookieContainer cookies = new CookieContainer();
 
             public Account(string server, string name)
             {
-                http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri("http://" + server + "/") };
+                http = new HttpClient(new HttpClientHandler { CookieContainer = cookies }) { BaseAddress = new Uri("http://" + server + "/") };
                 Post("Authgoogles/mobileGoogleLogin", "id_token=" + name);
                 Post("Users/updateProfile", "name=" + name);
             }
+
+            public string Cookie => cookies.GetCookieHeader(http.BaseAddress);
 
             public JObject Post(string path, string body)
             {

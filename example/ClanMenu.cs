@@ -59,7 +59,8 @@ namespace Example
 
         /// <summary>
         /// The friendly match entry that the list copies: six seats with three crowns each, and the
-        /// join and leave buttons showing their loading.
+        /// join and leave buttons showing their loading and then calling the record, as the
+        /// prefab's own calls do in each copy.
         /// </summary>
         private static GameObject RecordTemplate(Transform parent)
         {
@@ -78,7 +79,24 @@ namespace Example
                 loading.button = button;
                 loading.Loading.SetActive(false);
             }
+            template.AddComponent<RecordCalls>();
             return template;
+        }
+
+        /// <summary>
+        /// A copy of the entry does not keep listeners added by code, so this connects each copy's
+        /// join and leave buttons to its record, handing it the button's loading.
+        /// </summary>
+        private class RecordCalls : MonoBehaviour
+        {
+            private void Awake()
+            {
+                var record = GetComponent<FriendlyMatchRecord>();
+                var join = record.joinButton.GetComponent<LoadingButtonView>();
+                var leave = record.leaveButton.GetComponent<LoadingButtonView>();
+                Loading(join, () => record.Pressed_JoinButton(join));
+                Loading(leave, () => record.Pressed_LeaveButton(leave));
+            }
         }
     }
 }

@@ -1,8 +1,11 @@
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Net.Sockets;
 using System.Threading;
+using Mirror;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
@@ -46,6 +49,23 @@ namespace Example
             carrier.putValue("online_data_key", data);
             carrier.LoadScene("Game");
             Host.Frame();
+        }
+
+        /// <summary>
+        /// Another user's seat: asks the match service (at the port that Servers/multiplayerIp
+        /// names) for a match as the Game scene's client does, with that user's session cookie, and
+        /// then only holds the connection; the first frame it gets is its seat, when the match
+        /// begins, and closing it resigns.
+        /// </summary>
+        public static TcpClient Sit(int port, string cookie, Board.BoardType board, ServerConnectData.TableType table, GameLauncher.GroupMode group)
+        {
+            var client = new TcpClient("127.0.0.1", port);
+            byte[] message = MessagePacker.Pack(new ClientNetworkManager.JoinMatchMessage { boardType = board, tableType = table, groupMode = group, cookie = cookie });
+            var frame = new byte[4 + message.Length];
+            BinaryPrimitives.WriteInt32BigEndian(frame, message.Length);
+            message.CopyTo(frame, 4);
+            client.GetStream().Write(frame, 0, frame.Length);
+            return client;
         }
 
         private static void PrintUser(string when)

@@ -119,7 +119,7 @@ public class FriendlyMatchRecord : ClanChatListRecordBase
                 title,
                 Localization.Get(data.matchInfo.Match.group_mode.ToString())
                 );
-        joinButton.gameObject.SetActive(data.matchInfo.Match.state == Match.State.NotStarted && !IsIn);
+        joinButton.gameObject.SetActive(data.matchInfo.Match.state == Match.State.NotStarted && !IsIn && data.matchInfo.Usermatch.Length < data.matchInfo.Match.require_player);
         leaveButton.gameObject.SetActive(data.matchInfo.Match.state == Match.State.NotStarted && IsIn);
         TimeLabel.gameObject.SetActive(data.matchInfo.Match.state != Match.State.NotStarted);
         TimeLabel.text = data.matchInfo.Match.state == Match.State.NotStarted ? string.Empty : ClanChatBallon.GetPrettyDate(ServerTimeAgent.Instance.ServerTime - ServerTimeAgent.UnixTimeStampToDateTime(data.matchInfo.Match.starttime));

@@ -160,6 +160,24 @@ namespace Tests
         }
 
         [Fact]
+        public void JoinAndLeaveButtonsOfARecordSeatTheUserInAMatchWithoutTeamsAndFreeTheSeat()
+        {
+            ServerFriendlyMatch match = Match(0, ("bob", 0));
+            Assert.True(Host.RunUntil(() => Rows.Length == 1, 30f));
+            FriendlyMatchRecord row = Rows[0];
+
+            Assert.True(Host.Tap(row.joinButton));
+            Assert.True(Host.RunUntil(() => row.leaveButton.isActiveAndEnabled, 30f));
+            lock (server.State)
+                Assert.Contains(match.Seats, s => s.UserId == alice.id);
+            Assert.True(Host.Tap(row.leaveButton));
+
+            Assert.True(Host.RunUntil(() => row.joinButton.isActiveAndEnabled, 30f));
+            lock (server.State)
+                Assert.DoesNotContain(match.Seats, s => s.UserId == alice.id);
+        }
+
+        [Fact]
         public void FullMatchOfTheUserLoadsGameWithFriendlyLaunchData()
         {
             ServerFriendlyMatch match = Match(1, ("bob", 0), ("carol", 1), ("dave", 1));
