@@ -97,6 +97,22 @@ namespace Tests
         }
 
         [Fact]
+        public void ProfileOfAUserInARunningMatchShowsTheGameInProgressAndItsTable()
+        {
+            server.State.Playing[carol.id] = new MatchInfo
+            {
+                Match = new Match { state = Match.State.Started, group_mode = GameLauncher.GroupMode.NoGroup, starttime = DateTimeOffset.UtcNow.ToUnixTimeSeconds() },
+                Usermatch = new[] { new Usermatch { user_id = carol.id, table_type = ServerConnectData.TableType.Beginner } }
+            };
+
+            PublicProfilePopupUI profile = ProfileOf(OpenWeekly().Single(r => r.UserName.text == carol.name));
+
+            Assert.Equal(Localization.Get("Game_In_Progress"), profile.LastLoginText.text);
+            Assert.True(Host.Tap(profile.GameDetailButton));
+            Assert.Contains(Host.Texts(), t => t.EndsWith(Localization.Get("NoGroup") + ", " + Localization.Get("Beginners_Table")));
+        }
+
+        [Fact]
         public void ReportAfterYesReachesServerAndOwnProfileHasNoReportButton()
         {
             PlayerRecordUi[] rows = OpenWeekly();
