@@ -59,7 +59,7 @@ namespace Tests
         }
 
         [Fact]
-        public void EditClanRefusesBadWordAndPhoneNumberThenServerKeepsNameAndTrophyStep()
+        public void EditClanRefusesBadWordAndPhoneNumberThenServerKeepsNameDescriptionAndTrophyStep()
         {
             Host.Tap(GameObject.Find("/Canvas/ClanPage/EditClanOpenButton").GetComponent<Button>());
             var edit = UnityEngine.Object.FindObjectOfType<EditClanPopupUi>();
@@ -75,12 +75,14 @@ namespace Tests
                 Host.Frame();
             }
             edit.ClanNameInputField.text = "Night Owls";
+            edit.ClanDescriptionInputField.text = "Tea & biscuits";
             edit.Pressed_MoreTrophyButton();
             edit.Pressed_MoreTrophyButton();
             Assert.True(Host.Tap(edit.EditClanButtonLoading.button));
 
             Assert.True(Host.RunUntil(() => !edit.gameObject.activeSelf, 30f));
             Assert.Equal("Night Owls", clan.name);
+            Assert.Equal("Tea & biscuits", clan.description);
             Assert.Equal(200, clan.require_trophy);
         }
 
@@ -155,6 +157,24 @@ namespace Tests
             Assert.True(Host.RunUntil(() => { lock (server.State) return match.Seats.Any(s => s.UserId == alice.id); }, 30f));
             Assert.Equal(1, match.Seats.Single(s => s.UserId == alice.id).Group);
             Assert.True(Host.RunUntil(() => row.joinButton.interactable, 1f));
+        }
+
+        [Fact]
+        public void JoinAndLeaveButtonsOfARecordSeatTheUserInAMatchWithoutTeamsAndFreeTheSeat()
+        {
+            ServerFriendlyMatch match = Match(0, ("bob", 0));
+            Assert.True(Host.RunUntil(() => Rows.Length == 1, 30f));
+            FriendlyMatchRecord row = Rows[0];
+
+            Assert.True(Host.Tap(row.joinButton));
+            Assert.True(Host.RunUntil(() => row.leaveButton.isActiveAndEnabled, 30f));
+            lock (server.State)
+                Assert.Contains(match.Seats, s => s.UserId == alice.id);
+            Assert.True(Host.Tap(row.leaveButton));
+
+            Assert.True(Host.RunUntil(() => row.joinButton.isActiveAndEnabled, 30f));
+            lock (server.State)
+                Assert.DoesNotContain(match.Seats, s => s.UserId == alice.id);
         }
 
         [Fact]
