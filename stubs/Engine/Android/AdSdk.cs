@@ -179,11 +179,9 @@ namespace StandIn.Android
     internal class JavaEnum : JavaObject
     {
         private readonly string[] names;
-        internal string Name;
-
         public JavaEnum(params string[] names) { this.names = names; }
 
-        public override object Get(string field) => names.Contains(field) ? new JavaEnum { Name = field } : base.Get(field);
+        public override object Get(string field) => names.Contains(field) ? new JavaEnum() : base.Get(field);
     }
 
     internal class JavaString : JavaObject

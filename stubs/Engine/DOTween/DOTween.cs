@@ -7,7 +7,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { Fast, WorldAxisAdd, LocalAxisAdd }
 
     public class Tween
     {

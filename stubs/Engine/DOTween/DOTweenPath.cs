@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+    public enum PathMode { Full3D }
 
     public static class DOTweenModulePhysics
     {
@@ -103,7 +103,7 @@ namespace DG.Tweening.Plugins.Options
 
 namespace DG.Tweening
 {
-    public enum PathType { Linear, CatmullRom, CubicBezier }
+    public enum PathType { Linear }
 }
 
 namespace UnityEngine

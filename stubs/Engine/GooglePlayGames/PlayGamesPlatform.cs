@@ -59,8 +59,6 @@ namespace GooglePlayGames
     {
         internal string idToken;
 
-        public bool authenticated => idToken != null;
-
         public void Authenticate(Action<bool> callback)
         {
             string account = PlayGamesPlatform.Account;

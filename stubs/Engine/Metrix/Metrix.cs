@@ -1,16 +1,14 @@
-// Stand-in for the Metrix attribution SDK: it keeps the configuration it was started with and logs the native callbacks.
+// Stand-in for the Metrix attribution SDK: it logs its start with the app and store it was given, and the native callbacks.
 using UnityEngine;
 
 namespace MetrixSDK
 {
-    public enum MetrixLogLevel { Verbose, Debug, Info, Warn, Error, Assert }
+    public enum MetrixLogLevel { Info }
 
     public class MetrixConfig
     {
         internal readonly string AppId;
         internal string Store;
-        internal bool Logging;
-        internal MetrixLogLevel LogLevel;
 
         public MetrixConfig(string appId)
         {
@@ -18,17 +16,14 @@ namespace MetrixSDK
         }
 
         public void SetStore(string store) => Store = store;
-        public void EnableLogging(bool enabled) => Logging = enabled;
-        public void SetLogLevel(MetrixLogLevel level) => LogLevel = level;
+        public void EnableLogging(bool enabled) { }
+        public void SetLogLevel(MetrixLogLevel level) { }
     }
 
     public static class Metrix
     {
-        internal static MetrixConfig Config;
-
         public static void OnCreate(MetrixConfig config)
         {
-            Config = config;
             Debug.Log("Metrix: created for " + config.AppId + " in store " + config.Store);
         }
 

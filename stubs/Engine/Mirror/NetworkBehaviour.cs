@@ -10,11 +10,7 @@ namespace Mirror
         public NetworkIdentity netIdentity => GetComponent<NetworkIdentity>();
         public uint netId => netIdentity.netId;
         public bool isServer => netIdentity.isServer;
-        public bool isClient => netIdentity.isClient;
-        public bool isLocalPlayer => netIdentity.isLocalPlayer;
-        public bool hasAuthority => netIdentity.hasAuthority;
         public NetworkConnection connectionToClient => netIdentity.connectionToClient;
-        public NetworkConnection connectionToServer => netIdentity.connectionToServer;
 
         /// <summary>
         /// The spawn carries what this writes, so a client's copy starts with the server's values.

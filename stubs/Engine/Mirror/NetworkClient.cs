@@ -11,7 +11,6 @@ namespace Mirror
     public static class NetworkClient
     {
         public static NetworkConnection connection { get; private set; }
-        public static bool active => connection != null;
         public static bool isConnected => connection != null && connection.isConnected;
         public static NetworkIdentity localPlayer { get; private set; }
         public static Action<NetworkConnection> OnConnectedEvent;

@@ -15,9 +15,7 @@ namespace Mirror
         public bool isServer { get; internal set; }
         public bool isClient { get; internal set; }
         public bool isLocalPlayer { get; internal set; }
-        public bool hasAuthority => isLocalPlayer;
         public NetworkConnection connectionToClient { get; internal set; }
-        public NetworkConnection connectionToServer => isClient ? NetworkClient.connection : null;
 
         /// <summary>
         /// Who receives this object's spawn and RPCs; left empty, Spawn fills it with every ready

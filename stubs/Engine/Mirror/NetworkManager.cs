@@ -38,8 +38,6 @@ namespace Mirror
 
         public void StopClient() => NetworkClient.Disconnect();
 
-        public void StopServer() => NetworkServer.Shutdown();
-
         public virtual void LateUpdate()
         {
             NetworkServer.Update();

@@ -56,15 +56,6 @@ namespace Mirror
             }) { IsBackground = true, Name = "Mirror server" }.Start();
         }
 
-        public static void Shutdown()
-        {
-            listener?.Stop();
-            listener = null;
-            foreach (NetworkConnection conn in connections.Values.ToArray()) conn.Disconnect();
-            connections.Clear();
-            active = false;
-        }
-
         /// <summary>
         /// A second handler for the same message replaces the first.
         /// </summary>

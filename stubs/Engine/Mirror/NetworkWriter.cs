@@ -15,10 +15,6 @@ namespace Mirror
             binary = new BinaryWriter(stream);
         }
 
-        public int Position => (int)stream.Position;
-
-        public void Reset() => stream.SetLength(0);
-
         public byte[] ToArray() => stream.ToArray();
     }
 

@@ -1,11 +1,11 @@
 // Stand-in for Unity IAP's product types (UnityEngine.Purchasing): definitions, store metadata, products, results and reasons.
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { Consumable, NonConsumable }
 
     public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
 
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, Unknown }
 
     public enum PurchaseProcessingResult { Complete, Pending }
 
@@ -27,17 +27,9 @@ namespace UnityEngine.Purchasing
     {
         public ProductMetadata(string priceString, string title, string description, string currencyCode, decimal localizedPrice)
         {
-            localizedPriceString = priceString;
-            localizedTitle = title;
-            localizedDescription = description;
-            isoCurrencyCode = currencyCode;
             this.localizedPrice = localizedPrice;
         }
 
-        public string localizedPriceString { get; }
-        public string localizedTitle { get; }
-        public string localizedDescription { get; }
-        public string isoCurrencyCode { get; }
         public decimal localizedPrice { get; }
     }
 
@@ -49,14 +41,12 @@ namespace UnityEngine.Purchasing
             this.metadata = metadata;
             this.receipt = receipt;
             this.transactionId = transactionId;
-            this.type = type;
         }
 
         public string storeSpecificId { get; }
         public ProductMetadata metadata { get; }
         public string receipt { get; }
         public string transactionId { get; }
-        public ProductType type { get; }
     }
 
     public class PurchaseFailureDescription

@@ -27,10 +27,6 @@ namespace StandIn
 
         public static string PersistentDataPath { get => Application.persistentDataPath; set => Application.persistentDataPath = value; }
 
-        public static string ResourcesPath { get => Resources.Root; set => Resources.Root = value; }
-
-        public static bool QuitRequested => Application.QuitRequested;
-
         /// <summary>Host names the code uses (auth.example, game-assets.example, the server in ServerConfig) to "127.0.0.1:PORT".</summary>
         public static IDictionary<string, string> HostMap => UnityEngine.Networking.UnityWebRequest.HostMap;
 
@@ -133,13 +129,6 @@ namespace StandIn
             return GUI.Hit;
         }
 
-        /// <summary>A key press that the game reads in the next frame (Escape is the phone's back key).</summary>
-        public static void PressKey(KeyCode key)
-        {
-            Input.pressed = key;
-            Input.pressedFrame = Time.frameCount + 1;
-        }
-
         /// <summary>
         /// A finger put down at from and moved in a straight line to to over the given simulated
         /// seconds, then lifted; the game reads each step in its frame.
@@ -168,7 +157,6 @@ namespace StandIn
             Runtime.NewScene("");
             Debug.Errors.Clear();
             Debug.Logs.Clear();
-            Application.QuitRequested = false;
             Bazaar.Reset();
             Ads.Reset();
             LocalNotificationManager.QueuedPromotions.Clear();

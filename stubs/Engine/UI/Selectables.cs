@@ -8,10 +8,6 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable { get; set; } = true;
-        public Graphic targetGraphic { get; set; }
-        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
-
-        public virtual void Select() { }
     }
 
     public class Button : Selectable, EventSystems.IPointerClickHandler
@@ -34,7 +30,6 @@ namespace UnityEngine.UI
         private ToggleGroup toggleGroup;
 
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-        public Graphic graphic { get; set; }
 
         public ToggleGroup group
         {
@@ -87,20 +82,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool AnyTogglesOn() => toggles.Any(t => t.isOn);
         public IEnumerable<Toggle> ActiveToggles() => toggles.Where(t => t.isOn);
-
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool keep = allowSwitchOff;
-            allowSwitchOff = true;
-            foreach (Toggle t in toggles.ToArray())
-            {
-                if (sendCallback) t.isOn = false;
-                else t.SetIsOnWithoutNotify(false);
-            }
-            allowSwitchOff = keep;
-        }
     }
 
     public class InputField : Selectable
@@ -122,37 +104,7 @@ namespace UnityEngine.UI
         }
 
         public Text textComponent { get; set; }
-        public Graphic placeholder { get; set; }
-        public int characterLimit { get; set; }
-        public bool isFocused { get; private set; }
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
-
-        public void ActivateInputField() => isFocused = true;
-        public void DeactivateInputField() => isFocused = false;
-    }
-
-    public class Slider : Selectable
-    {
-        public class SliderEvent : UnityEvent<float> { }
-
-        private float current;
-
-        public float minValue { get; set; }
-        public float maxValue { get; set; } = 1f;
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-
-        public float value
-        {
-            get => current;
-            set
-            {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (v == current) return;
-                current = v;
-                onValueChanged.Invoke(v);
-            }
-        }
     }
 
     public class ScrollRect : UIBehaviour
@@ -163,22 +115,8 @@ namespace UnityEngine.UI
 
         public RectTransform content { get; set; }
         public RectTransform viewport { get; set; }
-        public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
-        public Vector2 velocity { get; set; }
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
-
-        public Vector2 normalizedPosition
-        {
-            get => normalized;
-            set
-            {
-                normalized = value;
-                Move(0);
-                Move(1);
-                onValueChanged.Invoke(value);
-            }
-        }
 
         public float horizontalNormalizedPosition { get => normalized.x; set => SetAxis(0, value); }
         public float verticalNormalizedPosition { get => normalized.y; set => SetAxis(1, value); }
@@ -200,7 +138,5 @@ namespace UnityEngine.UI
             position[axis] = view.min[axis] - normalized[axis] * (own.size[axis] - view.size[axis]) - own.min[axis];
             content.anchoredPosition = position;
         }
-
-        public void StopMovement() => velocity = Vector2.zero;
     }
 }

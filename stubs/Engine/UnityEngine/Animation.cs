@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public class AnimationState
     {
-        public string name;
         public float speed = 1f;
         public float time;
         public float length = 1f;
@@ -24,7 +23,7 @@ namespace UnityEngine
         {
             get
             {
-                if (!states.TryGetValue(name, out var state)) states[name] = state = new AnimationState { name = name };
+                if (!states.TryGetValue(name, out var state)) states[name] = state = new AnimationState();
                 return state;
             }
         }
@@ -45,8 +44,6 @@ namespace UnityEngine
 
         public bool isPlaying => CurrentClip != null;
 
-        public bool IsPlaying(string name) => CurrentClip == name;
-
         public bool Play() => Play(name);
 
         public bool Play(string animation)
@@ -62,12 +59,6 @@ namespace UnityEngine
             if (isPlaying) queued.Enqueue(animation);
             else Play(animation);
             return this[animation];
-        }
-
-        public void Stop()
-        {
-            queued.Clear();
-            current = null;
         }
     }
 

@@ -1,13 +1,10 @@
 // Stand-in for Unity's assets: art is a blank placeholder that holds its name and size; nothing is drawn.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Runtime.Create(type);
@@ -34,7 +31,6 @@ namespace UnityEngine
         }
 
         public string text => System.Text.Encoding.UTF8.GetString(data);
-        public byte[] bytes => data;
     }
 
     public class Texture : Object
@@ -42,8 +38,6 @@ namespace UnityEngine
         public virtual int width { get; set; } = 1;
         public virtual int height { get; set; } = 1;
     }
-
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
     public class Texture2D : Texture
     {
@@ -54,8 +48,6 @@ namespace UnityEngine
             Resize(width, height);
         }
 
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
-
         private void Resize(int w, int h)
         {
             this.width = w;
@@ -64,8 +56,6 @@ namespace UnityEngine
         }
 
         public Color32[] GetPixels32() => (Color32[])pixels.Clone();
-        public void SetPixels32(Color32[] colors) => pixels = (Color32[])colors.Clone();
-        public void Apply() { }
 
         /// <summary>Reads the size from a PNG header; the pixels stay blank.</summary>
         public bool LoadImage(byte[] data)
@@ -75,59 +65,33 @@ namespace UnityEngine
             Resize(Read(16), Read(20));
             return true;
         }
-
-        public byte[] EncodeToPNG() => Array.Empty<byte>();
     }
 
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture?.name };
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot);
     }
 
     public class Material : Object
     {
-        public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
         public Vector2 mainTextureOffset { get; set; }
         public Shader shader { get; set; }
 
         public Material() { }
-        public Material(Material source) { color = source.color; mainTexture = source.mainTexture; shader = source.shader; }
         public Material(Shader shader) { this.shader = shader; }
-    }
-
-    public class Font : Object { }
-
-    public class AudioClip : Object
-    {
-        public float length { get; set; }
     }
 
     public struct Keyframe
     {
         public float time;
         public float value;
-
-        public Keyframe(float time, float value) { this.time = time; this.value = value; }
     }
 
     [Serializable]
     public class AnimationCurve
     {
         public Keyframe[] keys = Array.Empty<Keyframe>();
-
-        public AnimationCurve(params Keyframe[] keys)
-        {
-            this.keys = keys;
-        }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) => new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
 
         /// <summary>Linear between keys; the curve is flat before the first key and after the last.</summary>
         public float Evaluate(float time)
@@ -145,13 +109,8 @@ namespace UnityEngine
     {
         public Vector3 center;
         public Vector3 extents;
-
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-
-        public Vector3 size => extents * 2f;
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
-        public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
     }
 
     public static class Screen
@@ -159,13 +118,5 @@ namespace UnityEngine
         public static int width { get; internal set; } = 1080;
         public static int height { get; internal set; } = 1920;
         public static float dpi { get; internal set; }
-        public static int sleepTimeout { get; set; }
-        public static bool fullScreen { get; set; } = true;
-    }
-
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 }

@@ -14,8 +14,6 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
-        public static Object Load(string path) => Load(path, typeof(Object));
-
         public static Object Load(string path, Type type)
         {
             if (cache.TryGetValue((path, type), out Object cached) && cached != null) return cached;
@@ -44,15 +42,6 @@ namespace UnityEngine
             asset.name = assetName;
             return asset;
         }
-
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            string dir = Path.Combine(Root, path);
-            if (!Directory.Exists(dir)) return Array.Empty<T>();
-            return Directory.GetFiles(dir).Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)))).Where(a => a != null).ToArray();
-        }
-
-        public static void UnloadUnusedAssets() { }
 
         private static string FindFile(string path)
         {
@@ -119,10 +108,7 @@ namespace UnityEngine
         };
 
         public static string ToJson(object obj) => JsonConvert.SerializeObject(obj, settings);
-        public static string ToJson(object obj, bool prettyPrint) => JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
         public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, settings);
-        public static object FromJson(string json, Type type) => JsonConvert.DeserializeObject(json, type, settings);
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) => JsonConvert.PopulateObject(json, objectToOverwrite, settings);
 
         /// <summary>As Unity's serializer: public fields and [SerializeField] fields, no properties.</summary>
         private class FieldsOnlyResolver : Newtonsoft.Json.Serialization.DefaultContractResolver

@@ -16,7 +16,6 @@ namespace UnityEngine
         internal const int DontDestroyScene = -1;
         internal static Scene ActiveScene = new Scene(0, "");
         internal static int PrefabDepth;
-        internal static bool InFrame;
 
         private static readonly List<GameObject> live = new List<GameObject>();
         private static readonly List<Scene> scenes = new List<Scene> { ActiveScene };
@@ -27,16 +26,11 @@ namespace UnityEngine
         private static int deferAwake;
         private static readonly List<(Object obj, float time)> destroyQueue = new List<(Object, float)>();
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        private static readonly List<Invocation> invocations = new List<Invocation>();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         private static readonly HashSet<Type> wiring = new HashSet<Type>();
         private static int nextSceneHandle = 1;
 
         internal static IEnumerable<GameObject> LiveObjects() => live.Where(g => !g.destroyed).ToArray();
-
-        internal static IEnumerable<Scene> Scenes => scenes;
-
-        internal static Scene SceneOf(int handle) => handle == DontDestroyScene ? new Scene(DontDestroyScene, "DontDestroyOnLoad") : scenes.FirstOrDefault(s => s.handle == handle);
 
         internal static void Register(GameObject go) => live.Add(go);
 
@@ -349,7 +343,6 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 StopAllCoroutines(mb);
-                CancelInvoke(mb, null);
                 behaviours.Remove(mb);
             }
             awoken.Remove(c);
@@ -371,7 +364,7 @@ namespace UnityEngine
             return scene;
         }
 
-        // ---- coroutines and Invoke ----
+        // ---- coroutines ----
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -393,75 +386,35 @@ namespace UnityEngine
             co.Done = true;
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in coroutines.Where(c => c.Owner == owner && c.Root == routine)) co.Done = true;
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, string name)
-        {
-            foreach (Coroutine co in coroutines.Where(c => c.Owner == owner && c.Root.GetType().Name.Contains("<" + name + ">"))) co.Done = true;
-        }
-
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in coroutines.Where(c => ReferenceEquals(c.Owner, owner))) co.Done = true;
         }
 
-        private class Invocation
-        {
-            public MonoBehaviour Owner;
-            public string Method;
-            public float At;
-            public float Repeat;
-        }
-
-        internal static void Invoke(MonoBehaviour owner, string method, float delay, float repeat) =>
-            invocations.Add(new Invocation { Owner = owner, Method = method, At = Time.time + delay, Repeat = repeat });
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method) =>
-            invocations.RemoveAll(i => ReferenceEquals(i.Owner, owner) && (method == null || i.Method == method));
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invocations.Any(i => ReferenceEquals(i.Owner, owner) && i.Method == method);
-
         // ---- the frame ----
 
         internal static void RunFrame()
         {
-            InFrame = true;
-            try
+            SceneManager.LoadPendingScene();
+            Time.Advance();
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+                if (!mb.destroyed && mb.isActiveAndEnabled && started.Add(mb)) Send(mb, "Start");
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+                if (!mb.destroyed && mb.isActiveAndEnabled && started.Contains(mb)) Send(mb, "FixedUpdate");
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+                if (!mb.destroyed && mb.isActiveAndEnabled && started.Contains(mb)) Send(mb, "Update");
+            StepCoroutines(false);
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+                if (!mb.destroyed && mb.isActiveAndEnabled && started.Contains(mb)) Send(mb, "LateUpdate");
+            GUI.Hit = false;
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+                if (!mb.destroyed && mb.isActiveAndEnabled && started.Contains(mb)) Send(mb, "OnGUI");
+            GUI.Pressed = null;
+            StepCoroutines(true);
+            foreach (var item in destroyQueue.Where(d => d.time <= Time.time).ToArray())
             {
-                SceneManager.LoadPendingScene();
-                Time.Advance();
-                foreach (MonoBehaviour mb in behaviours.ToArray())
-                    if (!mb.destroyed && mb.isActiveAndEnabled && started.Add(mb)) Send(mb, "Start");
-                foreach (MonoBehaviour mb in behaviours.ToArray())
-                    if (!mb.destroyed && mb.isActiveAndEnabled && started.Contains(mb)) Send(mb, "FixedUpdate");
-                foreach (MonoBehaviour mb in behaviours.ToArray())
-                    if (!mb.destroyed && mb.isActiveAndEnabled && started.Contains(mb)) Send(mb, "Update");
-                foreach (Invocation inv in invocations.Where(i => i.At <= Time.time).ToArray())
-                {
-                    if (inv.Repeat >= 0) inv.At += Mathf.Max(inv.Repeat, Time.deltaTime);
-                    else invocations.Remove(inv);
-                    if (!inv.Owner.destroyed && inv.Owner.isActiveAndEnabled) Send(inv.Owner, inv.Method);
-                }
-                StepCoroutines(false);
-                foreach (MonoBehaviour mb in behaviours.ToArray())
-                    if (!mb.destroyed && mb.isActiveAndEnabled && started.Contains(mb)) Send(mb, "LateUpdate");
-                GUI.Hit = false;
-                foreach (MonoBehaviour mb in behaviours.ToArray())
-                    if (!mb.destroyed && mb.isActiveAndEnabled && started.Contains(mb)) Send(mb, "OnGUI");
-                GUI.Pressed = null;
-                StepCoroutines(true);
-                foreach (var item in destroyQueue.Where(d => d.time <= Time.time).ToArray())
-                {
-                    destroyQueue.Remove(item);
-                    DestroyNow(item.obj);
-                }
-            }
-            finally
-            {
-                InFrame = false;
+                destroyQueue.Remove(item);
+                DestroyNow(item.obj);
             }
         }
 

@@ -6,7 +6,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
@@ -20,10 +20,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public string name => sceneName;
-        public bool isLoaded => handle != 0 || sceneName != null;
-        public bool IsValid() => sceneName != null;
-        public int buildIndex => SceneManager.BuildIndexOf(sceneName);
-        public int rootCount => GetRootGameObjects().Length;
 
         public GameObject[] GetRootGameObjects()
         {
@@ -31,8 +27,6 @@ namespace UnityEngine.SceneManagement
             return Runtime.LiveObjects().Where(g => g.transform.parent == null && g.SceneHandle == h).ToArray();
         }
 
-        public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
-        public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
         public override bool Equals(object obj) => obj is Scene s && s.handle == handle;
         public override int GetHashCode() => handle;
     }
@@ -48,18 +42,7 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount => 1;
-        public static int sceneCountInBuildSettings => BuildOrder.Count;
-
-        internal static int BuildIndexOf(string name) => BuildOrder.IndexOf(name);
-
         public static Scene GetActiveScene() => Runtime.ActiveScene;
-
-        public static Scene GetSceneAt(int index) => Runtime.ActiveScene;
-
-        public static bool SetActiveScene(Scene scene) => scene == Runtime.ActiveScene;
-
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(BuildOrder[sceneBuildIndex]);
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
 
@@ -72,17 +55,6 @@ namespace UnityEngine.SceneManagement
                 throw new ArgumentException("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings");
             pending = sceneName;
             pendingOperation = null;
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(BuildOrder[sceneBuildIndex]);
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
-        {
-            LoadScene(sceneName, mode);
-            pendingOperation = new AsyncOperation();
-            return pendingOperation;
         }
 
         public static void MoveGameObjectToScene(GameObject go, Scene scene)
