@@ -1,5 +1,4 @@
 using System;
-using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
@@ -60,10 +59,7 @@ namespace Example
         public static TcpClient Sit(int port, string cookie, Board.BoardType board, ServerConnectData.TableType table, GameLauncher.GroupMode group)
         {
             var client = new TcpClient("127.0.0.1", port);
-            byte[] message = MessagePacker.Pack(new ClientNetworkManager.JoinMatchMessage { boardType = board, tableType = table, groupMode = group, cookie = cookie });
-            var frame = new byte[4 + message.Length];
-            BinaryPrimitives.WriteInt32BigEndian(frame, message.Length);
-            message.CopyTo(frame, 4);
+            byte[] frame = MessagePacker.Frame(new ClientNetworkManager.JoinMatchMessage { boardType = board, tableType = table, groupMode = group, cookie = cookie });
             client.GetStream().Write(frame, 0, frame.Length);
             return client;
         }

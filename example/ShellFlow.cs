@@ -34,7 +34,7 @@ namespace Example
             {
                 Host.Drag(new Vector2(800, 900), new Vector2(300, 900), 0.1f);
                 Host.Frames(2);
-                Console.WriteLine("After a flick to the left: page " + Page() + " (tab on: " + ShellMenu.Pages.First(page => Toggle(Array.IndexOf(ShellMenu.Pages, page)).isOn) + ")");
+                Console.WriteLine("After a flick to the left: page " + Page() + " (tab on: " + ShellMenu.Pages.Where((page, i) => Toggle(i).isOn).First() + ")");
             }
             Host.RunUntil(() => Glow() == "shown", 3f);
             Console.WriteLine("Back home, the glow " + Glow());

@@ -69,13 +69,7 @@ namespace Mirror
         public bool Send<T>(T message) where T : NetworkMessage
         {
             if (!isConnected) return false;
-            byte[] payload = MessagePacker.Pack(message);
-            byte[] frame = new byte[4 + payload.Length];
-            frame[0] = (byte)(payload.Length >> 24);
-            frame[1] = (byte)(payload.Length >> 16);
-            frame[2] = (byte)(payload.Length >> 8);
-            frame[3] = (byte)payload.Length;
-            Array.Copy(payload, 0, frame, 4, payload.Length);
+            byte[] frame = MessagePacker.Frame(message);
             try
             {
                 lock (client) stream.Write(frame, 0, frame.Length);

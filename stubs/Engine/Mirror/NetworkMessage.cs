@@ -1,5 +1,6 @@
 // Stand-in for Mirror's messages: NetworkMessage, MessagePacker (the type's full name as its id, then the fields) and the system messages for connect, ready, spawn, destroy and remote calls.
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -22,6 +23,16 @@ namespace Mirror
             writer.WriteString(typeof(T).FullName);
             message.Serialize(writer);
             return writer.ToArray();
+        }
+
+        /// <summary>A message as it goes on the wire: a 4-byte big-endian length, then the packed message.</summary>
+        public static byte[] Frame<T>(T message) where T : NetworkMessage
+        {
+            byte[] payload = Pack(message);
+            byte[] frame = new byte[4 + payload.Length];
+            BinaryPrimitives.WriteInt32BigEndian(frame, payload.Length);
+            payload.CopyTo(frame, 4);
+            return frame;
         }
 
         internal static void Register<T>(Dictionary<string, Action<NetworkConnection, NetworkReader>> handlers, Action<NetworkConnection, T> handler) where T : NetworkMessage, new()

@@ -121,22 +121,19 @@ namespace UnityEngine.UI
         public float horizontalNormalizedPosition { get => normalized.x; set => SetAxis(0, value); }
         public float verticalNormalizedPosition { get => normalized.y; set => SetAxis(1, value); }
 
+        /// <summary>As in Unity, 0 puts the content's low edge on the view's, 1 its high edge on the view's.</summary>
         private void SetAxis(int axis, float value)
         {
             normalized[axis] = value;
-            Move(axis);
+            if (content != null)
+            {
+                Rect view = (viewport ?? (RectTransform)transform).rect;
+                Rect own = content.rect;
+                Vector2 position = content.anchoredPosition;
+                position[axis] = view.min[axis] - value * (own.size[axis] - view.size[axis]) - own.min[axis];
+                content.anchoredPosition = position;
+            }
             onValueChanged.Invoke(normalized);
-        }
-
-        /// <summary>As in Unity, 0 puts the content's low edge on the view's, 1 its high edge on the view's.</summary>
-        private void Move(int axis)
-        {
-            if (content == null) return;
-            Rect view = (viewport ?? (RectTransform)transform).rect;
-            Rect own = content.rect;
-            Vector2 position = content.anchoredPosition;
-            position[axis] = view.min[axis] - normalized[axis] * (own.size[axis] - view.size[axis]) - own.min[axis];
-            content.anchoredPosition = position;
         }
     }
 }

@@ -28,6 +28,7 @@ namespace UnityEngine
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         private static readonly HashSet<Type> wiring = new HashSet<Type>();
+        private static readonly Dictionary<FieldInfo, bool> filledByOwnCode = new Dictionary<FieldInfo, bool>();
         private static int nextSceneHandle = 1;
 
         internal static IEnumerable<GameObject> LiveObjects() => live.Where(g => !g.destroyed).ToArray();
@@ -158,12 +159,11 @@ namespace UnityEngine
         /// </summary>
         private static bool FilledByOwnCode(FieldInfo f)
         {
-            foreach (MethodInfo m in f.DeclaringType.GetMethods(All | BindingFlags.DeclaredOnly))
-            {
-                byte[] il = m.GetMethodBody()?.GetILAsByteArray();
-                if (il != null && HasFieldOp(il, 0x7B, f) && HasFieldOp(il, 0x7D, f)) return true;
-            }
-            return false;
+            if (!filledByOwnCode.TryGetValue(f, out bool filled))
+                filledByOwnCode[f] = filled = f.DeclaringType.GetMethods(All | BindingFlags.DeclaredOnly)
+                    .Select(m => m.GetMethodBody()?.GetILAsByteArray())
+                    .Any(il => il != null && HasFieldOp(il, 0x7B, f) && HasFieldOp(il, 0x7D, f));
+            return filled;
         }
 
         /// <summary>Whether the IL holds the opcode (ldfld 0x7B, stfld 0x7D) with the field's token.</summary>
