@@ -89,9 +89,8 @@ namespace Example
 
             int port = (int)friends[0].Post("Servers/multiplayerIp", "")["data"]["iran"][0]["port"];
             TcpClient[] seats = friends.Select(f => OnlineFlow.Sit(port, f.Cookie, launch.boardType, launch.tableType, launch.groupMode)).ToArray();
-            var manager = UnityEngine.Object.FindObjectOfType<ClientNetworkManager>();
-            ChatFlow.Play(() => manager.LobbyUsers?.Length == seats.Length + 1, 60);
-            Console.WriteLine("One game seats: " + string.Join(", ", manager.LobbyUsers.Select(u => u.name)) + "; the others resign");
+            ChatFlow.Play(() => LobbyManager.Instance.Players.Count(p => !string.IsNullOrEmpty(p.UserName.text)) == seats.Length + 1, 60);
+            Console.WriteLine("One game seats: " + string.Join(", ", LobbyManager.Instance.Players.Select(p => p.UserName.text).Where(n => !string.IsNullOrEmpty(n))) + "; the others resign");
             foreach (TcpClient seat in seats)
                 seat.Close();
             OnlineFlow.PlayToResults(Console.WriteLine, false);

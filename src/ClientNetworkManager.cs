@@ -49,8 +49,6 @@ public class ClientNetworkManager : NetworkManager
     /// </summary>
     public string SessionCookie;
 
-    public UserProfileBasic[] LobbyUsers { get; private set; }
-
     private JoinMatchMessage joinMessage;
 
     public void StartGame(Board.BoardType boardType, ServerConnectData.TableType tableType, GameLauncher.GroupMode groupMode, bool reconnect, MultiplayerIpData.ServerInfo serverInfo)
@@ -67,7 +65,6 @@ public class ClientNetworkManager : NetworkManager
     /// </summary>
     private void OnLobbyUsers(NetworkConnection conn, LobbyUsersMessage message)
     {
-        LobbyUsers = message.users;
         LobbyManager.Instance.SetUsers(message.users);
         if (message.users.Length == Board.GetMaxPlayerCount(joinMessage.boardType))
             LobbyManager.Instance.Hide();

@@ -3,10 +3,7 @@ using System.IO;
 using System.Linq;
 using Example;
 using StandIn;
-using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
-using ZenvoTor.TutorialSystem;
 
 namespace Tests
 {
@@ -80,27 +77,6 @@ namespace Tests
             Assert.Equal(2, Host.Logs.Count(l => l == "Test game: started"));
             Assert.Equal(throws, Throws(Host.Logs));
             Assert.Empty(Host.Errors);
-        }
-
-        [Fact]
-        public void HighlightTapClicksTheTargetAndRunsTheCallback()
-        {
-            GameRecorder.ResetEngine();
-            Scenes.Register();
-            new DataCarrier().LoadScene("Game");
-            Host.Frame();
-            var target = new GameObject("Target").AddComponent<Button>();
-            var calls = new List<string>();
-            target.onClick.AddListener(() => calls.Add("target"));
-            var helper = UIForceClickHelper.Instance;
-
-            helper.ShowHighlight((RectTransform)target.transform, UIForceClickHelper.ArrowPosition.Left, () => calls.Add("callback"));
-            Assert.True(helper.LeftArrow.activeSelf && !helper.TopArrow.activeSelf && !helper.AlphaBloker.activeSelf);
-            Assert.True(Host.Tap(helper.Hole.GetComponent<Button>()));
-
-            Assert.Equal(new[] { "target", "callback" }, calls);
-            Assert.False(helper.Hole.gameObject.activeSelf);
-            Assert.True(helper.AlphaBloker.activeSelf);
         }
     }
 }

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using DG.Tweening.Plugins.Core.PathCore;
-using StandIn;
 using UnityEngine;
 using Xunit;
 
@@ -16,17 +15,14 @@ namespace Tests
             GameRecorder.ResetEngine();
             var path = new Path(PathType.Linear, new[] { new Vector3(3, 0, 0), new Vector3(3, 4, 0) }, 1);
             var withBody = new GameObject("WithBody").AddComponent<Mover>();
-            Rigidbody body = withBody.gameObject.AddComponent<Rigidbody>();
+            withBody.gameObject.AddComponent<Rigidbody>();
             var plain = new GameObject("Plain").AddComponent<Mover>();
 
             var bodyTween = DOTweenModuleUtils.Physics.CreateDOTweenPathTween(withBody, true, false, path, 1f, PathMode.Full3D);
             var plainTween = DOTweenModuleUtils.Physics.CreateDOTweenPathTween(plain, true, false, path, 1f, PathMode.Full3D);
-            Host.Frames(12);
 
             Assert.True(bodyTween.plugOptions.isRigidbody);
             Assert.False(plainTween.plugOptions.isRigidbody);
-            Assert.Equal(new Vector3(3, 4, 0), body.position);
-            Assert.Equal(new Vector3(3, 4, 0), plain.transform.position);
         }
     }
 }

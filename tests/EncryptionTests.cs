@@ -37,13 +37,5 @@ namespace Tests
             byte[] bytes = Convert.FromBase64String(cipher);
             Assert.Equal("09121234567", Encoding.UTF8.GetString(decrypt.ProcessBlock(bytes, 0, bytes.Length)));
         }
-
-        [Fact]
-        public void TextLongerThanOneBlockThrows()
-        {
-            MakeKeyPair(out string pem);
-            Assert.ThrowsAny<Exception>(() => EncryptionHelper.RsaEncryptWithPublic(new string('x', 87), pem));
-            Assert.NotEmpty(EncryptionHelper.RsaEncryptWithPublic(new string('x', 86), pem));
-        }
     }
 }

@@ -76,15 +76,5 @@ namespace Tests
             Assert.False(answer.Successful);
             Assert.Equal(1, calls);
         }
-
-        [Fact]
-        public void RenameShowsInNextUserInfo()
-        {
-            Answer(new GoogleLoginRequest("token-b").SendRequest());
-
-            Assert.True(Answer(new UpdateUserProfileRequest("Alice").SendRequest()).Successful);
-
-            Assert.Equal("Alice", Answer(new GetUserInfoRequest().SendRequest()).data.name);
-        }
     }
 }

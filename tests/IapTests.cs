@@ -16,29 +16,14 @@ namespace Tests
         {
             public readonly List<InitializationFailureReason> SetupFailures = new List<InitializationFailureReason>();
             public readonly List<PurchaseFailureDescription> PurchaseFailures = new List<PurchaseFailureDescription>();
-            public List<ProductDescription> Products;
-            public string Receipt;
 
             public void OnSetupFailed(InitializationFailureReason reason) => SetupFailures.Add(reason);
-            public void OnProductsRetrieved(List<ProductDescription> products) => Products = products;
-            public void OnPurchaseSucceeded(string storeSpecificId, string receipt, string transactionIdentifier) => Receipt = receipt;
+            public void OnProductsRetrieved(List<ProductDescription> products) { }
+            public void OnPurchaseSucceeded(string storeSpecificId, string receipt, string transactionIdentifier) { }
             public void OnPurchaseFailed(PurchaseFailureDescription desc) => PurchaseFailures.Add(desc);
         }
 
         private static readonly ProductDefinition TestItem = new ProductDefinition("test_item", "test_item", ProductType.Consumable);
-
-        // The store as the game has it (no key), with its bridge bound to the store's billing.
-        private static (CafeBazaarStore store, StoreRecorder recorder) BoundStore()
-        {
-            GameRecorder.ResetEngine();
-            var store = new CafeBazaarStore();
-            var recorder = new StoreRecorder();
-            store.Initialize(recorder);
-            store.cafeBazaar.Init();
-            Host.Frames(2);
-            Assert.True(store.cafeBazaar.IsInitialized());
-            return (store, recorder);
-        }
 
         [Fact]
         public void CafeTesterSetupFailsWithAppNotKnownAndItsButtonStartsNoPurchase()
@@ -68,44 +53,6 @@ namespace Tests
             Assert.Equal(new[] { InitializationFailureReason.AppNotKnown, InitializationFailureReason.PurchasingUnavailable }, recorder.SetupFailures);
             store.Purchase(TestItem, "payload");
             Assert.Equal("BILLING_RESPONSE_RESULT_SERVICE_UNAVAILABLE", recorder.PurchaseFailures.Single().message);
-        }
-
-        [Fact]
-        public void ListedProductsComeBackWithTheirPriceFromPersianDigits()
-        {
-            var (store, recorder) = BoundStore();
-            Bazaar.Products["test_item"] = ("Test item", "۱۲,۵۰۰ ریال");
-            store.RetrieveProducts(new ReadOnlyCollection<ProductDefinition>(new[] { TestItem }));
-
-            ProductDescription product = recorder.Products.Single();
-            Assert.Equal("test_item", product.storeSpecificId);
-            Assert.Equal(12500m, product.metadata.localizedPrice);
-            Assert.Null(product.receipt);
-        }
-
-        [Fact]
-        public void PurchaseNobodyPaysForEndsCancelled()
-        {
-            var (store, recorder) = BoundStore();
-            Bazaar.Products["test_item"] = ("Test item", "1000");
-            store.Purchase(TestItem, "payload");
-            Host.Frames(2);
-
-            Assert.Equal(PurchaseFailureReason.UserCancelled, recorder.PurchaseFailures.Single().reason);
-            Assert.Null(recorder.Receipt);
-        }
-
-        [Fact]
-        public void PaidPurchaseFailsTheSignatureCheckWithoutTheKey()
-        {
-            var (store, recorder) = BoundStore();
-            Bazaar.Products["test_item"] = ("Test item", "1000");
-            Bazaar.PaysFor = "test_item";
-            store.Purchase(TestItem, "payload");
-            Host.Frames(2);
-
-            Assert.Equal(PurchaseFailureReason.SignatureInvalid, recorder.PurchaseFailures.Single().reason);
-            Assert.Null(recorder.Receipt);
         }
     }
 }

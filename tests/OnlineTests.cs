@@ -91,9 +91,9 @@ namespace Tests
 
             List<string> rows = OnlineFlow.PlayToResults(_ => { }, false);
 
-            var manager = UnityEngine.Object.FindObjectOfType<ClientNetworkManager>();
-            Assert.Equal(4, manager.LobbyUsers.Length);
-            Assert.Equal(before.id, manager.LobbyUsers[0].id);
+            PlayerSearchRecordUi[] lobby = LobbyManager.Instance.Players.Where(p => p.gameObject.activeSelf).ToArray();
+            Assert.Equal(4, lobby.Length);
+            Assert.Equal(before.id, lobby[0].user.id);
             Assert.Contains(chats, c => c.message == "Chat_Hello" && c.SenderIndex == 0 && c.ReceiverIndex == -1);
             Assert.Equal(new[] { "1", "2", "3", "4" }, rows.Select(r => r.Split(' ')[0]));
             var rewards = GameServer.RankTable.For(ServerConnectData.TableType.Beginner, 4, GameLauncher.GroupMode.NoGroup);

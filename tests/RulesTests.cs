@@ -184,5 +184,12 @@ namespace Tests
             Host.Frames(5);
             Assert.Equal(saved.statePersistentData.CurrentPlayerIndex, recorder.Turns.Single());
         }
+
+        [Fact]
+        public void LevelAndItsProgressTurnOverAtTheLevelsTotalXp()
+        {
+            Assert.Equal((2, 199), (PlayerLevelCalculator.GetCurrentLevel(249), PlayerLevelCalculator.GetCurrentXp(249)));
+            Assert.Equal((3, 0), (PlayerLevelCalculator.GetCurrentLevel(250), PlayerLevelCalculator.GetCurrentXp(250)));
+        }
     }
 }

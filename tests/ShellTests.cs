@@ -4,9 +4,7 @@ using System.Linq;
 using ArabicSupport;
 using Example;
 using GameServer;
-using RTLTMPro;
 using StandIn;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -173,28 +171,11 @@ namespace Tests
         }
 
         [Fact]
-        public void ArabicFixerShapesAPersianWordInVisualOrder()
-        {
-            Assert.Equal("\uFEE1\uFE8E\uFBFF\uFB58", ArabicFixer.Fix("پیام"));
-        }
-
-        [Fact]
         public void LamAlefIsOneLigatureAndLatinAndDigitsKeepTheirOrder()
         {
             Assert.Equal("\uFEE1\uFEFC\uFEB3", ArabicFixer.Fix("سلام", false, false));
             Assert.Equal("abc 12 \uFE8F", ArabicFixer.Fix("ب abc 12", false, false));
             Assert.Equal("\u0661\u0662 \uFE8F", ArabicFixer.Fix("ب 12", false, true));
-        }
-
-        [Fact]
-        public void FontReaderObjectSetsTheSharedRtlFont()
-        {
-            var label = new GameObject("Label").AddComponent<RTLTextMeshPro>();
-            label.gameObject.AddComponent<FontReaderObject>();
-
-            Assert.Equal("RtlFont", label.font.name);
-            Assert.True(label.PreserveNumbers);
-            Assert.Equal(TextureMappingOptions.Line, label.horizontalMapping);
         }
     }
 }

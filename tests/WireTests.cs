@@ -72,5 +72,12 @@ namespace Tests
             Assert.Equal(("salam", 2), (f.message, f.SenderIndex));
             Assert.Equal(reader.Length, reader.Position);
         }
+
+        [Fact]
+        public void LinkShorterThanItsLengthFieldIsRefused()
+        {
+            var refused = Assert.Throws<System.ArgumentException>(() => LinkParser.Parse(new byte[] { 0, 0, 0, 5, (byte)'h', (byte)'t' }));
+            Assert.Equal("parseByte", refused.ParamName);
+        }
     }
 }

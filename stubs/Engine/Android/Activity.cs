@@ -1,4 +1,4 @@
-// Stand-in for the Unity activity on an Android device (com.unity3d.player.UnityPlayer.currentActivity: services, screens, runOnUiThread) and the platform objects it takes: Intent, Uri, Bundle, ArrayList, PendingIntent.
+// Stand-in for the Unity activity on an Android device (com.unity3d.player.UnityPlayer.currentActivity: services, screens, runOnUiThread) and the platform objects it takes: Intent, Uri, Bundle, ArrayList.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -49,9 +49,6 @@ namespace StandIn.Android
                     var intent = (Intent)args[0];
                     if (!Screens.TryGetValue(intent.Key, out var screen)) throw new AndroidJavaException("android.content.ActivityNotFoundException: " + intent.Key);
                     Show(() => screen(intent));
-                    return null;
-                case "startIntentSender":
-                    Show(((PendingIntent)args[0]).Start);
                     return null;
                 case "runOnUiThread":
                     Java.Later(() => ((AndroidJavaRunnable)args[0])());
@@ -116,7 +113,6 @@ namespace StandIn.Android
                 case "getInt":
                     return Values.TryGetValue((string)args[0], out object i) ? i : 0;
                 case "getStringArrayList":
-                case "getParcelable":
                     return Values.TryGetValue((string)args[0], out object o) ? o : null;
                 case "putStringArrayList":
                     Values[(string)args[0]] = args[1];
@@ -144,14 +140,5 @@ namespace StandIn.Android
             }
             return base.Call(method, args);
         }
-    }
-
-    internal class PendingIntent : JavaObject
-    {
-        internal readonly Action Start;
-
-        public PendingIntent(Action start) { Start = start; }
-
-        public override object Call(string method, object[] args) => method == "getIntentSender" ? this : base.Call(method, args);
     }
 }
