@@ -14,7 +14,9 @@ public class AudioVolumeManager : MonoBehaviour
         get
         {
             if (instance == null)
+            {
                 instance = new GameObject("AudioVolumeManager").AddComponent<AudioVolumeManager>();
+            }
             return instance;
         }
     }

@@ -13,8 +13,10 @@ public static class BadWordsFilterer
     public static bool isContainBadWords(string text)
     {
         if (badWords == null)
+        {
             badWords = Resources.Load<TextAsset>("BadWords").text.Replace("\r", "")
                 .Split('\n', StringSplitOptions.RemoveEmptyEntries);
+        }
         var words = text.ToLowerInvariant().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         return words.Any(w => badWords.Contains(w.Trim('.', ',', '!', '?')));
     }

@@ -53,11 +53,15 @@ public abstract class BaseRequest<T> where T : ServerResponse, new()
         else
         {
             if (response.userInfo != null)
+            {
                 ServerTimeAgent.Instance.SetServerTime(response.userInfo.serverTime);
+            }
             // A refusal from the server is shown with its message, and the box is handed to the
             // caller, which may wait for it to be dismissed.
             if (!response.Successful && !string.IsNullOrEmpty(response.message))
+            {
                 response.messageBox = MessageBox.Show(response.message);
+            }
         }
         Promise.Resolve(response);
     }

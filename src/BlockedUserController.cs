@@ -12,7 +12,9 @@ public class BlockedUserController
         get
         {
             if (instance == null)
+            {
                 instance = new BlockedUserController();
+            }
             return instance;
         }
     }
@@ -24,9 +26,13 @@ public class BlockedUserController
     {
         views.Add(view);
         if (blockedUsers != null)
+        {
             view.OnDataChanged(blockedUsers);
+        }
         else
+        {
             new GetBlockedUsersRequest().SendRequest().Done(OnResponse);
+        }
     }
 
     public void RemoveViewListener(IView<BlockedUser[]> view)
@@ -47,13 +53,19 @@ public class BlockedUserController
     private void OnResponse(BlockedUsersResponse resp)
     {
         if (resp.Successful)
+        {
             blockedUsers = resp.data;
+        }
         foreach (var view in views.ToArray())
         {
             if (resp.Successful)
+            {
                 view.OnDataChanged(blockedUsers);
+            }
             else if (blockedUsers == null)
+            {
                 view.OnFailedGetInitData();
+            }
         }
     }
 }

@@ -25,7 +25,9 @@ public class ClanInfoPopupUi : PopupUI
         new GetClanInfoRequest(clanId).SendRequest().Done(resp =>
         {
             if (this == null)
+            {
                 return;
+            }
             if (!resp.Successful)
             {
                 HidePopup();

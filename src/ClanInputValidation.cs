@@ -36,7 +36,9 @@ public static class ClanInputValidation
     {
         var result = new StringBuilder(text.Length);
         foreach (char c in text)
+        {
             result.Append(char.IsDigit(c) ? (char)('0' + (int)char.GetNumericValue(c)) : c);
+        }
         return result.ToString();
     }
 }

@@ -14,7 +14,9 @@ public class ClanLeaderboardScroll : DynamicScroll
         new GetClanLeaderboardRequest().SendRequest().Done(resp =>
         {
             if (!resp.Successful || !isActiveAndEnabled)
+            {
                 return;
+            }
             _data = resp.data;
             StartCoroutine(InitializeScroll(_data.Length));
         });

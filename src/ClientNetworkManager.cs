@@ -37,9 +37,15 @@ public class ClientNetworkManager : NetworkManager
     {
         public UserProfileBasic[] users;
 
-        public void Serialize(NetworkWriter writer) => GeneratedNetworkCode._WriteArrayUserProfileBasic_None(writer, users);
+        public void Serialize(NetworkWriter writer)
+        {
+            GeneratedNetworkCode._WriteArrayUserProfileBasic_None(writer, users);
+        }
 
-        public void Deserialize(NetworkReader reader) => users = GeneratedNetworkCode._ReadArrayUserProfileBasic_None(reader);
+        public void Deserialize(NetworkReader reader)
+        {
+            users = GeneratedNetworkCode._ReadArrayUserProfileBasic_None(reader);
+        }
     }
 
     public IGameEventHandler GameEventHandler;
@@ -70,7 +76,9 @@ public class ClientNetworkManager : NetworkManager
         LobbyUsers = message.users;
         LobbyManager.Instance.SetUsers(message.users);
         if (message.users.Length == Board.GetMaxPlayerCount(joinMessage.boardType))
+        {
             LobbyManager.Instance.Hide();
+        }
     }
 
     public override void OnClientConnect(NetworkConnection conn)

@@ -24,7 +24,9 @@ public class CustomItemExtraMenuPopupUi : PopupUI
         _onCancel = onCancel;
         SetUi(item, canWatchMore);
         if (!gameObject.activeSelf)
+        {
             base.ShowPopup();
+        }
     }
 
     /// <summary>
@@ -34,7 +36,9 @@ public class CustomItemExtraMenuPopupUi : PopupUI
     {
         SetUi(item, canWatchMore);
         if (item.CurrentVideoSeen >= item.TotalVideoNeeded)
+        {
             HidePopup();
+        }
     }
 
     private void SetUi(VideoShopItem item, bool canWatchMore)
@@ -52,7 +56,9 @@ public class CustomItemExtraMenuPopupUi : PopupUI
         {
             WatchButton.interactable = true;
             if (result == VideoAdResult.Completed)
+            {
                 _onConfirm();
+            }
         });
     }
 

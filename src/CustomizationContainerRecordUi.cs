@@ -31,7 +31,9 @@ public class CustomizationContainerRecordUi : MonoBehaviour
         myToggle.onValueChanged.AddListener(isOn =>
         {
             if (isOn)
+            {
                 onSelected(StoreId);
+            }
         });
 
         PriceRoot.SetActive(!owned);

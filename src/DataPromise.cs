@@ -13,7 +13,9 @@ public class DataPromise<T>
         this.data = data;
         isResolved = true;
         if (callBack != null)
+        {
             callBack(success, data);
+        }
     }
 
     /// <summary>
@@ -23,6 +25,8 @@ public class DataPromise<T>
     {
         callBack += cb;
         if (isResolved)
+        {
             cb(success, data);
+        }
     }
 }

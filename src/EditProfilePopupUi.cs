@@ -25,12 +25,16 @@ public class EditProfilePopupUi : PopupUI
         new UpdateUserProfileRequest(NameInput.text).SendRequest().Done(resp =>
         {
             if (!resp.Successful)
+            {
                 return;
+            }
             UserController.Instance.LoadData().Done((success, user) =>
             {
                 HidePopup();
                 if (_onDone != null)
+                {
                     _onDone();
+                }
             });
         });
     }

@@ -27,7 +27,10 @@ public static class EzFileCache
 
     private static string PathOf(string url)
     {
-        string name = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(url)));
-        return Path.Combine(Application.persistentDataPath, "EzFileCache", name);
+        using (var md5 = MD5.Create())
+        {
+            string name = BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(url))).Replace("-", "");
+            return Path.Combine(Application.persistentDataPath, "EzFileCache", name);
+        }
     }
 }

@@ -11,7 +11,10 @@ public static class EzSaverExtensions
     public static T ReadFromFile<T>(this IEzSaver saver, string fileName) where T : new()
     {
         string path = Path.Combine(Application.persistentDataPath, fileName);
-        if (!File.Exists(path)) return new T();
+        if (!File.Exists(path))
+        {
+            return new T();
+        }
         return JsonConvert.DeserializeObject<T>(File.ReadAllText(path)) ?? new T();
     }
 

@@ -11,7 +11,9 @@ public class FriendController
         get
         {
             if (instance == null)
+            {
                 instance = new FriendController();
+            }
             return instance;
         }
     }
@@ -24,13 +26,19 @@ public class FriendController
         new GetFriendsRequest().SendRequest().Done(resp =>
         {
             if (resp.Successful)
+            {
                 friends = resp.data;
+            }
             foreach (var view in views.ToArray())
             {
                 if (resp.Successful)
+                {
                     view.OnDataChanged(friends);
+                }
                 else if (friends == null)
+                {
                     view.OnFailedGetInitData();
+                }
             }
         });
     }
@@ -42,9 +50,13 @@ public class FriendController
     {
         views.Add(view);
         if (friends != null)
+        {
             view.OnDataChanged(friends);
+        }
         else
+        {
             LoadData();
+        }
     }
 
     public void RemoveViewListener(IView<FriendEntity[]> view)

@@ -17,7 +17,9 @@ public class HumanPlayer : Player
         this.game = game;
         IsWaitingForDice = true;
         if (Visualiser.instance != null)
+        {
             Visualiser.instance.ShowDiceButton(ThrowDice);
+        }
     }
 
     public override void ChoosePiece(Game game, ValidPiecesData availablePieces)
@@ -25,19 +27,27 @@ public class HumanPlayer : Player
         this.game = game;
         PiecesToChoose = availablePieces;
         if (Visualiser.instance != null)
+        {
             Visualiser.instance.MarkPieces(MovePiece, availablePieces);
+        }
     }
 
     public void ThrowDice()
     {
-        if (!IsWaitingForDice) return;
+        if (!IsWaitingForDice)
+        {
+            return;
+        }
         IsWaitingForDice = false;
         game.ThrowDice(this);
     }
 
     public void MovePiece(int pieceIndex)
     {
-        if (PiecesToChoose == null) return;
+        if (PiecesToChoose == null)
+        {
+            return;
+        }
         PiecesToChoose = null;
         game.MovePiece(this, pieceIndex);
     }

@@ -34,7 +34,9 @@ public class InGameChatController : IView<User>
     {
         views.Add(view);
         if (data.user.Value != null)
+        {
             view.OnDataChanged(data);
+        }
     }
 
     public void RemoveViewListener(IView<InGameChatViewBag> view)
@@ -51,15 +53,21 @@ public class InGameChatController : IView<User>
     public void OnFailedGetInitData()
     {
         foreach (var view in views.ToArray())
+        {
             view.OnFailedGetInitData();
+        }
     }
 
     private void Notify()
     {
         if (data.user.Value == null)
+        {
             return;
+        }
         foreach (var view in views.ToArray())
+        {
             view.OnDataChanged(data);
+        }
     }
 
     private class OwnedItems : IView<PaymentListData>

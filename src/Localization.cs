@@ -20,14 +20,23 @@ public static class Localization
     {
         get
         {
-            if (currentLanguage == null) currentLanguage = DefaultLanguageManager.GetDefaultLanguage().ToString();
+            if (currentLanguage == null)
+            {
+                currentLanguage = DefaultLanguageManager.GetDefaultLanguage().ToString();
+            }
             return currentLanguage;
         }
         set
         {
-            if (currentLanguage == value) return;
+            if (currentLanguage == value)
+            {
+                return;
+            }
             currentLanguage = value;
-            if (UserLoginManager.Instance.IsLogin) new UpdateUserLanguageRequest(value).SendRequest();
+            if (UserLoginManager.Instance.IsLogin)
+            {
+                new UpdateUserLanguageRequest(value).SendRequest();
+            }
             onLocalize?.Invoke();
         }
     }
@@ -39,14 +48,23 @@ public static class Localization
 
     public static string Get(string key, bool warnIfMissing)
     {
-        if (table == null) Load();
+        if (table == null)
+        {
+            Load();
+        }
         int column = System.Array.IndexOf(languages, language);
         if (key != null && table.TryGetValue(key, out var values))
         {
             string value = column >= 0 && column < values.Length ? values[column] : values[0];
-            if (!string.IsNullOrEmpty(value)) return value;
+            if (!string.IsNullOrEmpty(value))
+            {
+                return value;
+            }
         }
-        if (warnIfMissing) Debug.LogWarning("Localization key not found: '" + key + "'");
+        if (warnIfMissing)
+        {
+            Debug.LogWarning("Localization key not found: '" + key + "'");
+        }
         return key;
     }
 
@@ -58,7 +76,10 @@ public static class Localization
         for (int i = 1; i < lines.Length; i++)
         {
             var cells = lines[i].Replace("\\n", "\n").Split('\t');
-            if (cells.Length > 1) table[cells[0]] = cells[1..];
+            if (cells.Length > 1)
+            {
+                table[cells[0]] = cells[1..];
+            }
         }
     }
 }

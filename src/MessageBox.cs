@@ -30,7 +30,9 @@ public class MessageBox : MonoBehaviour
         var box = new GameObject("MessageBox");
         Transform spawnPoint = SpawnPoint();
         if (spawnPoint != null)
+        {
             box.transform.SetParent(spawnPoint, false);
+        }
 
         var messageBox = box.AddComponent<MessageBox>();
         messageBox.Title.text = title;
@@ -55,7 +57,9 @@ public class MessageBox : MonoBehaviour
     {
         MessageBox tooltip = Show(message, title, MessageBoxType.Tooltip);
         if (!float.IsPositiveInfinity(duration))
+        {
             Destroy(tooltip.gameObject, duration);
+        }
         return tooltip;
     }
 
@@ -76,13 +80,17 @@ public class MessageBox : MonoBehaviour
     {
         Transform spawnPoint = SpawnPoint();
         if (spawnPoint != null)
+        {
             transform.SetParent(spawnPoint, false);
+        }
     }
 
     private void Close(MessageBoxButtonType button)
     {
         Destroy(gameObject);
         if (OnResult != null)
+        {
             OnResult(button);
+        }
     }
 }

@@ -15,7 +15,9 @@ public class MostUsedSentencesController : IEzSaver
         get
         {
             if (instance == null)
+            {
                 instance = new MostUsedSentencesController();
+            }
             return instance;
         }
     }

@@ -70,33 +70,45 @@ public class NetworkPlayer : NetworkBehaviour, IPlayer, IGameEventHandler
     private void SendToOwner(string rpcName, NetworkWriter writer)
     {
         if (connectionToClient != null && connectionToClient.IsConnecedAndReady())
+        {
             SendTargetRPCInternal(connectionToClient, rpcName, writer);
+        }
     }
 
     private void TargetDoDice(NetworkReader reader)
     {
         IsWaitingForDice = true;
         if (Visualiser.instance != null)
+        {
             Visualiser.instance.ShowDiceButton(ThrowDice);
+        }
     }
 
     private void TargetChoosePiece(NetworkReader reader)
     {
         PiecesToChoose = GeneratedNetworkCode._ReadValidPiecesData_None(reader);
         if (Visualiser.instance != null)
+        {
             Visualiser.instance.MarkPieces(MovePiece, PiecesToChoose);
+        }
     }
 
     public void ThrowDice()
     {
-        if (!IsWaitingForDice) return;
+        if (!IsWaitingForDice)
+        {
+            return;
+        }
         IsWaitingForDice = false;
         SendCommandInternal(nameof(CmdThrowDice), new NetworkWriter());
     }
 
     public void MovePiece(int pieceIndex)
     {
-        if (PiecesToChoose == null) return;
+        if (PiecesToChoose == null)
+        {
+            return;
+        }
         PiecesToChoose = null;
         var writer = new NetworkWriter();
         writer.WritePackedInt32(pieceIndex);
@@ -126,13 +138,25 @@ public class NetworkPlayer : NetworkBehaviour, IPlayer, IGameEventHandler
         game.MovePiece(this, reader.ReadPackedInt32());
     }
 
-    public void InitGameState(string gameInfoJson) => SendToOwner(nameof(TargetInitGameState), Text(gameInfoJson));
+    public void InitGameState(string gameInfoJson)
+    {
+        SendToOwner(nameof(TargetInitGameState), Text(gameInfoJson));
+    }
 
-    public void UpdateGameState(string gameinfoJson) => SendToOwner(nameof(TargetUpdateGameState), Text(gameinfoJson));
+    public void UpdateGameState(string gameinfoJson)
+    {
+        SendToOwner(nameof(TargetUpdateGameState), Text(gameinfoJson));
+    }
 
-    public void OnThrowDice(int playerIndex, int diceValue) => SendToOwner(nameof(TargetOnThrowDice), Numbers(playerIndex, diceValue));
+    public void OnThrowDice(int playerIndex, int diceValue)
+    {
+        SendToOwner(nameof(TargetOnThrowDice), Numbers(playerIndex, diceValue));
+    }
 
-    public void OnCurrentPlayerChanged(int playerIndex) => SendToOwner(nameof(TargetOnCurrentPlayerChanged), Numbers(playerIndex));
+    public void OnCurrentPlayerChanged(int playerIndex)
+    {
+        SendToOwner(nameof(TargetOnCurrentPlayerChanged), Numbers(playerIndex));
+    }
 
     public void OnPlayerFinishGame(int playerIndex, ulong playerId, int rank, int teamCount, bool hasPenalty)
     {
@@ -159,17 +183,32 @@ public class NetworkPlayer : NetworkBehaviour, IPlayer, IGameEventHandler
     private static NetworkWriter Numbers(params int[] numbers)
     {
         var writer = new NetworkWriter();
-        foreach (int number in numbers) writer.WritePackedInt32(number);
+        foreach (int number in numbers)
+        {
+            writer.WritePackedInt32(number);
+        }
         return writer;
     }
 
-    private void TargetInitGameState(NetworkReader reader) => Handler?.InitGameState(reader.ReadString());
+    private void TargetInitGameState(NetworkReader reader)
+    {
+        Handler?.InitGameState(reader.ReadString());
+    }
 
-    private void TargetUpdateGameState(NetworkReader reader) => Handler?.UpdateGameState(reader.ReadString());
+    private void TargetUpdateGameState(NetworkReader reader)
+    {
+        Handler?.UpdateGameState(reader.ReadString());
+    }
 
-    private void TargetOnThrowDice(NetworkReader reader) => Handler?.OnThrowDice(reader.ReadPackedInt32(), reader.ReadPackedInt32());
+    private void TargetOnThrowDice(NetworkReader reader)
+    {
+        Handler?.OnThrowDice(reader.ReadPackedInt32(), reader.ReadPackedInt32());
+    }
 
-    private void TargetOnCurrentPlayerChanged(NetworkReader reader) => Handler?.OnCurrentPlayerChanged(reader.ReadPackedInt32());
+    private void TargetOnCurrentPlayerChanged(NetworkReader reader)
+    {
+        Handler?.OnCurrentPlayerChanged(reader.ReadPackedInt32());
+    }
 
     private void TargetOnPlayerFinishGame(NetworkReader reader)
     {
@@ -179,5 +218,8 @@ public class NetworkPlayer : NetworkBehaviour, IPlayer, IGameEventHandler
         Handler?.OnPlayerFinishGame(playerIndex, reader.ReadPackedUInt64(), rank, teamCount, reader.ReadBoolean());
     }
 
-    private void TargetOnGameEnd(NetworkReader reader) => Handler?.OnGameEnd(GeneratedNetworkCode._ReadEndGameResultData_None(reader));
+    private void TargetOnGameEnd(NetworkReader reader)
+    {
+        Handler?.OnGameEnd(GeneratedNetworkCode._ReadEndGameResultData_None(reader));
+    }
 }

@@ -8,7 +8,9 @@ public static class NoInternetMessageBox
     public static void Show()
     {
         if (box != null)
+        {
             return;
+        }
         box = MessageBox.Show(Localization.Get("No_Internet_Message"), Localization.Get("No_Internet_Title"), MessageBoxType.Ok);
     }
 }

@@ -11,7 +11,9 @@ public class PaymentListController
         get
         {
             if (instance == null)
+            {
                 instance = new PaymentListController();
+            }
             return instance;
         }
     }
@@ -25,7 +27,9 @@ public class PaymentListController
         new PaymentListRequest().SendRequest().Done(resp =>
         {
             if (resp.Successful)
+            {
                 SetData(resp.data);
+            }
             promise.Resolve(resp.Successful, resp.data);
         });
         return promise;
@@ -40,7 +44,9 @@ public class PaymentListController
         promise.Done(resp =>
         {
             if (resp.Successful)
+            {
                 SetData(resp.data);
+            }
         });
         return promise;
     }
@@ -49,20 +55,28 @@ public class PaymentListController
     {
         data = newData;
         foreach (var view in views.ToArray())
+        {
             view.OnDataChanged(data);
+        }
     }
 
     public void AddViewListener(IView<PaymentListData> view)
     {
         views.Add(view);
         if (data != null)
+        {
             view.OnDataChanged(data);
+        }
         else
+        {
             LoadData().Done((success, loaded) =>
             {
                 if (!success && views.Contains(view))
+                {
                     view.OnFailedGetInitData();
+                }
             });
+        }
     }
 
     public void RemoveViewListener(IView<PaymentListData> view)

@@ -15,7 +15,9 @@ public class PlayerLeaderboardScroll : DynamicScroll
         new GetLeaderboardRequest(Type).SendRequest().Done(resp =>
         {
             if (!resp.Successful || !isActiveAndEnabled)
+            {
                 return;
+            }
             _data = resp.data;
             StartCoroutine(InitializeScroll(_data.Length));
         });

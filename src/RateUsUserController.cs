@@ -17,7 +17,9 @@ public class RateUsUserController : IEzSaver
         get
         {
             if (instance == null)
+            {
                 instance = new RateUsUserController();
+            }
             return instance;
         }
     }
@@ -34,7 +36,9 @@ public class RateUsUserController : IEzSaver
         data.winCounter++;
         this.WriteToFile(data, FileName);
         if (!data.rated && data.winCounter >= WinsBeforeAsking)
+        {
             UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects().First(g => g.name == "Canvas").GetComponentInChildren<PopupRateUsUi>(true).ShowPopup();
+        }
     }
 
     public void SetRateUsForUser()

@@ -29,7 +29,9 @@ public class RemoteConfigManager : MonoBehaviour
         new RemoteConfigRequest().SendRequest().Done(resp =>
         {
             if (resp.Successful && resp.data != null)
+            {
                 values = resp.data;
+            }
             SplashController.LockLevel--;
             SplashController.ReleaseLockLog("RemoteConfigManager");
         });

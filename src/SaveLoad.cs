@@ -26,7 +26,10 @@ public class SaveLoad
     /// </summary>
     public PersistentBoardData LoadBoardDataFromFile()
     {
-        if (!File.Exists(FilePath)) return null;
+        if (!File.Exists(FilePath))
+        {
+            return null;
+        }
         return JsonConvert.DeserializeObject<PersistentBoardData>(File.ReadAllText(FilePath), settings);
     }
 }

@@ -13,7 +13,9 @@ public class ServerTimeAgent
         get
         {
             if (instance == null)
+            {
                 instance = new ServerTimeAgent();
+            }
             return instance;
         }
     }

@@ -32,9 +32,13 @@ public class SettingController : IEzSaver
         SettingUserEntity setting = Setting;
         setting.SoundVolume = volume;
         if (volume > AudioVolumeManager.MutedVolume)
+        {
             setting.LastNotMutedSoundVolume = volume;
+        }
         this.WriteToFile(setting, FileName);
         foreach (var view in views.ToArray())
+        {
             view.OnDataChanged(setting);
+        }
     }
 }

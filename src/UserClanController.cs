@@ -12,7 +12,9 @@ public class UserClanController
         get
         {
             if (instance == null)
+            {
                 instance = new UserClanController();
+            }
             return instance;
         }
     }
@@ -34,7 +36,9 @@ public class UserClanController
                 clan = resp.data;
                 isLoaded = true;
                 foreach (var view in views.ToArray())
+                {
                     view.OnDataChanged(clan);
+                }
             }
             promise.Resolve(resp.Successful, resp.data);
         });
@@ -45,13 +49,19 @@ public class UserClanController
     {
         views.Add(view);
         if (isLoaded)
+        {
             view.OnDataChanged(clan);
+        }
         else
+        {
             LoadData().Done((success, data) =>
             {
                 if (!success && views.Contains(view))
+                {
                     view.OnFailedGetInitData();
+                }
             });
+        }
     }
 
     public void RemoveViewListener(IView<MyClanEntity> view)
@@ -68,7 +78,9 @@ public class UserClanController
         promise.OnAfterDataRecived(resp =>
         {
             if (resp.Successful)
+            {
                 LoadData();
+            }
         });
         return promise;
     }

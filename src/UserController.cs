@@ -12,7 +12,9 @@ public class UserController
         get
         {
             if (instance == null)
+            {
                 instance = new UserController();
+            }
             return instance;
         }
     }
@@ -32,9 +34,13 @@ public class UserController
             {
                 user = resp.data;
                 if (!string.IsNullOrEmpty(user.language))
+                {
                     Localization.language = user.language;
+                }
                 foreach (var view in views.ToArray())
+                {
                     view.OnDataChanged(user);
+                }
             }
             promise.Resolve(resp.Successful, resp.data);
         });
@@ -49,13 +55,19 @@ public class UserController
     {
         views.Add(view);
         if (user != null)
+        {
             view.OnDataChanged(user);
+        }
         else
+        {
             LoadData().Done((success, data) =>
             {
                 if (!success && views.Contains(view))
+                {
                     view.OnFailedGetInitData();
+                }
             });
+        }
     }
 
     /// <summary>
@@ -69,7 +81,9 @@ public class UserController
             {
                 user = resp.userInfo.User;
                 foreach (var view in views.ToArray())
+                {
                     view.OnDataChanged(user);
+                }
             }
             onDone();
         });

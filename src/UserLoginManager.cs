@@ -12,7 +12,9 @@ public class UserLoginManager
         get
         {
             if (instance == null)
+            {
                 instance = new UserLoginManager();
+            }
             return instance;
         }
     }
@@ -54,7 +56,9 @@ public class UserLoginManager
                         }
                         IsLogin = true;
                         if (OnLoginCompleted != null)
+                        {
                             OnLoginCompleted();
+                        }
                         onResult(true);
                     });
                 });
@@ -66,7 +70,9 @@ public class UserLoginManager
     {
         IsLogin = false;
         if (OnGoOffline != null)
+        {
             OnGoOffline();
+        }
         NoInternetMessageBox.Show();
         onResult(false);
     }

@@ -34,7 +34,9 @@ public class UserPromotionsController : IView<User>, IEzSaver
     {
         views.Add(view);
         if (data.user.Value != null)
+        {
             view.OnDataChanged(data);
+        }
     }
 
     public void RemoveViewListener(IView<UserPromotionViewBag> view)
@@ -47,7 +49,9 @@ public class UserPromotionsController : IView<User>, IEzSaver
         data.userPromotion.Value.LastSeenPromotionPack = pack;
         this.WriteToFile(data.userPromotion.Value, FileName);
         if (data.user.Value != null)
+        {
             Notify();
+        }
     }
 
     public void OnDataChanged(User user)
@@ -59,12 +63,16 @@ public class UserPromotionsController : IView<User>, IEzSaver
     public void OnFailedGetInitData()
     {
         foreach (var view in views.ToArray())
+        {
             view.OnFailedGetInitData();
+        }
     }
 
     private void Notify()
     {
         foreach (var view in views.ToArray())
+        {
             view.OnDataChanged(data);
+        }
     }
 }

@@ -97,7 +97,9 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
         NumberOfPlayers = gameInfo.Players.Length;
         chats = new string[NumberOfPlayers];
         foreach (var seat in UsersUiElements)
+        {
             seat.gameObject.SetActive(false);
+        }
         for (int i = 0; i < NumberOfPlayers; i++)
         {
             var seat = UsersUiElements[SeatOf(i)];
@@ -167,9 +169,13 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
         DiceButton.gameObject.SetActive(false);
         UnmarkPieces();
         if (LaunchedGameMetaData.Instance.IsOnline)
+        {
             WinnersPopup.ShowPopup(endGameResult, 0, targetPlayerForShift, null, LaunchedGameMetaData.Instance.RankInfo);
+        }
         else
+        {
             WinnersPopup.ShowPopup(endGameResult);
+        }
     }
 
     /// <summary>
@@ -230,12 +236,18 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
         {
             var seat = UsersUiElements[SeatOf(receiver)].transform;
             if (message.type == InGameChatMessage.MessageType.Emoji)
+            {
                 Instantiate(EmojiBallonPrefab, seat).Show(message, sender.position, seat.position);
+            }
             else
+            {
                 Instantiate(GiftBallonPrefab, seat).Show(message, sender.position, seat.position);
+            }
         }
         if (message.type == InGameChatMessage.MessageType.Gift && LocalChat != null && LocalChat.GetComponent<NetworkPlayer>().State.playerIndex == message.SenderIndex)
+        {
             UserController.Instance.LoadData();
+        }
     }
 
     /// <summary>
@@ -271,11 +283,17 @@ public class Visualiser : MonoBehaviour, IGameEventHandler
         {
             string place;
             if (piece.StepCount < 0)
+            {
                 place = "start";
+            }
             else if (piece.StepCount >= lapLength)
+            {
                 place = "home " + (piece.StepCount - lapLength + 1);
+            }
             else
+            {
                 place = "cell " + (Board.GetStartingPositions(type)[SeatOf(piece.PlayerIndex)] + piece.StepCount) % Board.GetBoardLength(type);
+            }
             pieces[piece.PeiceId].GetComponent<RTLTextMeshPro>().text = place;
         }
     }

@@ -95,10 +95,19 @@ namespace ArabicSupport
             var ltr = clusters.Select(IsLeftToRight).ToArray();
             for (int i = 0; i < clusters.Count; i++)
             {
-                if (ltr[i] || !IsNeutral(clusters[i])) continue;
+                if (ltr[i] || !IsNeutral(clusters[i]))
+                {
+                    continue;
+                }
                 int before = i - 1, after = i + 1;
-                while (before >= 0 && IsNeutral(clusters[before]) && !ltr[before]) before--;
-                while (after < clusters.Count && IsNeutral(clusters[after])) after++;
+                while (before >= 0 && IsNeutral(clusters[before]) && !ltr[before])
+                {
+                    before--;
+                }
+                while (after < clusters.Count && IsNeutral(clusters[after]))
+                {
+                    after++;
+                }
                 ltr[i] = before >= 0 && after < clusters.Count && ltr[before] && ltr[after];
             }
             var result = new List<string>();
@@ -110,7 +119,10 @@ namespace ArabicSupport
                     continue;
                 }
                 int start = end;
-                while (start > 0 && ltr[start - 1]) start--;
+                while (start > 0 && ltr[start - 1])
+                {
+                    start--;
+                }
                 result.AddRange(clusters.GetRange(start, end - start + 1));
                 end = start;
             }
@@ -120,17 +132,33 @@ namespace ArabicSupport
         private static int Neighbour(List<char> chars, int i, int step)
         {
             for (i += step; i >= 0 && i < chars.Count; i += step)
+            {
                 if (!IsTashkeel(chars[i]))
+                {
                     return i;
+                }
+            }
             return -1;
         }
 
-        private static bool IsTashkeel(char c) => (c >= '\u064B' && c <= '\u065F') || c == '\u0670';
+        private static bool IsTashkeel(char c)
+        {
+            return (c >= '\u064B' && c <= '\u065F') || c == '\u0670';
+        }
 
-        private static bool IsArabic(char c) => (c >= '\u0600' && c <= '\u06FF' && !char.IsDigit(c)) || (c >= '\uFB50' && c <= '\uFDFF') || (c >= '\uFE70' && c <= '\uFEFF');
+        private static bool IsArabic(char c)
+        {
+            return (c >= '\u0600' && c <= '\u06FF' && !char.IsDigit(c)) || (c >= '\uFB50' && c <= '\uFDFF') || (c >= '\uFE70' && c <= '\uFEFF');
+        }
 
-        private static bool IsLeftToRight(string cluster) => char.IsLetterOrDigit(cluster[0]) && !IsArabic(cluster[0]);
+        private static bool IsLeftToRight(string cluster)
+        {
+            return char.IsLetterOrDigit(cluster[0]) && !IsArabic(cluster[0]);
+        }
 
-        private static bool IsNeutral(string cluster) => !char.IsLetterOrDigit(cluster[0]);
+        private static bool IsNeutral(string cluster)
+        {
+            return !char.IsLetterOrDigit(cluster[0]);
+        }
     }
 }

@@ -12,7 +12,9 @@ namespace ZenvoTor.UnityUI.UITweene
         public void Play(bool forward)
         {
             foreach (var tweener in tweenTarget.GetComponentsInChildren<UITweener>(true))
+            {
                 tweener.Play(forward);
+            }
         }
     }
 }

@@ -42,11 +42,15 @@ namespace ZenvoTor.UnityUI.UITweene
         private void Update()
         {
             if (direction == 0)
+            {
                 return;
+            }
 
             tweenFactor = duration > 0 ? factor + direction * Time.deltaTime / duration : (direction + 1) / 2;
             if (factor > 0 && factor < 1)
+            {
                 return;
+            }
 
             direction = 0;
             onFinished.Invoke();
