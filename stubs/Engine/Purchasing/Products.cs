@@ -27,10 +27,7 @@ namespace UnityEngine.Purchasing
     {
         public ProductMetadata(string priceString, string title, string description, string currencyCode, decimal localizedPrice)
         {
-            this.localizedPrice = localizedPrice;
         }
-
-        public decimal localizedPrice { get; }
     }
 
     public class ProductDescription
