@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -89,8 +90,9 @@ namespace Example
 
             int port = (int)friends[0].Post("Servers/multiplayerIp", "")["data"]["iran"][0]["port"];
             TcpClient[] seats = friends.Select(f => OnlineFlow.Sit(port, f.Cookie, launch.boardType, launch.tableType, launch.groupMode)).ToArray();
-            ChatFlow.Play(() => LobbyManager.Instance.Players.Count(p => !string.IsNullOrEmpty(p.UserName.text)) == seats.Length + 1, 60);
-            Console.WriteLine("One game seats: " + string.Join(", ", LobbyManager.Instance.Players.Select(p => p.UserName.text).Where(n => !string.IsNullOrEmpty(n))) + "; the others resign");
+            List<string> shown = null;
+            ChatFlow.Play(() => (shown = Host.Texts(GameObject.Find("/Canvas/Lobby"))).Count == seats.Length + 1, 60);
+            Console.WriteLine("One game seats: " + string.Join(", ", shown) + "; the others resign");
             foreach (TcpClient seat in seats)
                 seat.Close();
             OnlineFlow.PlayToResults(Console.WriteLine, false);
