@@ -9,7 +9,8 @@ namespace Example
     /// <summary>
     /// Starts as the player does (Splash, sign-in against GAME_SERVER, MainMenu), drags the menu
     /// to the next page, taps the shop's tab, flicks twice back home, waits for the splash to fade,
-    /// and prints what the player reads on the way and whether the home page's glow is culled.
+    /// presses the keys that the menu reads, and prints what the player reads on the way and
+    /// whether the home page's glow is culled.
     /// </summary>
     public static class ShellFlow
     {
@@ -44,7 +45,40 @@ namespace Example
             var menu = GameObject.Find("/Canvas/MainMenu");
             Console.WriteLine("Page shows: " + string.Join(" | ", Host.Texts(menu.GetComponent<SimpleSwipeGesture>()._panels[SimpleSwipeGesture._currentIndex].gameObject)));
             Console.WriteLine("Tabs show: " + string.Join(" | ", Host.Texts(GameObject.Find("/Canvas/MainMenu/_bottomSliderUI"))));
+            PressKeys(menu);
             foreach (string error in Host.Errors) Console.WriteLine("Error: " + error);
+        }
+
+        /// <summary>
+        /// Opens the phone popup and the name popup, presses the back key twice, a digit with the
+        /// arena open, then S and Space for the home page's test dice.
+        /// </summary>
+        private static void PressKeys(GameObject menu)
+        {
+            Host.Tap(GameObject.Find("/Canvas/MainMenu/_scrollRect/_view/_content/Home/PhoneButton").GetComponent<Button>());
+            UnityEngine.Object.FindObjectOfType<ABTestManager>()._editProfile.ShowPopup(false, null);
+            Host.Frame();
+            Console.WriteLine("Popups open: " + PopupUI.OpenPopupCount + ", the top one " + PopupUI.CurrentPopup.name);
+            for (int press = 0; press < 2; press++)
+            {
+                Host.PressKey(KeyCode.Escape);
+                Host.Frame();
+                Console.WriteLine("After the back key: " + PopupUI.OpenPopupCount + " open" + (PopupUI.OpenPopupCount > 0 ? ", the top one " + PopupUI.CurrentPopup.name : ""));
+            }
+
+            Host.Tap(GameObject.Find("/Canvas/MainMenu/_scrollRect/_view/_content/Home/ArenaButton").GetComponent<Button>());
+            var arena = menu.GetComponent<SimpleSwipeGesture>().ArenaObject.GetComponent<ArenaControler>();
+            Host.PressKey(KeyCode.Alpha4);
+            Host.RunUntil(() => false, 1f);
+            Console.WriteLine("A second after the key 4: the arena bar is " + arena._arenaBar.sizeDelta.y.ToString("0") + " high");
+
+            Transform dice = GameObject.Find("/Canvas/MainMenu/_scrollRect/_view/_content/Home/Dice").transform.GetChild(0);
+            Host.PressKey(KeyCode.S);
+            Host.RunUntil(() => false, 1f);
+            Console.WriteLine("A second after S: the test dice has turned to " + dice.eulerAngles.z.ToString("0") + "°");
+            Host.PressKey(KeyCode.Space);
+            Host.RunUntil(() => false, 1f);
+            Console.WriteLine("A second after Space: it stands at " + dice.eulerAngles.z.ToString("0") + "°");
         }
 
         private static string Glow() => GameObject.Find("/Canvas/MainMenu/_scrollRect/_view/_content/Home/Glow").GetComponent<Image>().enabled ? "shown" : "culled";

@@ -90,6 +90,7 @@ namespace Example
             var arena = swipe.ArenaObject.AddComponent<ArenaControler>();
             arena._bottomSliderUI = swipe._bottomSliderUI;
             arena._mainMenu = swipe.gameObject;
+            arena._barSpeed = 10f;
             Stretch(arena.aria);
             arena.arenaItems = Enumerable.Range(1, 5).Select(i => Child(arena.transform, "Item " + i)).ToArray();
             arena.itemsAnimation = arena.arenaItems.Select(item => item.AddComponent<Animation>()).ToArray();
@@ -126,10 +127,11 @@ namespace Example
             Child(home, "Path").AddComponent<PrintHierarchyPath>();
             var dice = Child(home, "Dice");
             dice.AddComponent<Animation>();
-            Child(dice.transform, "Mesh").AddComponent<MeshRenderer>();
+            Child(dice.transform, "Mesh").AddComponent<MeshRenderer>().material = new Material();
             dice.AddComponent<Dice3D>();
             var spin = dice.AddComponent<testDice>();
             spin.animation = dice.GetComponent<Animation>();
+            spin.zRotation = 90f;
             Child(home, "DiceSheet").AddComponent<TempDiceAnim>();
             Child(leaderboard, "List").AddComponent<ScrollRect>().gameObject.AddComponent<MainMenuScrollVerticals>();
         }

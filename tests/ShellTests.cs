@@ -150,6 +150,23 @@ namespace Tests
         }
 
         [Fact]
+        public void TheBackKeyClosesOnlyTheTopPopup()
+        {
+            StartUp();
+            var phone = Menu("PhoneEntryPopup").GetComponent<PhoneEntryPopupUi>();
+            EditProfilePopupUi name = UnityEngine.Object.FindObjectOfType<ABTestManager>()._editProfile;
+            phone.ShowPopup();
+            name.ShowPopup(false, null);
+            Host.Frame();
+
+            Host.PressKey(KeyCode.Escape);
+            Host.Frame();
+            Assert.False(name.gameObject.activeSelf);
+            Assert.True(phone.gameObject.activeSelf);
+            Assert.Equal(1, PopupUI.OpenPopupCount);
+        }
+
+        [Fact]
         public void LanguageChosenWhileSignedInIsSavedAndTheUsersLanguageIsLoaded()
         {
             StartUp();

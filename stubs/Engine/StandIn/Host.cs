@@ -129,6 +129,13 @@ namespace StandIn
             return GUI.Hit;
         }
 
+        /// <summary>A key press that the game reads in the next frame (Escape is the phone's back key).</summary>
+        public static void PressKey(KeyCode key)
+        {
+            Input.pressed = key;
+            Input.pressedFrame = Time.frameCount + 1;
+        }
+
         /// <summary>
         /// A finger put down at from and moved in a straight line to to over the given simulated
         /// seconds, then lifted; the game reads each step in its frame.
