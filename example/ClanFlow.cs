@@ -19,9 +19,9 @@ namespace Example
     /// creates a two-against-two friendly match; the user joins it with the record's join button,
     /// leaves it with its leave button and joins again, the others fill it, and the flow prints the
     /// list, the balloon and, once the match is full, the scene and the launch data. The others
-    /// then take their seats at the match service, the lobby shows everyone in one game, they
-    /// resign and the user plays to the results; everyone's coins and trophies on the server are
-    /// printed before and after.
+    /// then take their seats at the match service, the lobby shows everyone in one game and the
+    /// seats show who plays in which team, they resign and the user plays to the results;
+    /// everyone's coins and trophies on the server are printed before and after.
     /// </summary>
     public static class ClanFlow
     {
@@ -93,6 +93,8 @@ namespace Example
             List<string> shown = null;
             ChatFlow.Play(() => (shown = Host.Texts(GameObject.Find("/Canvas/Lobby"))).Count == seats.Length + 1, 60);
             Console.WriteLine("One game seats: " + string.Join(", ", shown) + "; the others resign");
+            Console.WriteLine("Teams: " + string.Join("; ", UnityEngine.Object.FindObjectsOfType<NetworkPlayer>().GroupBy(p => p.PlayerDataObject.GroupNumber).OrderBy(team => team.Key)
+                .Select(team => "team " + team.Key + ": " + string.Join(", ", team.OrderBy(p => p.State.playerIndex).Select(p => p.PlayerDataObject.name)))));
             foreach (TcpClient seat in seats)
                 seat.Close();
             OnlineFlow.PlayToResults(Console.WriteLine, false);
@@ -103,7 +105,7 @@ namespace Example
         /// <summary>
         /// A POST on the user's own session, as the game's requests send it.
         /// </summary>
-        private static JObject Post(string path, string body)
+        public static JObject Post(string path, string body)
         {
             string answer = null;
             HttpWebRequestSender.Instance.SendPostRequest(new HttpPostRequestData(
@@ -124,7 +126,7 @@ namespace Example
         /// <summary>
         /// Another player's account, signed in on its own HTTP session.
         /// </summary>
-        private class Account
+        public class Account
         {
             private readonly HttpClient http;
             private readonly CookieContainer cookies = new CookieContainer();

@@ -1,7 +1,10 @@
 using System;
+using System.Diagnostics;
 using System.Linq;
+using System.Net.Sockets;
 using Example;
 using GameServer;
+using Mirror;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
@@ -189,6 +192,50 @@ namespace Tests
             Assert.Equal(ServerConnectData.TableType.Friendly, launch.tableType);
             Assert.Equal(GameLauncher.GroupMode.TwoVsTwo, launch.groupMode);
             Assert.Equal(Board.BoardType.Players4Ludo, launch.boardType);
+        }
+
+        /// <summary>
+        /// Against the server stand-in as a child process, which runs the matches: bob and carol
+        /// choose team 0, alice and dave team 1, and the seats are not taken in that order.
+        /// </summary>
+        [Fact]
+        public void FriendlyTeamMatchSeatsEachMemberInTheTeamTheyChose()
+        {
+            int port = OnlineTests.FreePort();
+            Process child = OnlineTests.StartServer(port);
+            try
+            {
+                GameRecorder.ResetEngine();
+                Scenes.Register();
+                Host.PointHostsAt("127.0.0.1:" + port);
+                Host.LoadScene("Splash");
+                Assert.True(Host.RunUntil(() => Host.ActiveScene == "MainMenu", 30f));
+                ClanFlow.Post("Users/updateProfile", "name=alice");
+                string clanId = (string)ClanFlow.Post("Clans/createClan", "name=Founders")["data"]["id"];
+                var others = new[] { "bob", "carol", "dave" }.Select(name => new ClanFlow.Account("127.0.0.1:" + port, name)).ToArray();
+                foreach (ClanFlow.Account other in others)
+                    other.Post("Clans/joinClan", "clan_id=" + clanId);
+                string matchId = (string)others[0].Post("Clans/createFriendlyMatch", "player=4&type=modern&group_mode=1&require_player=4")["data"]["FriendlyMatch"]["id"];
+                ClanFlow.Post("Clans/joinFriendlyMatch", "friendly_match_id=" + matchId + "&group_number=1");
+                others[1].Post("Clans/joinFriendlyMatch", "friendly_match_id=" + matchId + "&group_number=0");
+                others[2].Post("Clans/joinFriendlyMatch", "friendly_match_id=" + matchId + "&group_number=1");
+                Host.Tap(GameObject.Find("/Canvas/ClanTabButton").GetComponent<Button>());
+                Assert.True(Host.RunUntil(() => Host.ActiveScene == "Game", 30f));
+
+                var launch = (OnlineGameLauncher.GameLaunchingData)DataCarrier.CurrentDataCarrier.getValue("online_data_key");
+                TcpClient[] seats = others.Select(o => OnlineFlow.Sit((int)o.Post("Servers/multiplayerIp", "")["data"]["iran"][0]["port"], o.Cookie, launch.boardType, launch.tableType, launch.groupMode)).ToArray();
+                NetworkPlayer[] players = null;
+                Assert.True(Host.RunUntil(() => (players = UnityEngine.Object.FindObjectsOfType<NetworkPlayer>()).Length == 4, 30f));
+                Assert.Equal(new[] { "0 bob", "0 carol", "1 alice", "1 dave" }, players.Select(p => p.PlayerDataObject.GroupNumber + " " + p.PlayerDataObject.name).OrderBy(p => p));
+                foreach (TcpClient seat in seats)
+                    seat.Close();
+            }
+            finally
+            {
+                NetworkClient.Disconnect();
+                child.Kill(true);
+                child.WaitForExit();
+            }
         }
     }
 }

@@ -25,12 +25,7 @@ namespace Tests
         public OnlineTests()
         {
             int port = FreePort();
-            var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true };
-            foreach (string arg in new[] { "exec", Path.Combine(AppContext.BaseDirectory, "GameServer.dll"), port.ToString(), FreePort().ToString(), "2000" })
-                start.ArgumentList.Add(arg);
-            server = Process.Start(start);
-            Assert.StartsWith("GameServer listening", server.StandardOutput.ReadLine());
-            Assert.StartsWith("GameServer matches", server.StandardOutput.ReadLine());
+            server = StartServer(port);
 
             GameRecorder.ResetEngine();
             Scenes.Register();
@@ -39,6 +34,18 @@ namespace Tests
             Host.LoadScene("Splash");
             Assert.True(Host.RunUntil(() => Host.ActiveScene == "MainMenu", 30f));
             InGameChat.OnChatReceived += chats.Add;
+        }
+
+        /// <summary>The server stand-in as a child process, its HTTP on port and its matches on a free port.</summary>
+        internal static Process StartServer(int port)
+        {
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true };
+            foreach (string arg in new[] { "exec", Path.Combine(AppContext.BaseDirectory, "GameServer.dll"), port.ToString(), FreePort().ToString(), "2000" })
+                start.ArgumentList.Add(arg);
+            Process server = Process.Start(start);
+            Assert.StartsWith("GameServer listening", server.StandardOutput.ReadLine());
+            Assert.StartsWith("GameServer matches", server.StandardOutput.ReadLine());
+            return server;
         }
 
         internal static int FreePort()

@@ -32,6 +32,9 @@ namespace GameServer
         private readonly List<(NetworkConnection conn, ServerUser user)> humans = new List<(NetworkConnection, ServerUser)>();
         private readonly List<IGameEventHandler> handlers = new List<IGameEventHandler>();
         private NetworkPlayer[] seats;
+
+        /// <summary>The index in humans of the user at each seat, or -1 for a robot.</summary>
+        private int[] humanAt;
         private Game game;
 
         public Match(MatchService service, Board.BoardType boardType, ServerConnectData.TableType tableType, GameLauncher.GroupMode groupMode, ServerFriendlyMatch friendly, float startAt)
@@ -73,33 +76,46 @@ namespace GameServer
                     SendUsers(humans.Select(h => Profile(h.user)).ToArray());
                 return;
             }
-            seats[index].State.isUserConnected = false;
-            Resign(index);
+            int seat = System.Array.IndexOf(humanAt, index);
+            seats[seat].State.isUserConnected = false;
+            Resign(seat);
         }
 
-        private void Resign(int index)
+        private void Resign(int seat)
         {
-            seats[index].State.isResigned = true;
+            seats[seat].State.isResigned = true;
             lock (service.State)
-                service.State.Playing.Remove(humans[index].user.id);
-            game.KickPlayerByIndex(index);
+                service.State.Playing.Remove(humans[humanAt[seat]].user.id);
+            game.KickPlayerByIndex(seat);
         }
 
         /// <summary>
-        /// The users take the first seats, robots the rest; every user sees every seat. Each user pays
+        /// The users take the first seats, robots the rest; in a friendly match with teams each member
+        /// takes a seat of the team they chose. Every user sees every seat. Each user pays
         /// the table's entry fee and is playing this match until it ends or they resign; a friendly
         /// match has launched.
         /// </summary>
         public void Start()
         {
             seats = new NetworkPlayer[Board.GetMaxPlayerCount(BoardType)];
+            humanAt = Enumerable.Range(0, seats.Length).Select(i => i < humans.Count ? i : -1).ToArray();
+            if (Friendly != null && GroupMode != GameLauncher.GroupMode.NoGroup)
+            {
+                int groups = GroupMode.GetGroupInfo().NumberOfGroups;
+                humanAt = Enumerable.Repeat(-1, seats.Length).ToArray();
+                for (int h = 0; h < humans.Count; h++)
+                {
+                    int group = Friendly.Seats.First(s => s.UserId == humans[h].user.id).Group;
+                    humanAt[Enumerable.Range(0, seats.Length).First(i => i % groups == group && humanAt[i] < 0)] = h;
+                }
+            }
             for (int i = 0; i < seats.Length; i++)
             {
-                bool human = i < humans.Count;
+                bool human = humanAt[i] >= 0;
                 NetworkPlayer seat = Object.Instantiate(service.playerPrefab).GetComponent<NetworkPlayer>();
                 seat.tableType = TableType;
                 seat.State = new PlayersState.State { playerIndex = i, isUserConnected = human };
-                seat.PlayerDataObject = Profile(human ? humans[i].user : Robot(i));
+                seat.PlayerDataObject = Profile(human ? humans[humanAt[i]].user : Robot(i));
                 seat.GetComponent<ServerChat>().Seats = seats.Length;
                 seat.PlayerDataObject.PlayerType = human ? Player.PlayerType.Human : Player.PlayerType.Ai;
                 seat.PlayerDataObject.GroupNumber = GroupMode == GameLauncher.GroupMode.NoGroup ? i : i % GroupMode.GetGroupInfo().NumberOfGroups;
@@ -107,7 +123,7 @@ namespace GameServer
                     seat.netIdentity.AddObserver(h.conn);
                 if (human)
                 {
-                    NetworkServer.AddPlayerForConnection(humans[i].conn, seat.gameObject);
+                    NetworkServer.AddPlayerForConnection(humans[humanAt[i]].conn, seat.gameObject);
                     int index = i;
                     seat.Resigned += () => Resign(index);
                     handlers.Add(seat);
@@ -192,9 +208,9 @@ namespace GameServer
             {
                 for (int rank = 1; rank <= endGameResult.WinnersTeams.Length; rank++)
                 {
-                    foreach (int member in endGameResult.WinnersTeams[rank - 1].TeamMembers.Where(m => m < humans.Count))
+                    foreach (int member in endGameResult.WinnersTeams[rank - 1].TeamMembers.Where(m => humanAt[m] >= 0))
                     {
-                        ServerUser user = humans[member].user;
+                        ServerUser user = humans[humanAt[member]].user;
                         var reward = TableType == ServerConnectData.TableType.Friendly ? Unpaid : seats[member].State.isResigned ? Resigned : seats[member].State.inactivePenalty > 0 ? Penalised : rewards[rank];
                         user.coin += reward.coin;
                         user.dailytrophy += reward.trophy;

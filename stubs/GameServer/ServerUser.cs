@@ -8,7 +8,7 @@ namespace GameServer
     public class ServerUser
     {
         public ulong id;
-        public string name;
+        public string name = "";
         public string dice = "dice_1";
         public string ring = "ring_1";
         public string symbol = "symbol_1";
