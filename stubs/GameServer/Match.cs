@@ -98,16 +98,12 @@ namespace GameServer
         public void Start()
         {
             seats = new NetworkPlayer[Board.GetMaxPlayerCount(BoardType)];
-            humanAt = Enumerable.Range(0, seats.Length).Select(i => i < humans.Count ? i : -1).ToArray();
-            if (Friendly != null && GroupMode != GameLauncher.GroupMode.NoGroup)
+            humanAt = Enumerable.Repeat(-1, seats.Length).ToArray();
+            bool byTeam = Friendly != null && GroupMode != GameLauncher.GroupMode.NoGroup;
+            for (int h = 0; h < humans.Count; h++)
             {
-                int groups = GroupMode.GetGroupInfo().NumberOfGroups;
-                humanAt = Enumerable.Repeat(-1, seats.Length).ToArray();
-                for (int h = 0; h < humans.Count; h++)
-                {
-                    int group = Friendly.Seats.First(s => s.UserId == humans[h].user.id).Group;
-                    humanAt[Enumerable.Range(0, seats.Length).First(i => i % groups == group && humanAt[i] < 0)] = h;
-                }
+                int group = byTeam ? Friendly.Seats.First(s => s.UserId == humans[h].user.id).Group : -1;
+                humanAt[Enumerable.Range(0, seats.Length).First(i => humanAt[i] < 0 && (group < 0 || i % GroupMode.GetGroupInfo().NumberOfGroups == group))] = h;
             }
             for (int i = 0; i < seats.Length; i++)
             {
