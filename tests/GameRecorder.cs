@@ -39,6 +39,9 @@ namespace Tests
                     foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
                         if (field.FieldType == type && !field.IsInitOnly && !field.IsLiteral)
                             field.SetValue(null, null);
+            // Nor the image downloads and textures that the last one's hosts left behind.
+            foreach (var name in new[] { "downloadingList", "_cachedTextures" })
+                ((System.Collections.IDictionary)typeof(CustomizationTexturesCache).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
             Host.Seed(seed);
             Host.FrameStep = 0.1f;
             Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
