@@ -7,9 +7,9 @@ using UnityEngine.UI;
 namespace Example
 {
     /// <summary>
-    /// An offline game as the main menu's button would start it, e.g.
-    /// `offline Players4Ludo NoGroup Ai,Ai,Human,Ai`: plays it to the results, tapping for the
-    /// human seats, prints what the player reads, then goes back to the menu. A fifth argument N
+    /// Starts as the default flow does, then an offline game as the main menu's button would start
+    /// it, e.g. `offline Players4Ludo NoGroup Ai,Ai,Human,Ai`: plays it to the results, tapping for
+    /// the human seats, prints what the player reads, then goes back to the menu. A fifth argument N
     /// stops at a human seat's throw after N throws (the game is saved); "continue" there goes on
     /// from the save.
     /// </summary>
@@ -18,6 +18,10 @@ namespace Example
         public static void Run(string[] args)
         {
             Host.FrameStep = 0.1f;
+            SplashScene.ApplyEnvironment();
+            Host.LoadScene("Splash");
+            Host.RunUntil(() => Host.ActiveScene == "MainMenu", 60f);
+            Host.Frames(2);
             bool resume = args.Length > 4 && args[4] == "continue";
             Start(new OfflineGameLauncher.GameLaunchingData
             {

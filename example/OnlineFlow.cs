@@ -28,6 +28,8 @@ namespace Example
             Host.Frames(2);
             PrintUser("before");
             MenuFlow.EnterTable("ModernButton", 0, "Alice");
+            if (!Entered())
+                return;
             PlayToResults(Console.WriteLine, args.Contains("concede"));
             PrintUser("after");
             foreach (string error in Host.Errors) Console.WriteLine("Error: " + error.Split('\n')[0]);
@@ -38,6 +40,8 @@ namespace Example
             Host.RunUntil(() => Host.ActiveScene == "MainMenu", 30f);
             Host.Frames(2);
             MenuFlow.EnterTable(args.Contains("classic") ? "ClassicButton" : "ModernButton", 2, "Alice");
+            if (!Entered())
+                return;
             PlayToResults(Console.WriteLine, false);
             PrintUser("after");
         }
@@ -62,6 +66,17 @@ namespace Example
             byte[] frame = MessagePacker.Frame(new ClientNetworkManager.JoinMatchMessage { boardType = board, tableType = table, groupMode = group, cookie = cookie });
             client.GetStream().Write(frame, 0, frame.Length);
             return client;
+        }
+
+        /// <summary>
+        /// Whether the table was entered; if not, prints the box the menu shows instead.
+        /// </summary>
+        private static bool Entered()
+        {
+            if (Host.ActiveScene == "Game")
+                return true;
+            Console.WriteLine("Not entered: " + string.Join(" | ", UnityEngine.Object.FindObjectsOfType<MessageBox>().Select(b => b.Title.text + ": " + b.Message.text)));
+            return false;
         }
 
         private static void PrintUser(string when)
