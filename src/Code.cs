@@ -274,31 +274,31 @@ public static class UPersianUtils
         // A leading mark is moved to the end after a space.
         if (str.StartsWith(":"))
         {
-            str = str.Replace(":", "");
+            str = str.Substring(1);
             str += " :";
         }
 
         if (str.StartsWith("!"))
         {
-            str = str.Replace("!", "");
+            str = str.Substring(1);
             str += " !";
         }
 
         if (str.StartsWith("?"))
         {
-            str = str.Replace("?", "");
+            str = str.Substring(1);
             str += " ?";
         }
 
         if (str.StartsWith("%"))
         {
-            str = str.Replace("%", "");
+            str = str.Substring(1);
             str += " %";
         }
 
         if (str.StartsWith(" ...") || str.StartsWith("..."))
         {
-            str = str.Replace(".", "");
+            str = str.Substring(str.IndexOf("...") + 3);
             str += " ...";
         }
 

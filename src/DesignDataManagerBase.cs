@@ -13,7 +13,8 @@ public abstract class DesignDataManagerBase<T> : MonoBehaviour where T : class
     protected abstract void GetDataInternal();
 
     public void GetData(Action<T> result) {
-        // Subscribes on every call, so repeated calls add the same handler again.
+        // Unsubscribes first, so repeated calls keep one handler.
+        SceneManager.activeSceneChanged-=OnChangeScene;
         SceneManager.activeSceneChanged+=OnChangeScene;
         if(data!=null) {
             result(data);

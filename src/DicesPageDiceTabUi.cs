@@ -73,7 +73,7 @@ public class DicesPageDiceTabUi : MonoBehaviour
         // First throws if no record has this id, so InitItems must have built the list first.
         var targetRecord = records.First(q => q.StoreId == item.storeid);
         targetRecord.SetData(DiceToggleGroup, item.storeid, item.priceafterdiscount - item.CurrentVideoSeen,
-            CustomizationManager.AllUserOwnedOrFreeCustomItems.Any(q => q == item),
+            CustomizationManager.AllUserOwnedOrFreeCustomItems.Any(q => q.storeid == item.storeid),
             true, ShopItem.CurrencyType.Video, item.newitem == 1, OnToggleSelected);
     }
 

@@ -92,7 +92,7 @@ public class DicesPageRingTabUi : MonoBehaviour
         records.First(q => q.StoreId == item.storeid).SetData(RingToggleGroup,
             item.storeid,
             item.priceafterdiscount - item.CurrentVideoSeen,
-            CustomizationManager.AllUserOwnedOrFreeCustomItems.Any(q => q == item),
+            CustomizationManager.AllUserOwnedOrFreeCustomItems.Any(q => q.storeid == item.storeid),
             true, ShopItem.CurrencyType.Video, item.newitem == 1, OnToggleSelected);
     }
 

@@ -99,7 +99,7 @@ public class DicesPageSymbolTabUi : MonoBehaviour
         records.First(q => q.StoreId == item.storeid).SetData(SymbolToggleGroup,
             item.storeid,
             item.priceafterdiscount - item.CurrentVideoSeen,
-            CustomizationManager.AllUserOwnedOrFreeCustomItems.Any(q => q == item),
+            CustomizationManager.AllUserOwnedOrFreeCustomItems.Any(q => q.storeid == item.storeid),
             true, ShopItem.CurrencyType.Video, item.newitem == 1, OnToggleSelected);
     }
 

@@ -11,10 +11,6 @@ public class FPSDisplayScript : MonoBehaviour
     private UnityEngine.UI.Text textComponent;
 
     void Start() {
-        
-        // Destroy runs at the end of the frame, so the object is removed right after the lines
-        // below run.
-        Destroy(gameObject);
         textComponent = GetComponent<UnityEngine.UI.Text>();
 
         if (!textComponent)

@@ -49,8 +49,6 @@ public class FriendlyMatchListManager : MonoBehaviour, IView<MyClanEntity>
                 Destroy(item.gameObject);
             }
         }
-        // Records removed in RemoveItems are destroyed but stay in this list, which is why the
-        // loops here check for null.
         currnentRecords.Clear();
         // Forgetting the clan and the last list lets OnDataChanged restart the poll on re-enable.
         myClanId = 0;
@@ -91,6 +89,7 @@ public class FriendlyMatchListManager : MonoBehaviour, IView<MyClanEntity>
             if (reocrd != null)
             {
                 Destroy(reocrd.gameObject);
+                currnentRecords.Remove(reocrd);
             }
         }
     }

@@ -65,7 +65,7 @@ public class FriendlyMatchRecord : ClanChatListRecordBase
     {
         // The team picker closes when the record shows a different match, but stays open across
         // refreshes of the same match.
-        if (friendlyMatchData == null || friendlyMatchData.matchInfo.Match.id != data.matchInfo.Match.id)
+        if (friendlyMatchData == null || data == null || friendlyMatchData.matchInfo.Match.id != data.matchInfo.Match.id)
         {
             TeamChooseRoot.SetActive(false);
         }

@@ -46,13 +46,17 @@ public class LeaderboardClanRecordUi : MonoBehaviour, IDynamicScrollItem
             bg.sprite = defaultSprite;
         }
 
-        // An empty badge keeps the previous sprite, so a reused row can show another clan's badge.
+        // An empty badge clears the sprite, so a reused row never shows another clan's badge.
         if (!string.IsNullOrEmpty(badge)) {
             ClanBadge.sprite = badgesAtlas.GetSprite(badge);
         }
+        else {
+            ClanBadge.sprite = null;
+        }
 
-        // This overload only ever turns the highlight on, so a reused row keeps a highlight from
-        // earlier data.
+        // Reset first because scroll rows are reused; without it a highlight from earlier data
+        // would stay.
+        LitRecordBackground.SetActive(false);
         if (clientClanId != null && id == clientClanId) {
             LitRecordBackground.SetActive(true);
         }
@@ -76,6 +80,9 @@ public class LeaderboardClanRecordUi : MonoBehaviour, IDynamicScrollItem
 
         if (!string.IsNullOrEmpty(_clanLeaderboardData.badge)) {
             ClanBadge.sprite = badgesAtlas.GetSprite(_clanLeaderboardData.badge);
+        }
+        else {
+            ClanBadge.sprite = null;
         }
 
         // Reset first because scroll rows are reused; without it a highlight from earlier data

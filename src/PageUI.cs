@@ -3,7 +3,7 @@ using UnityEngine;
 public class PageUI : MonoBehaviour
 {
     [HideInInspector]
-    public PageUI CurrentPage;
+    public static PageUI CurrentPage;
 
     /// <summary>
     /// Hides the page stored in CurrentPage first, then records this page as current and activates

@@ -31,6 +31,10 @@ public class PlayerRecordUi : MonoBehaviour, IDynamicScrollItem
         {
             BgImage.sprite = UserBgs[rank - 1];
         }
+        else
+        {
+            BgImage.sprite = bgDefult;
+        }
         UserIcon.SetData(ring, symbol, color);
         // When clientId is null the highlight keeps its previous state. Otherwise only the row
         // whose id matches the client is lit.

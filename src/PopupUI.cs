@@ -110,12 +110,16 @@ public class PopupUI : MonoBehaviour
 
         if (closeForward.Length != 0 || closeReverse.Length != 0)
         {
-            // Deactivation waits for the longest close tween to finish.
-            closeForward.Concat(closeReverse).OrderByDescending(q => q.duration).First().onFinished.AddListener(() =>
+            // Deactivation waits for the longest close tween to finish, once.
+            UITweener longest = closeForward.Concat(closeReverse).OrderByDescending(q => q.duration).First();
+            UnityEngine.Events.UnityAction deactivate = null;
+            deactivate = () =>
             {
+                longest.onFinished.RemoveListener(deactivate);
                 if (gameObject != null)
                     gameObject.SetActive(false);
-            });
+            };
+            longest.onFinished.AddListener(deactivate);
         }
         else
         {
@@ -150,7 +154,7 @@ public class PopupUI : MonoBehaviour
                 {
                     while (OpenedPopupUis.Count > 0)
                     {
-                        if (popupUi == null)
+                        if (OpenedPopupUis.Peek() == null)
                         {
                             OpenedPopupUis.Pop();
                         }

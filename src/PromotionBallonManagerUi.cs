@@ -30,6 +30,7 @@ public class PromotionBallonManagerUi : MonoBehaviour, IView<UserPromotionViewBa
 
         if (_data == null || !isSelected){
             ShopNotif.SetActive(false);
+            _promotionShowCache = false;
             return;
         }
 
@@ -78,7 +79,8 @@ public class PromotionBallonManagerUi : MonoBehaviour, IView<UserPromotionViewBa
             ShopNotif.SetActive(false);
         }
 
-        // Caches the result; later home selections keep the badge state without refetching.
+        // Caches the result until the home tab is left; selecting home again while it is on
+        // keeps the badge state without refetching.
         _promotionShowCache = true;
     }
 

@@ -25,8 +25,9 @@ public class UnrestrictedChatPopupUi : PopupUI, IView<PaymentListData>
     }
 
     public void ShowPopup(TMP_InputField unrestrictedChat_InputField, User userData) {
-        // The price may arrive asynchronously, and if it does it overwrites the strike-through
-        // applied below, which only wraps whatever text is there at this moment.
+        // Zero in_game_chat on the user marks the free offer: the price, whenever it arrives, is
+        // shown struck through next to the free label.
+        bool freeOffer = userData != null && userData.in_game_chat == 0;
         ShopItemsDataManager.Instance.GetData((ShopItem[] shopitems) => {
             ShopItem _shopitem = shopitems.FirstOrDefault(q => q.storeid == "in_game_chat");
             if (_shopitem == null) {
@@ -34,15 +35,11 @@ public class UnrestrictedChatPopupUi : PopupUI, IView<PaymentListData>
                 Debug.LogError("not found in_game_chat shopitem");
                 return;
             }
-            SinglePayButtonText.text = _shopitem.priceafterdiscount.ToString();
+            SinglePayButtonText.text = freeOffer ? "<s>" + _shopitem.priceafterdiscount + "</s>" : _shopitem.priceafterdiscount.ToString();
         });
 
-        // Zero in_game_chat on the user marks the free offer: the price is shown struck through
-        // next to the free label.
-        if (userData != null && userData.in_game_chat == 0) {
+        if (freeOffer) {
             FreeText.SetActive(true);
-            string currentText = SinglePayButtonText.text;
-            SinglePayButtonText.text = "<s>" + currentText + "</s>";
         }
         else {
             FreeText.SetActive(false);

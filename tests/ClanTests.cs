@@ -178,6 +178,10 @@ namespace Tests
             Assert.True(Host.RunUntil(() => row.joinButton.isActiveAndEnabled, 30f));
             lock (server.State)
                 Assert.DoesNotContain(match.Seats, s => s.UserId == alice.id);
+
+            row.SetData(null);
+            Assert.False(row.joinButton.gameObject.activeSelf);
+            Assert.DoesNotContain("bob", Host.Texts(row.gameObject));
         }
 
         [Fact]

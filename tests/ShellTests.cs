@@ -59,6 +59,7 @@ namespace Tests
             Assert.NotNull(UnityEngine.Object.FindObjectOfType<SplashScript>());
             Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<SplashScript>() == null, 5f));
             Assert.InRange(Time.time - loaded, 3f, 4f);
+            Assert.Equal("30.00 FPS", Menu("MainMenu/_scrollRect/_view/_content/Home/Fps").GetComponent<Text>().text);
             Assert.Empty(Host.Errors);
         }
 
@@ -103,6 +104,10 @@ namespace Tests
 
             Assert.True(Host.RunUntil(() => badge.ShopNotif.activeSelf, 5f));
             Assert.InRange(LocalNotificationManager.QueuedPromotions.Last().TotalHours, 3.9, 4.0);
+            Tab(3).isOn = true;
+            Assert.False(badge.ShopNotif.activeSelf);
+            Tab(2).isOn = true;
+            Assert.True(badge.ShopNotif.activeSelf);
 
             Tab(0).isOn = true;
             Host.Frames(2);
@@ -149,6 +154,7 @@ namespace Tests
             Assert.Equal("", server.State.Users.Values.Single().phone_number);
         }
 
+        /// <summary>A popup whose object is gone is passed over to the top live one.</summary>
         [Fact]
         public void TheBackKeyClosesOnlyTheTopPopup()
         {
@@ -164,6 +170,13 @@ namespace Tests
             Assert.False(name.gameObject.activeSelf);
             Assert.True(phone.gameObject.activeSelf);
             Assert.Equal(1, PopupUI.OpenPopupCount);
+
+            name.ShowPopup(false, null);
+            UnityEngine.Object.Destroy(name.gameObject);
+            Host.Frame();
+            Host.PressKey(KeyCode.Escape);
+            Host.Frame();
+            Assert.False(phone.gameObject.activeSelf);
         }
 
         [Fact]

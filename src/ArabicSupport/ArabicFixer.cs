@@ -48,7 +48,7 @@ namespace ArabicSupport
             ArabicFixerTool.showTashkeel = showTashkeel;
             ArabicFixerTool.useHinduNumbers = useHinduNumbers;
             if (str.Contains("\n"))
-                str = str.Replace("\n", Environment.NewLine);
+                str = str.Replace(Environment.NewLine, "\n").Replace("\n", Environment.NewLine);
             if (!str.Contains(Environment.NewLine))
                 return ArabicFixerTool.FixLine(str);
             string[] separators = {Environment.NewLine};
