@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Example;
@@ -99,6 +100,51 @@ namespace Tests
             response.OnNativeAdDisplay();
             Assert.Equal(Ads.NativeImptrackers, Ads.Reported);
             Assert.NotNull(Singleton<LorlevanSDK>.Instance.CreateBanner().SetPlacementId("1222").SetBannerPosition(BannerPosition.BOTTOM).Build().bannerObject);
+        }
+
+        [Fact]
+        public void NativeAdsFromTheListenerAndTheMessageReportTheirDisplayAndClickToTheAd()
+        {
+            var responses = new List<NativeResponse>();
+            Singleton<LorlevanSDK>.Instance.CreateNative().SetPlacementId("1222").Build().GetObject(responses.Add);
+
+            Assert.True(Host.RunUntil(() => responses.Count == 2, 5f));
+            foreach (NativeResponse response in responses)
+            {
+                Ads.Reported.Clear();
+                response.OnNativeAdDisplay();
+                response.OnNativeAdClick();
+                Assert.Equal(Ads.NativeImptrackers.Concat(Ads.NativeClicktrackers), Ads.Reported);
+            }
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ANativeAdOrItsErrorWithNoHandlerIsOnlyLogged(bool noFill)
+        {
+            Ads.NoFill = noFill;
+            Singleton<LorlevanSDK>.Instance.CreateNative().SetPlacementId("1222").Build().GetObject();
+            Host.Frames(2);
+
+            Assert.Contains(Host.Errors, e => e.Contains("Builder Native"));
+            Assert.DoesNotContain(Host.Errors, e => e.Contains("Exception"));
+        }
+
+        [Theory]
+        [InlineData("OnVideoReady", null)]
+        [InlineData("OnPlayRequestCanceled", null)]
+        [InlineData("OnError", "no ad available")]
+        [InlineData("OnVideoDismiss", null)]
+        [InlineData("OnCompleteVideo", true)]
+        [InlineData("OnVideoClick", null)]
+        public void AVideoEventWithNoHandlerIsOnlyLogged(string message, object value)
+        {
+            Singleton<LorlevanSDK>.Instance.CreateVideo().SetPlacementId("1222").SetVideoCallback().Build();
+
+            GameObject.Find("LorlevanMessage").SendMessage(message, value);
+
+            Assert.Contains(Host.Errors, e => e.Contains("Builder Video"));
         }
     }
 }

@@ -76,23 +76,25 @@ namespace Lorlevan
         }
 
         /// <summary>
-        /// Every call replaces all five stored handlers, so an omitted argument clears the handler
+        /// Every call replaces all six stored handlers, so an omitted argument clears the handler
         /// set by an earlier call.
         /// </summary>
         public BuilderVideo SetVideoCallback(OnVideoCompleteDelegate videoCompleteCallback = null,
             OnVideoErrorCallbackDelegate ecallback = null,
             OnVideoReadyDelegate videoReady = null,
             OnVideoDismissDelegate videoDismiss = null,
-            OnPalyRequestCanceledDelegate playRequestCanceled = null)
+            OnPalyRequestCanceledDelegate playRequestCanceled = null,
+            OnVideoClickCallbackDelegate videoClick = null)
         {
             _onVideoReadyCallback = videoReady;
             _onVideoErrorCallback = ecallback;
             _onVideoCompleteCallback = videoCompleteCallback;
             _onVideoDismissCallback = videoDismiss;
             _onPlayRequestCanceledCallback = playRequestCanceled;
+            _onVideoClickCallback = videoClick;
             // The Java listener wrapper gets the delegates directly, apart from the static copies
             // above.
-            var onVideoCallback = new OnVideoCallback(videoReady, ecallback, videoCompleteCallback, videoDismiss, playRequestCanceled);
+            var onVideoCallback = new OnVideoCallback(videoReady, ecallback, videoCompleteCallback, videoDismiss, playRequestCanceled, videoClick);
             videoBuilder = videoBuilder.Call<AndroidJavaObject>
                 ("setCallBack", onVideoCallback);
             return this;
@@ -112,6 +114,7 @@ namespace Lorlevan
             if (_onVideoReadyCallback == null)
             {
                 Debug.LogError("LorlevanSDKLog :: Unity:: onVideoReady in Builder Video Creashed !!!!");
+                return;
             }
             _onVideoReadyCallback();
         }
@@ -120,6 +123,7 @@ namespace Lorlevan
             if (_onPlayRequestCanceledCallback == null)
             {
                 Debug.LogError("LorlevanSDKLog :: Unity:: onPlayRequest in Builder Video Creashed !!!!");
+                return;
             }
             _onPlayRequestCanceledCallback();
         }
@@ -131,6 +135,7 @@ namespace Lorlevan
             if (_onVideoErrorCallback == null)
             {
                 Debug.LogError("LorlevanSDKLog :: Unity:: OnError in Builder Video Creashed !!!!");
+                return;
             }
             _onVideoErrorCallback(new System.Exception(error));
         }
@@ -140,6 +145,7 @@ namespace Lorlevan
             if (_onVideoDismissCallback == null)
             {
                 Debug.LogError("LorlevanSDKLog :: Unity:: OnVideoDismiss in Builder Video Creashed !!!!");
+                return;
             }
             _onVideoDismissCallback();
         }
@@ -149,6 +155,7 @@ namespace Lorlevan
             if (_onVideoCompleteCallback == null)
             {
                 Debug.LogError("LorlevanSDKLog :: Unity:: OnCompleteVideo in Builder Video Creashed !!!!");
+                return;
             }
             _onVideoCompleteCallback(onCompleted);
         }
@@ -158,6 +165,7 @@ namespace Lorlevan
             if (_onVideoClickCallback == null)
             {
                 Debug.LogError("LorlevanSDKLog :: Unity:: OnVideoClick in Builder Video Creashed !!!!");
+                return;
             }
             _onVideoClickCallback();
         }

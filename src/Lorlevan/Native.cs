@@ -42,6 +42,7 @@ namespace Lorlevan
             if (_lorlevanNativeListenerCallback == null)
             {
                 Debug.LogError("LorlevanSDKLog :: Unity:: OnNative method in Builder Native Creashed !!!!");
+                return;
             }
             NativeResponse response = NativeResponse.fromByteArray(FileToByteArray(fileUrl));
             _lorlevanNativeListenerCallback(response);
@@ -68,6 +69,7 @@ namespace Lorlevan
             if (_errorLorlevanNativeListenerDelegate == null)
             {
                 Debug.LogError("LorlevanSDKLog :: Unity:: OnErrorNative method in Builder Native Creashed !!!!");
+                return;
             }
             _errorLorlevanNativeListenerDelegate(new System.Exception(errorMessageNative));
         }

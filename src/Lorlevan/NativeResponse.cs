@@ -14,10 +14,10 @@ namespace Lorlevan
         internal Links Links = new Links();
 
         /// <summary>
-        /// Each instance owns its own Java NativeResponse, and display and click events are
-        /// reported through it.
+        /// The Java NativeResponse that display and click events are reported through: the one
+        /// the listener got, or a new one per instance that fromByteArray fills.
         /// </summary>
-        private AndroidJavaObject androidModel = new AndroidJavaObject("agency.lorlevan.sdk.NativeResponse");
+        internal AndroidJavaObject androidModel = new AndroidJavaObject("agency.lorlevan.sdk.NativeResponse");
 
         public void OnNativeAdDisplay()
         {

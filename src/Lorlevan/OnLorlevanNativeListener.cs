@@ -70,6 +70,7 @@ namespace Lorlevan
                     Imptrackers = imptrackers,
                     Jstracker = jstracker,
                     AssetsDM = asset,
+                    androidModel = result,
                 };
                 callback(nativeResponse);
             }

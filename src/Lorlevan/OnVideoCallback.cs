@@ -15,10 +15,6 @@ namespace Lorlevan
         /// Fonksiyon callback ı 
         /// </summary>
         private BuilderVideo.OnVideoErrorCallbackDelegate ecallback;
-        /// <summary>
-        /// No constructor parameter sets this field, so it stays null and videoClick never forwards
-        /// anything.
-        /// </summary>
         private BuilderVideo.OnVideoClickCallbackDelegate videoclickcallback;
         private BuilderVideo.OnVideoCompleteDelegate videoCompletecallback;
         private BuilderVideo.OnVideoDismissDelegate dismissCallback;
@@ -32,7 +28,8 @@ namespace Lorlevan
             BuilderVideo.OnVideoErrorCallbackDelegate ecallback,
             BuilderVideo.OnVideoCompleteDelegate videoCompletecallback,
             BuilderVideo.OnVideoDismissDelegate videoDismissCallback,
-            BuilderVideo.OnPalyRequestCanceledDelegate playRequestCanceledCallback)
+            BuilderVideo.OnPalyRequestCanceledDelegate playRequestCanceledCallback,
+            BuilderVideo.OnVideoClickCallbackDelegate videoClickCallback)
             : base("agency.lorlevan.sdk.LorlevanVideoListener")
         {
             // Any of these may be null; each handler checks its own callback and ignores the event
@@ -42,6 +39,7 @@ namespace Lorlevan
             this.videoCompletecallback = videoCompletecallback;
             this.dismissCallback = videoDismissCallback;
             this.playRequestCanceledCallback = playRequestCanceledCallback;
+            this.videoclickcallback = videoClickCallback;
         }
 
         /// <summary>

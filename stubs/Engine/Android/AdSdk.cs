@@ -1,4 +1,4 @@
-// Stand-in for the Android ad SDK's Java classes (agency.lorlevan.sdk: Ads, its banner/video/native builders and ads, NativeResponse, Links, the two enums) and the java.lang String and reflect.Array they pass. A played video is ready, then completes after StandIn.Ads.VideoSeconds; with StandIn.Ads.NoFill it reports "no ad available".
+// Stand-in for the Android ad SDK's Java classes (agency.lorlevan.sdk: Ads, its banner/video/native builders and ads, NativeResponse, Links, the two enums) and the java.lang String and reflect.Array they pass. A played video is ready, then completes after StandIn.Ads.VideoSeconds; with StandIn.Ads.NoFill it reports "no ad available". A native ad goes to the listener that asked for it and, as a file, to "LorlevanMessage".
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -87,20 +87,23 @@ namespace StandIn.Android
         }
     }
 
-    /// <summary>Hands the ad to Unity as the plugin does: written to a file whose path goes to "LorlevanMessage".</summary>
+    /// <summary>Hands the ad to Unity as the plugin does: to the listener, and written to a file whose path goes to "LorlevanMessage".</summary>
     internal class NativeAd : JavaObject
     {
         public override object Call(string method, object[] args)
         {
             if (method != "getObject") return base.Call(method, args);
+            var listener = (AndroidJavaProxy)args[0];
             Java.Later(() =>
             {
                 GameObject receiver = GameObject.Find("LorlevanMessage");
                 if (Ads.NoFill)
                 {
+                    Java.Invoke(listener, "onError", "no ad available");
                     receiver.SendMessage("OnErrorNative", "no ad available");
                     return;
                 }
+                Java.Invoke(listener, "onSuccess", new NativeModel { Links = new JavaLinks { Url = Ads.NativeUrl, Clicktrackers = Ads.NativeClicktrackers }, Imptrackers = Ads.NativeImptrackers });
                 string path = Path.Combine(Application.temporaryCachePath, "native_ad.bin");
                 Directory.CreateDirectory(Application.temporaryCachePath);
                 File.WriteAllBytes(path, Encode());
@@ -131,26 +134,37 @@ namespace StandIn.Android
 
     internal class NativeModel : JavaObject
     {
-        private JavaLinks links = new JavaLinks();
-        private string[] imptrackers = new string[0];
+        internal JavaLinks Links = new JavaLinks();
+        internal string[] Imptrackers = new string[0];
 
         public override object Call(string method, object[] args)
         {
             switch (method)
             {
                 case "setLinks":
-                    links = (JavaLinks)args[0];
+                    Links = (JavaLinks)args[0];
                     return null;
                 case "setImptrackers":
-                    imptrackers = ((JavaArray)args[0]).Strings;
+                    Imptrackers = ((JavaArray)args[0]).Strings;
                     return null;
                 case "onNativeAdDisplay":
-                    Ads.Reported.AddRange(imptrackers);
+                    Ads.Reported.AddRange(Imptrackers);
                     return null;
                 case "onNativeAdClick":
-                    Ads.Reported.AddRange(links.Clicktrackers);
-                    Application.OpenURL(links.Url);
+                    Ads.Reported.AddRange(Links.Clicktrackers);
+                    Application.OpenURL(Links.Url);
                     return null;
+                case "getVersion":
+                    return "1";
+                case "getLinks":
+                    return Links;
+                case "getImptrackers":
+                    return Imptrackers;
+                case "getJstracker":
+                    return "";
+                case "getAssets":
+                    return new JavaGetters(("getTitel", new JavaGetters(("getId", "1"), ("getTitel", Ads.NativeTitle))), ("getData", new JavaGetters()),
+                        ("getImage", new JavaGetters(("getImageByteArray", new byte[0]))));
             }
             return base.Call(method, args);
         }
@@ -171,9 +185,23 @@ namespace StandIn.Android
                 case "setClicktrackers":
                     Clicktrackers = ((JavaArray)args[0]).Strings;
                     return null;
+                case "getUrl":
+                    return Url;
+                case "getClicktrackers":
+                    return Clicktrackers;
             }
             return base.Call(method, args);
         }
+    }
+
+    /// <summary>A part of the SDK's ad model whose getters answer fixed values.</summary>
+    internal class JavaGetters : JavaObject
+    {
+        private readonly Dictionary<string, object> values;
+
+        public JavaGetters(params (string getter, object value)[] values) { this.values = values.ToDictionary(v => v.getter, v => v.value); }
+
+        public override object Call(string method, object[] args) => values.TryGetValue(method, out object value) ? value : base.Call(method, args);
     }
 
     internal class JavaEnum : JavaObject
