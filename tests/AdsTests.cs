@@ -88,6 +88,25 @@ namespace Tests
             Assert.Equal(1f, AudioListener.volume);
         }
 
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void WhenTheFillGoesWhileTheCheckWaitsForTheOtherProviderTheCallerGetsUnavailable(bool skippable)
+        {
+            server.State.Ads.Providers["Lorlevan"] = (3, false);
+            StartUp();
+            Host.PointHostsAt("127.0.0.1:1");
+
+            VideoAdResult? result = null;
+            Action<VideoAdResult, string> callback = (r, log) => result = r;
+            if (skippable) VideoAdController.ShowVideoAdSkippable(callback);
+            else VideoAdController.ShowVideoAdUnskippable(callback);
+            Ads.NoFill = true;
+
+            Assert.True(Host.RunUntil(() => result != null, 30f));
+            Assert.Equal(VideoAdResult.Unavailable, result);
+        }
+
         [Fact]
         public void NativeAdLoadsItsTitleAndLinksAndReportsItsDisplay()
         {

@@ -191,11 +191,15 @@ namespace ZenvoTor.Advertisment
 			Availabilityresult = false;
 			// The timeout answers the pending callbacks with whatever result is known if some
 			// providers never reply.
-			TimeOutCoroutine = monoBehaviour.StartCoroutine (AvailabilityTimeOut ());
+			Coroutine timeOut = TimeOutCoroutine = monoBehaviour.StartCoroutine (AvailabilityTimeOut ());
 			int count = 0;
 			for (int i = 0; i < VideoAdvertisers.Length; i++) {
 				VideoAdvertisers [i].RefreshAvailability ((available) => {
 					Adlogger.Log ("Availability " + available);
+					// A reply that comes after its refresh ended leaves the next one alone.
+					if (!IsRefreshingAvailability || TimeOutCoroutine != timeOut) {
+						return;
+					}
 					Availabilityresult = Availabilityresult || available;
 					// The last provider reply finishes the refresh; with no providers, only the
 					// timeout ends it.
@@ -312,10 +316,11 @@ namespace ZenvoTor.Advertisment
 						}
 					});
 					// Only the first ready provider in priority order is used; if none is ready
-					// the callback is never invoked.
-					break;
+					// the caller gets Unavailable.
+					return;
 				}
 			}
+			callback (VideoAdResult.Unavailable, null);
 		}
 
 		public static void ShowVideoAdSkippable (Action<VideoAdResult, string> callback)
@@ -373,9 +378,10 @@ namespace ZenvoTor.Advertisment
 							}
 						}
 					});
-					break;
+					return;
 				}
 			}
+			callback (VideoAdResult.Unavailable, null);
 		}
 
 		static void RetyForInit ()
