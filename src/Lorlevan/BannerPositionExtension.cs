@@ -10,9 +10,11 @@ namespace Lorlevan
         /// </summary>
         public static AndroidJavaObject EnumToJava(this BannerPosition bannerPosition)
         {
-            AndroidJavaClass enumClass = new AndroidJavaClass
-                ("agency.lorlevan.sdk.BannerPosition");
-            return enumClass.GetStatic<AndroidJavaObject>(bannerPosition.ToString());
+            using (AndroidJavaClass enumClass = new AndroidJavaClass
+                ("agency.lorlevan.sdk.BannerPosition"))
+            {
+                return enumClass.GetStatic<AndroidJavaObject>(bannerPosition.ToString());
+            }
         }
     }
 }

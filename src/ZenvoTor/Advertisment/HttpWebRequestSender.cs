@@ -74,8 +74,8 @@ namespace ZenvoTor.Advertisment
                     if (w.isDone)
                     {
 
-                        // Without OnComplete the loop skips result handling and keeps polling
-                        // until the timeout ends the attempt.
+                        // Without OnComplete the finished request ends here, with no result
+                        // handling.
                         if (data.OnComplete != null)
                         {
                             if (w.error == null)
@@ -131,7 +131,7 @@ namespace ZenvoTor.Advertisment
                         }
                         else
                         {
-                            continue;
+                            yield break;
                         }
                     }
                     // TimeOut is in milliseconds; 5000 becomes 5 seconds, measured in unscaled
@@ -241,9 +241,12 @@ namespace ZenvoTor.Advertisment
                         {
                             if (w.responseHeaders.ContainsKey("SET-COOKIE"))
                             {
-                                // Unlike SendRequest, any Set-Cookie here replaces the stored
-                                // cookie without checking its content.
-                                CookieString = w.responseHeaders["SET-COOKIE"];
+                                // As in SendRequest, only a Set-Cookie containing FC= replaces the
+                                // stored cookie.
+                                if (w.responseHeaders["SET-COOKIE"].Contains("FC="))
+                                {
+                                    CookieString = w.responseHeaders["SET-COOKIE"];
+                                }
                                 Adlogger.Log("SET-COOKIE received");
                             }
                             // An HTML body is treated as a not-found page rather than content.

@@ -53,7 +53,7 @@ namespace ZenvoTor.Advertisment.CrossPromotion
             if (CloseButtonState)
             {
                 GUI.depth = _depth + 2;
-                if (GUI.Button(new Rect(0, 0, width, width), "X"))
+                if (GUI.Button(new Rect(0, 0, width, width), "X", closeStyle))
                 {
                     _mediaPlayer.CloseVideo();
                 }
