@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Example;
@@ -87,6 +88,25 @@ namespace Tests
             Assert.Equal(1f, AudioListener.volume);
         }
 
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void WhenTheFillGoesWhileTheCheckWaitsForTheOtherProviderTheCallerGetsUnavailable(bool skippable)
+        {
+            server.State.Ads.Providers["Lorlevan"] = (3, false);
+            StartUp();
+            Host.PointHostsAt("127.0.0.1:1");
+
+            VideoAdResult? result = null;
+            Action<VideoAdResult, string> callback = (r, log) => result = r;
+            if (skippable) VideoAdController.ShowVideoAdSkippable(callback);
+            else VideoAdController.ShowVideoAdUnskippable(callback);
+            Ads.NoFill = true;
+
+            Assert.True(Host.RunUntil(() => result != null, 30f));
+            Assert.Equal(VideoAdResult.Unavailable, result);
+        }
+
         [Fact]
         public void NativeAdLoadsItsTitleAndLinksAndReportsItsDisplay()
         {
@@ -99,6 +119,51 @@ namespace Tests
             response.OnNativeAdDisplay();
             Assert.Equal(Ads.NativeImptrackers, Ads.Reported);
             Assert.NotNull(Singleton<LorlevanSDK>.Instance.CreateBanner().SetPlacementId("1222").SetBannerPosition(BannerPosition.BOTTOM).Build().bannerObject);
+        }
+
+        [Fact]
+        public void NativeAdsFromTheListenerAndTheMessageReportTheirDisplayAndClickToTheAd()
+        {
+            var responses = new List<NativeResponse>();
+            Singleton<LorlevanSDK>.Instance.CreateNative().SetPlacementId("1222").Build().GetObject(responses.Add);
+
+            Assert.True(Host.RunUntil(() => responses.Count == 2, 5f));
+            foreach (NativeResponse response in responses)
+            {
+                Ads.Reported.Clear();
+                response.OnNativeAdDisplay();
+                response.OnNativeAdClick();
+                Assert.Equal(Ads.NativeImptrackers.Concat(Ads.NativeClicktrackers), Ads.Reported);
+            }
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ANativeAdOrItsErrorWithNoHandlerIsOnlyLogged(bool noFill)
+        {
+            Ads.NoFill = noFill;
+            Singleton<LorlevanSDK>.Instance.CreateNative().SetPlacementId("1222").Build().GetObject();
+            Host.Frames(2);
+
+            Assert.Contains(Host.Errors, e => e.Contains("Builder Native"));
+            Assert.DoesNotContain(Host.Errors, e => e.Contains("Exception"));
+        }
+
+        [Theory]
+        [InlineData("OnVideoReady", null)]
+        [InlineData("OnPlayRequestCanceled", null)]
+        [InlineData("OnError", "no ad available")]
+        [InlineData("OnVideoDismiss", null)]
+        [InlineData("OnCompleteVideo", true)]
+        [InlineData("OnVideoClick", null)]
+        public void AVideoEventWithNoHandlerIsOnlyLogged(string message, object value)
+        {
+            Singleton<LorlevanSDK>.Instance.CreateVideo().SetPlacementId("1222").SetVideoCallback().Build();
+
+            GameObject.Find("LorlevanMessage").SendMessage(message, value);
+
+            Assert.Contains(Host.Errors, e => e.Contains("Builder Video"));
         }
     }
 }
