@@ -113,9 +113,7 @@ public class AiBehaviour
                     }
 
                     var dangerCurrentPosition = CalculatePositionDanger(boardInfo, piece.Position, piece);
-                    // No wrap is applied here; CalculatePositionDanger wraps only the cells it
-                    // looks back to.
-                    var dangerNextPosition = CalculatePositionDanger(boardInfo, piece.Position + dice, piece);
+                    var dangerNextPosition = CalculatePositionDanger(boardInfo, (piece.Position + dice) % boardLength, piece);
                     if (hitEnemy)
                     {
                         piece.Weight -= (dangerNextPosition - dangerCurrentPosition) * ZARIB_KHATAR_WITH_REWARD;

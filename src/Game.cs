@@ -180,7 +180,7 @@ public abstract class Game
 
     /// <summary>
     /// Maps players per team to a mode: 4 players in 2 teams gives TwoVsTwo, any other 2-per-team
-    /// split gives ThreeVsThree, 3 per team gives TwoVsTwoVsTwo, one per team gives NoGroup. Any
+    /// split gives TwoVsTwoVsTwo, 3 per team gives ThreeVsThree, one per team gives NoGroup. Any
     /// other ratio throws.
     /// </summary>
     public GameLauncher.GroupMode GetGroupMode()
@@ -202,11 +202,11 @@ public abstract class Game
                 }
                 else
                 {
-                    groupmod = GameLauncher.GroupMode.ThreeVsThree;
+                    groupmod = GameLauncher.GroupMode.TwoVsTwoVsTwo;
                 }
                 break;
             case 3:
-                groupmod = GameLauncher.GroupMode.TwoVsTwoVsTwo;
+                groupmod = GameLauncher.GroupMode.ThreeVsThree;
                 break;
             default:
                 throw new Exception("wrong number of players or teams");
@@ -434,6 +434,7 @@ public abstract class Game
             }
             else
             {
+                state.CurrentPlayerHasReward = false;
                 GoNextPlayer();
             }
 
@@ -589,7 +590,7 @@ public abstract class Game
 
 
 
-        int kickedTeamCounter = _teamsList.Where(q => q.Iskicked(state.KickedPlayers)).Count();
+        int kickedTeamCounter = _teamsList.Where(q => q.Iskicked(state.KickedPlayers) && !q.IsWon(state.Winners)).Count();
         foreach (var team in _teamsList)
         {
             if (team.IsWon(state.Winners)) winnerTeamCounter++;
@@ -620,7 +621,7 @@ public abstract class Game
             }
         }
 
-        state.Winners.AddRange(state.KickedPlayers);
+        state.Winners.AddRange(state.KickedPlayers.Except(state.Winners));
 
         //Find team of last loser and call OnPlayerFinishGame
         for (int i = 0; i < _teamsList.Count; i++)

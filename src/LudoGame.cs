@@ -83,6 +83,7 @@ public class LudoGame : Game
                         switch (lc.LapCellType)
                         {
                             case Board.LapCellType.Normal:
+                            case Board.LapCellType.Locked:
                                 // friendly piece
                                 if (lc.StackedPieces[0].GroupNumber == piece.GroupNumber)
                                 {
@@ -118,7 +119,7 @@ public class LudoGame : Game
                                 break;
 
                             default:
-                                throw new Exception("invalid data - lapCell Type can only be safe or normal");
+                                throw new Exception("invalid data - lapCell Type can only be safe, normal or locked");
                         }
                     }
 
@@ -138,9 +139,10 @@ public class LudoGame : Game
                     piece.StepCount += moveCount;
 
                     // must be 3, 0 based end row
-                    if (piece.StepCount == board.LapLength + board.EndRowMaximumNumberOfCells - 1)
+                    if (piece.StepCount == board.LapLength + board.EndRowMaximumNumberOfCells - 1 && board.GetEndRow(playerIndex, board.EndRowMaximumNumberOfCells - 1).StackedPieces.Count < 4)
                     {
-                        // Arriving exactly on the last end row cell earns a bonus turn.
+                        // Arriving exactly on the last end row cell earns a bonus turn, except for the
+                        // fourth piece, whose arrival wins.
                         state.CurrentPlayerHasReward = true;
                     }
                 }

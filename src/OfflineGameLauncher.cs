@@ -114,13 +114,14 @@ public class OfflineGameLauncher : GameLauncher
                 case Player.PlayerType.Ai:players[i] = new AIPlayer((ulong)(i * 20), Localization.Get("Robot")+" "+(i+1));break;
                 default: throw new Exception("invalid Data - Player Type - must be either human or ai");
             }
-            // NoGroup gives every player a separate group. TwoVsTwo alternates 0,1,0,1;
-            // TwoVsTwoVsTwo cycles 0,1,2,0,1,2. ThreeVsThree reaches the default and throws.
+            // NoGroup gives every player a separate group. TwoVsTwo and ThreeVsThree alternate
+            // 0,1,0,1; TwoVsTwoVsTwo cycles 0,1,2,0,1,2.
             switch (groupMode)
             {
                 case GroupMode.NoGroup: players[i].PlayerDataObject.GroupNumber = i; break;
                 case GroupMode.TwoVsTwo:  players[i].PlayerDataObject.GroupNumber = i % 2; break;
                 case GroupMode.TwoVsTwoVsTwo:  players[i].PlayerDataObject.GroupNumber = i%3; break;
+                case GroupMode.ThreeVsThree:  players[i].PlayerDataObject.GroupNumber = i % 2; break;
                 default: throw new Exception("invalid data - group mode");
             }
         }

@@ -33,6 +33,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ThreeVersusThreePlaysTwoTeamsOfThreeToTheResults()
+        {
+            var ai = Player.PlayerType.Ai;
+            StartGame(Board.BoardType.Players6Classic, GameLauncher.GroupMode.ThreeVsThree, ai, ai, ai, ai, ai, ai);
+
+            List<string> results = OfflineFlow.PlayToResults(_ => { });
+
+            var teams = results.Where(r => r.Contains(" Robot ")).GroupBy(r => r[0]).Select(t => string.Join(", ", t.Select(r => r.Substring(2)).OrderBy(n => n)));
+            Assert.Equal(new[] { "Robot 1, Robot 3, Robot 5", "Robot 2, Robot 4, Robot 6" }, teams.OrderBy(t => t));
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
         public void BackButtonLoadsTheMainMenu()
         {
             StartGame(Board.BoardType.Players4Classic, GameLauncher.GroupMode.NoGroup, Player.PlayerType.Ai, Player.PlayerType.Ai);

@@ -10,6 +10,7 @@ namespace Tests
         {
             public SeatedLudoGame(PersistentBoardData saved, IGameEventHandler handler, int[] dice) : base(saved, handler, dice) { }
             public IPlayer[] Seats => players;
+            public Board Cells => board;
         }
 
         private class SeatedMenschGame : MenschGame
@@ -92,8 +93,19 @@ namespace Tests
             Assert.Equal(GameLauncher.GroupMode.TwoVsTwo, game.GetGroupMode());
         }
 
-        [Fact]
-        public void CaptureSendsThePieceHomeAndGivesAnotherThrow()
+        [Theory]
+        [InlineData(new[] { 0, 1, 2, 0, 1, 2 }, GameLauncher.GroupMode.TwoVsTwoVsTwo)]
+        [InlineData(new[] { 0, 1, 0, 1, 0, 1 }, GameLauncher.GroupMode.ThreeVsThree)]
+        public void SixPlayersInPairsOrInTriplesGiveTheirMode(int[] groups, GameLauncher.GroupMode mode)
+        {
+            GameRecorder.ResetEngine();
+            Assert.Equal(mode, new LudoGame(Board.BoardType.Players6Ludo, Robots(6, groups), new GameRecorder()).GetGroupMode());
+        }
+
+        [Theory]
+        [InlineData(Board.LapCellType.Normal)]
+        [InlineData(Board.LapCellType.Locked)]
+        public void CaptureSendsThePieceHomeAndGivesAnotherThrow(Board.LapCellType cellType)
         {
             GameRecorder.ResetEngine();
             var type = Board.BoardType.Players4Ludo;
@@ -112,6 +124,7 @@ namespace Tests
 
             var recorder = new GameRecorder();
             var game = new SeatedLudoGame(saved, recorder, new[] { 4, 1 });
+            game.Cells.GetLapField(board.GetIndexInLap(mover, 4)).LapCellType = cellType;
             game.ContinueGame();
             Host.Frames(3);
             ((HumanPlayer)game.Seats[0]).ThrowDice();
@@ -156,6 +169,45 @@ namespace Tests
 
             Assert.Equal(new ulong[] { 20, 0 }, recorder.End.WinnersProfile.Select(p => p.id));
             Assert.All(recorder.Last.BoardInfo.pieces.Where(p => p.PlayerIndex == 0), p => Assert.Equal(-2, p.StepCount));
+        }
+
+        /// <summary>
+        /// Three robots; the first finishes with its first throw, a six.
+        /// </summary>
+        private static MenschGame FirstWinsWithASix(GameRecorder recorder)
+        {
+            GameRecorder.ResetEngine();
+            PersistentBoardData saved = Saved(Board.BoardType.Players4Classic, Robots(3));
+            int[] steps = { 41, 42, 43, 34 };
+            for (int i = 0; i < 4; i++) saved.PiecesPersistentData[0][i].StepCount = steps[i];
+            saved.PiecesPersistentData[1][0].StepCount = saved.PiecesPersistentData[2][0].StepCount = 5;
+            var game = new MenschGame(saved, recorder, new[] { 6, 1, 1 });
+            game.ContinueGame();
+            return game;
+        }
+
+        [Fact]
+        public void WinningSixGivesTheNextPlayerNoExtraThrow()
+        {
+            var recorder = new GameRecorder();
+            FirstWinsWithASix(recorder);
+            Assert.True(Host.RunUntil(() => recorder.Throws.Count == 3, 60));
+
+            Assert.Equal(new[] { (0, 6), (1, 1), (2, 1) }, recorder.Throws);
+        }
+
+        [Fact]
+        public void FinishedPlayerWhoLeavesNeitherEndsTheGameNorRanksTwice()
+        {
+            var recorder = new GameRecorder();
+            MenschGame game = FirstWinsWithASix(recorder);
+            Assert.True(Host.RunUntil(() => recorder.Finishes.Count == 1, 60));
+
+            game.KickPlayerByIndex(0);
+            Assert.False(Host.RunUntil(() => recorder.End != null, 10));
+            game.KickPlayerByIndex(1);
+            Assert.True(Host.RunUntil(() => recorder.End != null, 60));
+            Assert.Equal(new ulong[] { 0, 40, 20 }, recorder.End.WinnersProfile.Select(p => p.id));
         }
 
         [Fact]
