@@ -91,6 +91,9 @@ public class HttpWebRequestSender : MonoBehaviour
     IEnumerator SendRequest(HttpPostRequestData data)
     {
         int currentTry = 0;
+        // Without a callback the tries end as they do with one, and the answer goes nowhere.
+        if (data.OnComplete == null)
+            data.OnComplete = resp => { };
 
         while (currentTry < RetryCount)
         {

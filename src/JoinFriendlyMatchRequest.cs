@@ -1,3 +1,5 @@
+using System;
+
 public class JoinFriendlyMatchRequest : BaseRequest<ServerResponse>
 {
     public const string URL = "Clans/joinFriendlyMatch";
@@ -18,7 +20,7 @@ public class JoinFriendlyMatchRequest : BaseRequest<ServerResponse>
 
     public override ResponsePromise<ServerResponse> SendRequest()
     {
-        SubmitRequest(URL, string.Format("friendly_match_id={0}&group_number={1}&name={2}", friendlyMatchId, groupNumber, name));
+        SubmitRequest(URL, string.Format("friendly_match_id={0}&group_number={1}&name={2}", friendlyMatchId, groupNumber, Uri.EscapeDataString(name)));
         return Promise;
     }
 }

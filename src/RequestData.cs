@@ -1,3 +1,5 @@
+using System;
+
 /// <summary>
 /// Sends the chosen look and colours. The storeName field is never sent; the body always carries
 /// storeName=inapp.
@@ -65,9 +67,7 @@ public class UpdateUserProfileRequest : BaseRequest<ServerResponse>
 
     public override ResponsePromise<ServerResponse> SendRequest()
     {
-        // The name goes into the body without escaping, so '&' or '=' in a name changes the fields
-        // the server sees.
-        SubmitRequest(URL, "name=" + name);
+        SubmitRequest(URL, "name=" + Uri.EscapeDataString(name));
         return Promise;
     }
 }

@@ -12,6 +12,10 @@ public class ResponsePromise<T> where T : ServerResponse
     /// Callbacks run only when this is zero. Each Lock must be matched by a ReleaseLock.
     /// </summary>
     int LockCount = 0;
+    /// <summary>
+    /// Set when a reply arrives while locked, until the last lock is released.
+    /// </summary>
+    bool HeldByLock;
 
     
     public void CancelRequest()
@@ -32,18 +36,21 @@ public class ResponsePromise<T> where T : ServerResponse
             UnityEngine.Debug.unityLogger.LogError("ResponsePromise", "something went wrong number of lock is negative :" + LockCount);
 
         // Delivers a reply that arrived while locked, once the last lock is released.
-        if (Data != null && CallBack != null && LockCount == 0)
+        if (HeldByLock && Data != null && CallBack != null && LockCount == 0)
         {
             CallBack(Data);
             if (AfterDoneCallBack != null)
                 AfterDoneCallBack();
         }
+        if (LockCount == 0)
+            HeldByLock = false;
     }
 
     public void Resolve(T data)
     {
         Data = data;
         isResolved = true;
+        HeldByLock = LockCount != 0;
         // A null reply marks the promise resolved but runs no callbacks.
         if (Data != null)
         {
@@ -83,9 +90,8 @@ public class ResponsePromise<T> where T : ServerResponse
     public void Done(Action<T> cb)
     {
         CallBack += cb;
-        // This invokes the whole combined delegate, so callbacks added earlier run again.
         if (isResolved == true && LockCount == 0)
-            CallBack(Data);
+            cb(Data);
     }
 
 }

@@ -76,5 +76,18 @@ namespace Tests
             Assert.False(answer.Successful);
             Assert.Equal(1, calls);
         }
+
+        [Fact]
+        public void PostWithoutCallbackIsSentOnce()
+        {
+            int calls = 0;
+            server.Route("test/once", request => { calls++; return ServerReply.Ok(); }, false);
+
+            string url = UnityEngine.Resources.Load<GameServerInfo>("ServerConfig/ServerConfig").GetBaseURL() + "test/once";
+            HttpWebRequestSender.Instance.SendPostRequest(new HttpPostRequestData(url, "", null));
+            Host.RunUntil(() => false, 3f);
+
+            Assert.Equal(1, calls);
+        }
     }
 }
