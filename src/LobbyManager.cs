@@ -63,7 +63,7 @@ public class LobbyManager : MonoBehaviour
         int index = 1;
         for (int i = 0; i < users.Length; i++) {
             if (users[i].id!= _clientId) {
-                Color color = ((Image)Visualiser.instance.UsersUiElements[i].PlayerOnlineIcon.Center).color;
+                Color color = Visualiser.instance.UsersUiElements[i].PlayerOnlineIcon.Center.color;
                 Players[index].gameObject.SetActive(true);
                 // The third argument grows with the server index, giving a staggered appearance of
                 // 0.1 s per seat.
