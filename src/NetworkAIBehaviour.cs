@@ -72,11 +72,11 @@ public class NetworkAIBehaviour : MonoBehaviour, IPlayer, IGameEventHandler
 
     private void CheckForChatMessage(Game game, ValidPiece piece, int diceNumber)
     {
-        if (myAi.CanHitEnemyPiece(game.GetboardInfo(), piece, diceNumber, out var pieceIndex))
+        if (myAi.CanHitEnemyPiece(game.GetboardInfo(), piece, diceNumber, out var enemyPlayerIndex))
         {
-            var enenmyPlayerIndex = game.GetboardInfo().pieces.First(q => q.PeiceId == piece.Id).PlayerIndex;
+            var movingPlayerIndex = game.GetboardInfo().pieces.First(q => q.PeiceId == piece.Id).PlayerIndex;
             // Falls back to the owner of the moving piece when no hit index is reported.
-            StartCoroutine(AiInGameChat_Kori(pieceIndex ?? enenmyPlayerIndex));
+            StartCoroutine(AiInGameChat_Kori(enemyPlayerIndex ?? movingPlayerIndex));
         }
     }
 
