@@ -93,7 +93,6 @@ public class OnlineGameLauncher : GameLauncher
         {
             NetworkManager.SessionCookie = HttpWebRequestSender.Instance.GetCookieString(new System.Uri(Resources.Load<GameServerInfo>("ServerConfig/ServerConfig").GetBaseURL()));
             NetworkManager.StartGame(gameData.boardType, gameData.tableType, gameData.groupMode, gameData.undoneGame, serverData);
-            _ = GameObject.Find("/Canvas/BoardSpawnHere").transform;
 
             LaunchedGameMetaData.Instance.IsOnline = true;
             LaunchedGameMetaData.Instance.TableType = gameData.tableType;
