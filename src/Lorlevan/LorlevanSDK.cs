@@ -49,18 +49,18 @@ namespace Lorlevan
         /// </summary>
         public BuilderBanner CreateBanner()
         {
-            AndroidJavaObject@object = adsObject.Call<AndroidJavaObject>("createBanner");
-            return new BuilderBanner(currentActivity, @object);
+            AndroidJavaObject builder = adsObject.Call<AndroidJavaObject>("createBanner");
+            return new BuilderBanner(currentActivity, builder);
         }
         public BuilderVideo CreateVideo()
         {
-            AndroidJavaObject@object = adsObject.Call<AndroidJavaObject>("createVideo");
-            return new BuilderVideo(currentActivity, @object);
+            AndroidJavaObject builder = adsObject.Call<AndroidJavaObject>("createVideo");
+            return new BuilderVideo(currentActivity, builder);
         }
         public BuilderNative CreateNative()
         {
-            AndroidJavaObject@object = adsObject.Call<AndroidJavaObject>("createNative");
-            return new BuilderNative(currentActivity, @object);
+            AndroidJavaObject builder = adsObject.Call<AndroidJavaObject>("createNative");
+            return new BuilderNative(currentActivity, builder);
         }
     }
 }
