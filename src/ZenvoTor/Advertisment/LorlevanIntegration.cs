@@ -32,7 +32,7 @@ namespace ZenvoTor.Advertisment
 
         public LorlevanIntegration()
         {
-            ((IVideoAdvertise)this).Init();
+            Init();
         }
         void IVideoAdvertise.SetCurrentZone(string zoneName)
         {
