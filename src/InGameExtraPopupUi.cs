@@ -77,8 +77,8 @@ public class InGameExtraPopupUi : PopupUI, IView<SettingUserEntity>
         else
         {
             // Mute uses 0.001 instead of zero in both the mixer and the saved setting.
-            AudioVolumeManager.Instance.SetSfxVolume(0.001f);
-            SettingController.Instance.SetSoundVolume(0.001f);
+            AudioVolumeManager.Instance.SetSfxVolume(AudioVolumeManager.MutedVolume);
+            SettingController.Instance.SetSoundVolume(AudioVolumeManager.MutedVolume);
 
         }
         SetSoundIcon();
