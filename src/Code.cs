@@ -171,9 +171,9 @@ public class PiceToCrown : MonoBehaviour
         }
 
         /// set the first destination point for every pieces
-        piecesPosition[0].DOPivot(new Vector2(RotaionDuration, RotaionDuration), 1);
-        piecesPosition[1].DOPivot(new Vector2(RotaionDuration, -0.5f), 1);
-        piecesPosition[2].DOPivot(new Vector2(-0.5f, RotaionDuration), 1);
+        piecesPosition[0].DOPivot(new Vector2(1.5f, 1.5f), 1);
+        piecesPosition[1].DOPivot(new Vector2(1.5f, -0.5f), 1);
+        piecesPosition[2].DOPivot(new Vector2(-0.5f, 1.5f), 1);
         // Only piece 3's pivot tween drives the next phase. All first-phase tweens last 1 s, so
         // the other pieces finish at the same time.
         piecesPosition[3].DOPivot(new Vector2(-0.5f, -0.5f), 1).OnComplete(() =>
