@@ -52,7 +52,7 @@ public class ABTestTableRecord : MonoBehaviour
 					LockFeatureParent.SetActive(true);
 					LockFeatureText.text = Localization.Get("Team_Unlock_Message", true);
 
-					EnterGameButton.onClick.AddListener(ShowTooltip);
+					EnterGameButton.onClick.AddListener(ShowTeamUnlockTooltip);
 					return;
 				}
 			}
@@ -63,7 +63,7 @@ public class ABTestTableRecord : MonoBehaviour
 					LockFeatureParent.SetActive(true);
 					LockFeatureText.text = Localization.Get("Professional_Unlock_Message", true);
 
-					EnterGameButton.onClick.AddListener(ShowTooltip2);
+					EnterGameButton.onClick.AddListener(ShowProfessionalUnlockTooltip);
 					return;
 				}
 			}
@@ -123,7 +123,7 @@ public class ABTestTableRecord : MonoBehaviour
 				StartGame();
 		}
 
-		private void ShowTooltip()
+		private void ShowTeamUnlockTooltip()
 		{
 			// The tween is reset to zero so that the top-bar level pulse replays on every tap.
 			_levelContainerInTopBar.tweenFactor = 0;
@@ -132,7 +132,7 @@ public class ABTestTableRecord : MonoBehaviour
 			MessageBox.ShowTooltip(Localization.Get("Team_Unlock_Message", true), null, 3f);
 		}
 
-		private void ShowTooltip2()
+		private void ShowProfessionalUnlockTooltip()
 		{
 			_levelContainerInTopBar.tweenFactor = 0;
 			_levelContainerInTopBar.PlayForward();
