@@ -303,13 +303,13 @@ public class InGameChatPopupUi : PopupUI, IView<InGameChatViewBag>
             //because emojis which are in shopitem database and is free, the priceafterdiscount value will be 0
             bool emojiIsFree = emoji.priceafterdiscount <= 0 ;
             //or if user has level higher than item, that means it is unlocked bcz of user level
-            bool isLockedInPlayerlevel = emoji.currency == ShopItem.CurrencyType.Level && _data.user.Value.Level >= emoji.price;
+            bool isUnlockedByPlayerLevel = emoji.currency == ShopItem.CurrencyType.Level && _data.user.Value.Level >= emoji.price;
             
             //spawn and set the cells in chat popup
             var emojiObj = Instantiate(EmojiPrefab, EmojisContentTransform);
             if (!emojiIsFree)
             {
-                if (!isLockedInPlayerlevel)
+                if (!isUnlockedByPlayerLevel)
                 {
                     if (ownedItemsList != null)
                     {
