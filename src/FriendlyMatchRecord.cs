@@ -337,8 +337,8 @@ public class FriendlyMatchRecord : ClanChatListRecordBase
             }
         }
 
-        var gMaxLessPlayerGroup = groupsPlayers.Where(q => q.Value.Count >= numberInTeam).Select(q => q.Key).ToList();
-        foreach (var item in gMaxLessPlayerGroup)
+        var fullGroups = groupsPlayers.Where(q => q.Value.Count >= numberInTeam).Select(q => q.Key).ToList();
+        foreach (var item in fullGroups)
         {
             boxes.Remove(item);
         }
