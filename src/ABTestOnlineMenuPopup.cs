@@ -77,10 +77,10 @@ public class ABTestOnlineMenuPopup : PopupUI, IView<User>
 		
 		private void MakeTables(TableInfoData tableInfo, ServerConnectData.TableType tableType, GroupMode groupMode)
 		{
-			GameObject dIceRecord = Instantiate(ABTestRecordTablePrefab, ListViewContentTransform);
-			ABTestTableRecord dIceTableRecord = dIceRecord.GetComponent<ABTestTableRecord>();
+			GameObject tableRecordObject = Instantiate(ABTestRecordTablePrefab, ListViewContentTransform);
+			ABTestTableRecord tableRecord = tableRecordObject.GetComponent<ABTestTableRecord>();
 			// The row closes this popup when the player lacks coins.
-			dIceTableRecord.Init(tableInfo, tableType, groupMode, _isModern ? GameMode.Modern : GameMode.Classic, myUser, editProfile, () => 
+			tableRecord.Init(tableInfo, tableType, groupMode, _isModern ? GameMode.Modern : GameMode.Classic, myUser, editProfile, () => 
 			{
 				HidePopup();
 			}, LevelContainerInTopBar);
