@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 internal interface IDynamicScrollItem
 {
-    void SetPosition(int v2);
+    void SetPosition(int pos);
 }
