@@ -129,19 +129,19 @@ public class SimpleSwipeGesture : MonoBehaviour
 
 	void OnMouse()
     {
-        Vector2 MouseStartPos = new Vector2(Input.mousePosition.x, Input.mousePosition.y) - _startPos;
+        Vector2 mouseOffset = new Vector2(Input.mousePosition.x, Input.mousePosition.y) - _startPos;
         // Direction is fixed once per gesture, after moving more than 0.1% of the screen width. It
         // is vertical only when |y| > |x|.
-        if (!_directionChoosed && MouseStartPos.magnitude / Screen.width > 0.001f)
+        if (!_directionChoosed && mouseOffset.magnitude / Screen.width > 0.001f)
         {
-            _verticalMove = Mathf.Abs(MouseStartPos.x) < Mathf.Abs(MouseStartPos.y);
+            _verticalMove = Mathf.Abs(mouseOffset.x) < Mathf.Abs(mouseOffset.y);
             _horizontalMove = !_verticalMove;
             _directionChoosed = true;
         }
 
         if (_horizontalMove)
         {
-            HorizontalXDelta = MouseStartPos.x;
+            HorizontalXDelta = mouseOffset.x;
         }
     }
 
