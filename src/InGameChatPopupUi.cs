@@ -89,15 +89,15 @@ public class InGameChatPopupUi : PopupUI, IView<InGameChatViewBag>
         if (mostUserdSentences.Count() > 0)
         {
             //title for content
-            var titleItem1 = Instantiate(SentenceCategoryTitlePrefab, SentenceCategoryContentTransform);
-            titleItem1.GetComponentInChildren<RTLTextMeshPro>().text = Localization.Get("Chat_Category_Most_Used");
+            var mostUsedTitle = Instantiate(SentenceCategoryTitlePrefab, SentenceCategoryContentTransform);
+            mostUsedTitle.GetComponentInChildren<RTLTextMeshPro>().text = Localization.Get("Chat_Category_Most_Used");
             //Creates the gameobject for content of sentences of each sentence category
             List<string> mostUsedSentences=new List<string>();
             foreach (KeyValuePair<string,int> pair in mostUserdSentences)
             {
                 mostUsedSentences.Add(pair.Key);
             }
-            var contentCategoryObj1 = Instantiate(SentenceCategoryContentPrefab, SentenceCategoryContentTransform);
+            var mostUsedContent = Instantiate(SentenceCategoryContentPrefab, SentenceCategoryContentTransform);
             for (int i = 0; i < mostUsedSentences.Count; i++)
             {
                 bool itemExitsInChatDatabase = false;
@@ -117,7 +117,7 @@ public class InGameChatPopupUi : PopupUI, IView<InGameChatViewBag>
                 }
                 else
                 {
-                    var sentenceCell = Instantiate(SentenceCellPrefab, contentCategoryObj1.transform);
+                    var sentenceCell = Instantiate(SentenceCellPrefab, mostUsedContent.transform);
                     var sentence = mostUsedSentences[i];
                     sentenceCell.GetComponentInChildren<RTLTextMeshPro>().text = Localization.Get(sentence);
                     sentenceCell.GetComponentInChildren<Button>().onClick.AddListener(() =>
