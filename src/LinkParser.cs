@@ -43,20 +43,20 @@ public static class LinkParser
             {
                 throw new ArgumentException("Click tracker data is truncated.", nameof(parseByte));
             }
-            byte[] urlLenghtByte = new byte[sizeof(int)];
-            Array.Copy(parseByte, fromNumberByte, urlLenghtByte, 0, 4);
-            Array.Reverse(urlLenghtByte);
-            int urlLenght2 = BitConverter.ToInt32(urlLenghtByte, 0);
-            if (urlLenght2 < 0 || urlLenght2 > parseByte.Length - fromNumberByte - 4)
+            byte[] trackerLengthBytes = new byte[sizeof(int)];
+            Array.Copy(parseByte, fromNumberByte, trackerLengthBytes, 0, 4);
+            Array.Reverse(trackerLengthBytes);
+            int trackerLength = BitConverter.ToInt32(trackerLengthBytes, 0);
+            if (trackerLength < 0 || trackerLength > parseByte.Length - fromNumberByte - 4)
             {
                 throw new ArgumentException("Click tracker length is out of range.", nameof(parseByte));
             }
-            byte[] urlbyte2 = new byte[urlLenght2];
-            Array.Copy(parseByte, fromNumberByte + 4, urlbyte2, 0, urlLenght2);
+            byte[] trackerBytes = new byte[trackerLength];
+            Array.Copy(parseByte, fromNumberByte + 4, trackerBytes, 0, trackerLength);
 
-            var url2 = System.Text.Encoding.UTF8.GetString(urlbyte2);
-            clicktrackers.Add(url2);
-            fromNumberByte = fromNumberByte + 4 + urlLenght2;
+            var tracker = System.Text.Encoding.UTF8.GetString(trackerBytes);
+            clicktrackers.Add(tracker);
+            fromNumberByte = fromNumberByte + 4 + trackerLength;
         }
         links.Url = url;
         links.Clicktrackers = clicktrackers.ToArray();
