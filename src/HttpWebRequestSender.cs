@@ -102,8 +102,7 @@ public class HttpWebRequestSender : MonoBehaviour
             // remaining attempts.
             if (Application.internetReachability == NetworkReachability.NotReachable)
             {
-                if (data.OnComplete != null)
-                    data.OnComplete(new HttpPostResponseData(HttpStatusCode.RequestTimeout, "RequestTimeout", data.OnComplete));
+                data.OnComplete(new HttpPostResponseData(HttpStatusCode.RequestTimeout, "RequestTimeout", data.OnComplete));
                 break;
             }
 
@@ -131,67 +130,64 @@ public class HttpWebRequestSender : MonoBehaviour
 
                 yield return w.SendWebRequest();
 
-                if (data.OnComplete != null)
+                // Network errors are retried after 1 s. Only the last failure reaches
+                // OnComplete, with responseCode cast straight to HttpStatusCode.
+                if (w.isNetworkError)
                 {
-                    // Network errors are retried after 1 s. Only the last failure reaches
-                    // OnComplete, with responseCode cast straight to HttpStatusCode.
-                    if (w.isNetworkError)
+                    Debug.unityLogger.LogError(GetType().Name, "Received: " + w.error + " responseCode: " + w.responseCode + " URL: " + data.URL + "\n" + w.downloadHandler.text);
+                    if (currentTry == RetryCount - 1)
                     {
-                        Debug.unityLogger.LogError(GetType().Name, "Received: " + w.error + " responseCode: " + w.responseCode + " URL: " + data.URL + "\n" + w.downloadHandler.text);
-                        if (currentTry == RetryCount - 1)
-                        {
-                            data.OnComplete(new HttpPostResponseData((HttpStatusCode)w.responseCode, w.error, data.OnComplete));
-                            break;
-                        }
-                        else
-                        {
-                            yield return new WaitForSeconds(1);
-                        }
-                    }
-                    else if (w.isHttpError)
-                    {
-                        Debug.unityLogger.LogError(GetType().Name, "Received: " + w.error + " responseCode: " + w.responseCode + " URL: " + data.URL + "\n" + w.downloadHandler.text);
                         data.OnComplete(new HttpPostResponseData((HttpStatusCode)w.responseCode, w.error, data.OnComplete));
                         break;
                     }
                     else
-                    { 
-                        string responseData = w.downloadHandler.text;
+                    {
+                        yield return new WaitForSeconds(1);
+                    }
+                }
+                else if (w.isHttpError)
+                {
+                    Debug.unityLogger.LogError(GetType().Name, "Received: " + w.error + " responseCode: " + w.responseCode + " URL: " + data.URL + "\n" + w.downloadHandler.text);
+                    data.OnComplete(new HttpPostResponseData((HttpStatusCode)w.responseCode, w.error, data.OnComplete));
+                    break;
+                }
+                else
+                { 
+                    string responseData = w.downloadHandler.text;
 
-                        // A gzip reply is decoded from the raw bytes, not from
-                        // downloadHandler.text.
-                        if (w.GetResponseHeaders().ContainsKey("Content-Encoding")
-                            && w.GetResponseHeaders()["Content-Encoding"].Contains("gzip"))
-                        {
-                            byte[] dd = Decompress(w.downloadHandler.data);
-                            responseData = System.Text.Encoding.UTF8.GetString(dd);
-                        }
-                        Debug.unityLogger.Log(GetType().Name, "Received: URL: " + data.URL + "\n" + responseData);
-                        
-                        // Cookies are stored under the request URL, so later requests to that host
-                        // send them back through the Cookie header.
-                        if (w.GetResponseHeaders().ContainsKey("SET-COOKIE"))
-                        {
-                            cookieContainer.SetCookies(new Uri(data.URL), w.GetResponseHeaders()["SET-COOKIE"]);
-                            Debug.unityLogger.Log(GetType().Name, "Received SET-COOKIE for URL: " + data.URL);
-                        }
+                    // A gzip reply is decoded from the raw bytes, not from
+                    // downloadHandler.text.
+                    if (w.GetResponseHeaders().ContainsKey("Content-Encoding")
+                        && w.GetResponseHeaders()["Content-Encoding"].Contains("gzip"))
+                    {
+                        byte[] dd = Decompress(w.downloadHandler.data);
+                        responseData = System.Text.Encoding.UTF8.GetString(dd);
+                    }
+                    Debug.unityLogger.Log(GetType().Name, "Received: URL: " + data.URL + "\n" + responseData);
+                    
+                    // Cookies are stored under the request URL, so later requests to that host
+                    // send them back through the Cookie header.
+                    if (w.GetResponseHeaders().ContainsKey("SET-COOKIE"))
+                    {
+                        cookieContainer.SetCookies(new Uri(data.URL), w.GetResponseHeaders()["SET-COOKIE"]);
+                        Debug.unityLogger.Log(GetType().Name, "Received SET-COOKIE for URL: " + data.URL);
+                    }
 
-                        // Clears Unity's own cookie cache so the container stays the only source
-                        // of cookies.
-                        UnityWebRequest.ClearCookieCache();
+                    // Clears Unity's own cookie cache so the container stays the only source
+                    // of cookies.
+                    UnityWebRequest.ClearCookieCache();
 
-                        // A body containing "message":"rollback" is retried after 1 s. On the last
-                        // attempt it goes to OnComplete like any other reply.
-                        if(responseData.Contains("\"message\":\"rollback\"")
-                            && currentTry != RetryCount - 1)
-                        {
-                            yield return new WaitForSeconds(1);
-                        }
-                        else
-                        {
-                            data.OnComplete(new HttpPostResponseData((HttpStatusCode)w.responseCode, responseData, data.OnComplete));
-                            break;
-                        }
+                    // A body containing "message":"rollback" is retried after 1 s. On the last
+                    // attempt it goes to OnComplete like any other reply.
+                    if(responseData.Contains("\"message\":\"rollback\"")
+                        && currentTry != RetryCount - 1)
+                    {
+                        yield return new WaitForSeconds(1);
+                    }
+                    else
+                    {
+                        data.OnComplete(new HttpPostResponseData((HttpStatusCode)w.responseCode, responseData, data.OnComplete));
+                        break;
                     }
                 }
             }
